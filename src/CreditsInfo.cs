@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public struct CreditsInfo
+{
+    public string m_Text;
+    public int m_ImageIndex;
+    public Vector3 m_ImageScale;
+    public Credits.TextType m_TextType;
+
+    public void AddText(string aText, Credits.TextType aTextType)
+    {
+        m_Text = aText;
+        m_TextType = aTextType;
+    }
+
+    public void AddImage(int aImageIndex)
+    {
+        m_ImageIndex = aImageIndex;
+        
+        // An image entry keeps the m_Text it had before; only m_TextType marks it as an image.
+        m_TextType = Credits.TextType.Image;
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using Landano.CYLAVEL.Common;
+using TelraTia.LandanoAnimations;
+
+namespace Landano.CYLAVEL.MicroGames
+{
+	public class RaceSupermanSuccessState : MicroGameSuccessState
+	{
+		private const string SUPERGIRL_WIN_ANIMATION_NAME = "SG_Win";
+		private const string SUPERMAN_FAIL_ANIMATION_NAME = "SM_Lose";
+		[SerializeField]
+		private RaceSupermanController m_Controller;
+
+		/// <summary>
+		/// Supergirl wins and Superman loses; both coast forward with the slow-down nudge.
+		/// </summary>
+		public override void OnBegin()
+		{
+			base.OnBegin();
+
+			m_MicroGameContext.MicroGameVisual.GetAsset<LandanoAnimator>(RaceSupermanController.VisualNames.SUPERGIRL_ANIMATION_NAME).
+				Play(SUPERGIRL_WIN_ANIMATION_NAME, DCUtilities.ANIM_LOOP_ONLY_PARAMETER);
+			m_MicroGameContext.MicroGameVisual.GetAsset<LandanoAnimator>(RaceSupermanController.VisualNames.SUPERMAN_ANIMATION_NAME).
+				Play(SUPERMAN_FAIL_ANIMATION_NAME, DCUtilities.ANIM_LOOP_ONLY_PARAMETER);
+			m_Controller.ApplySlowDownMomentum();
+		}
+
+		public override void UpdateState()
+		{
+			base.UpdateState();
+
+			// Default outro mode: lines leave at double rate and no new ones spawn.
+			m_Controller.UpdateSpeedLinesNonPlayState(m_StateTimer.TimeSpent);
+		}
+	}
+}

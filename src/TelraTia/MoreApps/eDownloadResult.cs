@@ -1,0 +1,12 @@
+namespace TelraTia.MoreApps
+{
+    /// <summary>
+    /// NONE is the default value, meaning no result yet.
+    /// </summary>
+    public enum eDownloadResult
+    {
+        NONE,
+        SUCCESS,
+        ERROR
+    }
+}
