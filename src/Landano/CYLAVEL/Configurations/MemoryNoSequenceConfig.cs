@@ -35,7 +35,7 @@ namespace Landano.CYLAVEL.Configurations
             public List<MemoryNoSequenceConfigData> Configs;
 
             /// <summary>
-            /// A linear search by ID that returns null when nothing matches.
+            /// A linear search by ID that returns null when nothing matches. An entry without ID matches any key.
             /// </summary>
             public MemoryNoSequenceConfigData this[string key]
             {
@@ -45,7 +45,7 @@ namespace Landano.CYLAVEL.Configurations
                     // field.
                     for (int i = 0; i < Configs.Count; i++)
                     {
-                        if (Configs[i].ID == key)
+                        if (Configs[i].ID == key || Configs[i].ID == null)
                             return Configs[i];
                     }
 
@@ -112,8 +112,7 @@ namespace Landano.CYLAVEL.Configurations
         }
 
         /// <summary>
-        /// The default entry has no ID, so looking it up by a non-null key like "MakeASundae"
-        /// returns null.
+        /// The default entry has no ID, so it answers any key, e.g. "MakeASundae".
         /// </summary>
         protected MemoryNoSequenceConfigCollection DEFAULT_CONFIG()
         {
