@@ -304,7 +304,7 @@ namespace Landano.CYLAVEL.MainMenu
 			viewParameters[VIEW_PARAM_MICRO_GAME_SELECTOR] = StaticMicroGameSelector;
 			viewParameters[VIEW_PARAM_FULL_SCREEN_TRANSITION] = StaticFullScreenTransition;
 
-			SingletonComponent<FlowManager>.Instance.TriggerAction(GO_TO_GAME_SCENE_FLOW_ACTION_KEY, viewParameters, sceneMode: LoadSceneMode.Additive);
+			SingletonComponent<FlowManager>.Instance.TriggerAction(GO_TO_GAME_SCENE_FLOW_ACTION_KEY, viewParameters, loadingMode: LoadSceneMode.Additive);
         }
         
 		private void OnCollectionScreenTapped()
