@@ -1,0 +1,29 @@
+// Part of the stand-in for the Unity engine: the Tooltip attribute.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// Specifies a tooltip for a field in the Inspector window.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public class TooltipAttribute : PropertyAttribute
+	{
+		#region Fields
+
+		/// <summary>The tooltip text.</summary>
+		public readonly string tooltip;
+
+		#endregion
+
+		#region Construction
+
+		/// <summary>Specifies a tooltip for a field.</summary>
+		public TooltipAttribute(string tooltip)
+		{
+			this.tooltip = tooltip;
+		}
+
+		#endregion
+	}
+}
