@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: RGBA float color.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -156,9 +155,7 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(format))
 				format = "F3";
-			if (formatProvider == null)
-				formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			return string.Format("RGBA({0}, {1}, {2}, {3})", r.ToString(format, formatProvider), g.ToString(format, formatProvider), b.ToString(format, formatProvider), a.ToString(format, formatProvider));
+			return string.Format("RGBA({0}, {1}, {2}, {3})", MathFormat.Format(r, format, formatProvider), MathFormat.Format(g, format, formatProvider), MathFormat.Format(b, format, formatProvider), MathFormat.Format(a, format, formatProvider));
 		}
 
 		#endregion

@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: 4x4 transformation matrix.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -462,13 +461,11 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(format))
 				format = "F5";
-			if (formatProvider == null)
-				formatProvider = CultureInfo.InvariantCulture.NumberFormat;
 			return string.Format("{0}\t{1}\t{2}\t{3}\n{4}\t{5}\t{6}\t{7}\n{8}\t{9}\t{10}\t{11}\n{12}\t{13}\t{14}\t{15}\n",
-				m00.ToString(format, formatProvider), m01.ToString(format, formatProvider), m02.ToString(format, formatProvider), m03.ToString(format, formatProvider),
-				m10.ToString(format, formatProvider), m11.ToString(format, formatProvider), m12.ToString(format, formatProvider), m13.ToString(format, formatProvider),
-				m20.ToString(format, formatProvider), m21.ToString(format, formatProvider), m22.ToString(format, formatProvider), m23.ToString(format, formatProvider),
-				m30.ToString(format, formatProvider), m31.ToString(format, formatProvider), m32.ToString(format, formatProvider), m33.ToString(format, formatProvider));
+				MathFormat.Format(m00, format, formatProvider), MathFormat.Format(m01, format, formatProvider), MathFormat.Format(m02, format, formatProvider), MathFormat.Format(m03, format, formatProvider),
+				MathFormat.Format(m10, format, formatProvider), MathFormat.Format(m11, format, formatProvider), MathFormat.Format(m12, format, formatProvider), MathFormat.Format(m13, format, formatProvider),
+				MathFormat.Format(m20, format, formatProvider), MathFormat.Format(m21, format, formatProvider), MathFormat.Format(m22, format, formatProvider), MathFormat.Format(m23, format, formatProvider),
+				MathFormat.Format(m30, format, formatProvider), MathFormat.Format(m31, format, formatProvider), MathFormat.Format(m32, format, formatProvider), MathFormat.Format(m33, format, formatProvider));
 		}
 
 		#endregion

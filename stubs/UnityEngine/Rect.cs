@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: 2D rectangle.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -229,9 +228,7 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(format))
 				format = "F2";
-			if (formatProvider == null)
-				formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			return string.Format("(x:{0}, y:{1}, width:{2}, height:{3})", x.ToString(format, formatProvider), y.ToString(format, formatProvider), width.ToString(format, formatProvider), height.ToString(format, formatProvider));
+			return string.Format("(x:{0}, y:{1}, width:{2}, height:{3})", MathFormat.Format(x, format, formatProvider), MathFormat.Format(y, format, formatProvider), MathFormat.Format(width, format, formatProvider), MathFormat.Format(height, format, formatProvider));
 		}
 
 		#endregion

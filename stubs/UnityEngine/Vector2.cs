@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: 2D vector.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -253,9 +252,7 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(format))
 				format = "F2";
-			if (formatProvider == null)
-				formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			return string.Format("({0}, {1})", x.ToString(format, formatProvider), y.ToString(format, formatProvider));
+			return string.Format("({0}, {1})", MathFormat.Format(x, format, formatProvider), MathFormat.Format(y, format, formatProvider));
 		}
 
 		#endregion

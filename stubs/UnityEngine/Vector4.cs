@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: 4D vector.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -195,9 +194,7 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(format))
 				format = "F2";
-			if (formatProvider == null)
-				formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			return string.Format("({0}, {1}, {2}, {3})", x.ToString(format, formatProvider), y.ToString(format, formatProvider), z.ToString(format, formatProvider), w.ToString(format, formatProvider));
+			return string.Format("({0}, {1}, {2}, {3})", MathFormat.Format(x, format, formatProvider), MathFormat.Format(y, format, formatProvider), MathFormat.Format(z, format, formatProvider), MathFormat.Format(w, format, formatProvider));
 		}
 
 		#endregion
