@@ -1,0 +1,142 @@
+// Part of the stand-in for the Unity engine: an asynchronous operation finished by a later frame step.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// An asynchronous operation (scene load/unload, resource load, ...). Coroutines can yield it to wait
+	/// until <see cref="isDone"/>.
+	/// </summary>
+	public class AsyncOperation : YieldInstruction
+	{
+		#region Fields
+
+		private Action m_Work;
+		private bool m_IsDone;
+		private float m_Progress;
+		private bool m_AllowSceneActivation = true;
+		private Action<AsyncOperation> m_Completed;
+
+		#endregion
+
+		#region Construction
+
+		/// <summary>Creates an operation that is not queued (never completes by itself).</summary>
+		public AsyncOperation()
+		{
+		}
+
+		/// <summary>Creates an operation whose work runs when the engine completes it.</summary>
+		internal AsyncOperation(Action work)
+		{
+			m_Work = work;
+		}
+
+		#endregion
+
+		#region Properties
+
+		/// <summary>Has the operation finished?</summary>
+		public bool isDone
+		{
+			get { return m_IsDone; }
+		}
+
+		/// <summary>Progress from 0 to 1 (0.9 while a scene waits for activation).</summary>
+		public float progress
+		{
+			get { return m_Progress; }
+		}
+
+		/// <summary>Priority hint (ignored by the stand-in).</summary>
+		public int priority { get; set; }
+
+		/// <summary>When false, a scene load stops at 0.9 progress until set back to true.</summary>
+		public bool allowSceneActivation
+		{
+			get { return m_AllowSceneActivation; }
+			set { m_AllowSceneActivation = value; }
+		}
+
+		#endregion
+
+		#region Events
+
+		/// <summary>Raised when the operation completes; a handler added afterwards is called at once.</summary>
+		public event Action<AsyncOperation> completed
+		{
+			add
+			{
+				if (m_IsDone)
+				{
+					value?.Invoke(this);
+				}
+				else
+				{
+					m_Completed += value;
+				}
+			}
+			remove
+			{
+				m_Completed -= value;
+			}
+		}
+
+		#endregion
+
+		#region Internal
+
+		/// <summary>True when the engine may complete the operation now.</summary>
+		internal virtual bool CanComplete
+		{
+			get { return m_AllowSceneActivation; }
+		}
+
+		/// <summary>Sets the work run on completion.</summary>
+		internal void SetWork(Action work)
+		{
+			m_Work = work;
+		}
+
+		/// <summary>Marks the progress while the operation waits for activation.</summary>
+		internal void SetWaitingForActivation()
+		{
+			m_Progress = 0.9f;
+		}
+
+		/// <summary>Runs the work (once), marks the operation done and raises <see cref="completed"/>.</summary>
+		internal void Complete()
+		{
+			if (m_IsDone)
+			{
+				return;
+			}
+			Action work = m_Work;
+			m_Work = null;
+			if (work != null)
+			{
+				work();
+			}
+			m_IsDone = true;
+			m_Progress = 1f;
+			Action<AsyncOperation> handlers = m_Completed;
+			m_Completed = null;
+			if (handlers != null)
+			{
+				foreach (Action<AsyncOperation> handler in handlers.GetInvocationList())
+				{
+					try
+					{
+						handler(this);
+					}
+					catch (Exception exception)
+					{
+						Debug.LogException(exception);
+					}
+				}
+			}
+		}
+
+		#endregion
+	}
+}
