@@ -171,7 +171,7 @@ namespace UnityEngine
 
 		private static bool ShouldCopy(FieldInfo field, bool engine)
 		{
-			if (field.IsStatic || field.IsLiteral || field.IsNotSerialized)
+			if (field.IsStatic || field.IsLiteral || (field.Attributes & FieldAttributes.NotSerialized) != 0)
 			{
 				return false;
 			}
@@ -256,7 +256,7 @@ namespace UnityEngine
 				return copy;
 			}
 			bool engine = SerializationRules.IsEngineType(type);
-			bool ownType = type.IsSerializable && !(type.Namespace ?? string.Empty).StartsWith("System", StringComparison.Ordinal);
+			bool ownType = (type.Attributes & TypeAttributes.Serializable) != 0 && !(type.Namespace ?? string.Empty).StartsWith("System", StringComparison.Ordinal);
 			if (!engine && !ownType)
 			{
 				return value;

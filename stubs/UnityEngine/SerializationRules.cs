@@ -67,7 +67,7 @@ namespace UnityEngine
 		/// <summary>Would Unity serialize this field?</summary>
 		public static bool IsSerializedField(FieldInfo field)
 		{
-			if (field.IsStatic || field.IsLiteral || field.IsInitOnly || field.IsNotSerialized)
+			if (field.IsStatic || field.IsLiteral || field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
 			{
 				return false;
 			}
@@ -101,7 +101,7 @@ namespace UnityEngine
 			{
 				return true;
 			}
-			return type.IsSerializable && !(type.Namespace ?? string.Empty).StartsWith("System", StringComparison.Ordinal);
+			return (type.Attributes & TypeAttributes.Serializable) != 0 && !(type.Namespace ?? string.Empty).StartsWith("System", StringComparison.Ordinal);
 		}
 
 		/// <summary>Primitive, enum, string or decimal.</summary>

@@ -21,6 +21,7 @@ namespace UnityEngine.SceneManagement
 		private static SceneData s_DontDestroyOnLoad;
 		private static SceneData s_NewObjectsOverride;
 		private static int s_NextHandle;
+		private static int s_PendingLoads;
 
 		#endregion
 
@@ -165,18 +166,13 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			int buildIndex = BuildIndexOf(sceneName);
-			AsyncOperation operation = new AsyncOperation(() => DoLoad(sceneName, buildIndex, mode));
-			EngineLoop.QueueOperation(operation);
-			return operation;
+			return QueueLoad(sceneName, buildIndex, mode);
 		}
 
 		/// <summary>Loads the scene with the build index on the next frame step.</summary>
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
 		{
-			string sceneName = NameOfBuildIndex(sceneBuildIndex);
-			AsyncOperation operation = new AsyncOperation(() => DoLoad(sceneName, sceneBuildIndex, mode));
-			EngineLoop.QueueOperation(operation);
-			return operation;
+			return QueueLoad(NameOfBuildIndex(sceneBuildIndex), sceneBuildIndex, mode);
 		}
 
 		/// <summary>Unloads the loaded scene with that name on the next frame step.</summary>
@@ -211,13 +207,22 @@ namespace UnityEngine.SceneManagement
 					remaining++;
 				}
 			}
-			if (remaining <= 1)
+			if (remaining + s_PendingLoads <= 1)
 			{
 				Debug.LogWarning("Unloading the last loaded scene " + data.Name + ", is not supported. Please use SceneManager.LoadScene()/EditorSceneManager.OpenScene() to switch to another scene.");
 				return null;
 			}
 			data.IsUnloading = true;
-			AsyncOperation operation = new AsyncOperation(() => UnloadNow(data));
+			AsyncOperation operation = new AsyncOperation(() =>
+			{
+				if (s_Loaded.Count <= 1 && s_Loaded.Contains(data))
+				{
+					data.IsUnloading = false;
+					Debug.LogWarning("Unloading the last loaded scene " + data.Name + ", is not supported.");
+					return;
+				}
+				UnloadNow(data);
+			});
 			EngineLoop.QueueOperation(operation);
 			return operation;
 		}
@@ -286,6 +291,7 @@ namespace UnityEngine.SceneManagement
 			s_Table.Clear();
 			s_Loaded.Clear();
 			s_NextHandle = 0;
+			s_PendingLoads = 0;
 			s_NewObjectsOverride = null;
 			s_DontDestroyOnLoad = NewScene("DontDestroyOnLoad", -1);
 			s_Active = NewScene(k_BootSceneName, 0);
@@ -293,6 +299,18 @@ namespace UnityEngine.SceneManagement
 			sceneLoaded = null;
 			sceneUnloaded = null;
 			activeSceneChanged = null;
+		}
+
+		private static AsyncOperation QueueLoad(string sceneName, int buildIndex, LoadSceneMode mode)
+		{
+			s_PendingLoads++;
+			AsyncOperation operation = new AsyncOperation(() =>
+			{
+				s_PendingLoads--;
+				DoLoad(sceneName, buildIndex, mode);
+			});
+			EngineLoop.QueueOperation(operation);
+			return operation;
 		}
 
 		private static SceneData NewScene(string name, int buildIndex)
