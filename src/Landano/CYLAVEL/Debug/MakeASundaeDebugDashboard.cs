@@ -1,4 +1,4 @@
-using TelraTia.Debug;
+using static TelraTia.Debug;
 using Landano.CYLAVEL.MicroGames;
 using UnityEngine.UI;
 using UnityEngine;

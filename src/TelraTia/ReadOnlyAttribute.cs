@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TelraTia
+{
+	/// <summary>
+	/// Shows a serialized field in the inspector without letting it be edited: its value comes from elsewhere.
+	/// </summary>
+	public class ReadOnlyAttribute : PropertyAttribute
+	{
+	}
+}
