@@ -4,13 +4,14 @@ using UnityEngine;
 
 /// <summary>
 /// Calls a method later: on the next frame, or after some seconds of scaled time. Calls made with a tag can be
-/// cancelled together. The pending calls are checked each frame through <see cref="UpdateRunner"/>.
+/// cancelled together. The pending calls are held and made by a runner object, created with the first call and kept
+/// across scene loads.
 /// </summary>
 public static class DelayCall
 {
 	#region Types
 	/// <summary>
-	/// A call waiting for its frame or its time.
+	/// A call waiting for its frame and its time.
 	/// </summary>
 	private class PendingCall
 	{
@@ -34,13 +35,39 @@ public static class DelayCall
 		/// </summary>
 		public float m_Time;
 	}
+
+	/// <summary>
+	/// The runner object's component: it holds the pending calls and makes them when they are due.
+	/// </summary>
+	private class Runner : MonoBehaviour
+	{
+		/// <summary>
+		/// The calls not made yet, in the order they were asked for.
+		/// </summary>
+		public readonly List<PendingCall> m_PendingCalls = new List<PendingCall>();
+
+		/// <summary>
+		/// Makes the calls whose frame and time have come, in the order they were asked for. A call may ask for new
+		/// ones; they wait at least until the next frame.
+		/// </summary>
+		private void Update()
+		{
+			foreach(PendingCall call in m_PendingCalls.ToArray())
+			{
+				if(call.m_Frame < Time.frameCount && call.m_Time <= Time.time && m_PendingCalls.Remove(call))
+				{
+					call.m_Callback();
+				}
+			}
+		}
+	}
 	#endregion
 
 	#region Vars
 	/// <summary>
-	/// The calls not made yet, in the order they were asked for.
+	/// The runner, null until the first call or once destroyed.
 	/// </summary>
-	private static readonly List<PendingCall> s_PendingCalls = new List<PendingCall>();
+	private static Runner s_Runner;
 	#endregion
 
 	#region Public Methods
@@ -70,51 +97,36 @@ public static class DelayCall
 	/// <param name="tag">The tag</param>
 	public static void CancelWithTag(string tag)
 	{
-		s_PendingCalls.RemoveAll(call => call.m_Tag == tag);
+		if(s_Runner != null)
+		{
+			s_Runner.m_PendingCalls.RemoveAll(call => call.m_Tag == tag);
+		}
 	}
 	#endregion
 
 	#region Private Methods
 	/// <summary>
-	/// Adds a pending call, and subscribes to the update runner.
+	/// Adds a pending call, creating the runner when there is none.
 	/// </summary>
 	/// <param name="callback">The method</param>
 	/// <param name="seconds">The delay, in seconds</param>
 	/// <param name="tag">The tag</param>
 	private static void Add(Action callback, float seconds, string tag)
 	{
-		s_PendingCalls.Add(new PendingCall
+		if(s_Runner == null)
+		{
+			GameObject runnerObject = new GameObject(typeof(DelayCall).Name);
+			UnityEngine.Object.DontDestroyOnLoad(runnerObject);
+			s_Runner = runnerObject.AddComponent<Runner>();
+		}
+
+		s_Runner.m_PendingCalls.Add(new PendingCall
 		{
 			m_Callback = callback,
 			m_Tag = tag,
 			m_Frame = Time.frameCount,
 			m_Time = Time.time + seconds
 		});
-
-		// Removed first so that it is subscribed once; subscribing makes the runner if there is none.
-		UpdateRunner.UpdateCallback -= Update;
-		UpdateRunner.UpdateCallback += Update;
-	}
-
-	/// <summary>
-	/// Makes the calls whose frame and time have come, in the order they were asked for. A call may ask for new ones;
-	/// they wait at least until the next frame.
-	/// </summary>
-	private static void Update()
-	{
-		PendingCall[] calls = s_PendingCalls.ToArray();
-		foreach(PendingCall call in calls)
-		{
-			if(call.m_Frame < Time.frameCount && call.m_Time <= Time.time && s_PendingCalls.Remove(call))
-			{
-				call.m_Callback();
-			}
-		}
-
-		if(s_PendingCalls.Count == 0)
-		{
-			UpdateRunner.UpdateCallback -= Update;
-		}
 	}
 	#endregion
 }

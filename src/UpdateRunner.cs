@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Gives code that is not a component a call every frame: the first subscriber creates a runner object, kept across
-/// scene loads, whose Update raises <see cref="UpdateCallback"/>.
+/// scene loads, whose Update raises <see cref="UpdateCallback"/>. The subscribers are held by the runner object.
 /// </summary>
 public class UpdateRunner : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class UpdateRunner : MonoBehaviour
 	/// <summary>
 	/// The subscribers.
 	/// </summary>
-	private static Action s_UpdateCallback;
+	private Action m_UpdateCallback;
 	#endregion
 
 	#region Events
@@ -27,38 +27,34 @@ public class UpdateRunner : MonoBehaviour
 	{
 		add
 		{
-			CreateRunner();
-			s_UpdateCallback += value;
+			if(s_Runner == null)
+			{
+				GameObject runnerObject = new GameObject(typeof(UpdateRunner).Name);
+				DontDestroyOnLoad(runnerObject);
+				s_Runner = runnerObject.AddComponent<UpdateRunner>();
+			}
+			s_Runner.m_UpdateCallback += value;
 		}
 		remove
 		{
-			s_UpdateCallback -= value;
+			if(s_Runner != null)
+			{
+				s_Runner.m_UpdateCallback -= value;
+			}
 		}
 	}
 	#endregion
 
 	#region Private Methods
 	/// <summary>
-	/// Creates the runner object when there is none.
-	/// </summary>
-	private static void CreateRunner()
-	{
-		if(s_Runner == null)
-		{
-			GameObject runnerObject = new GameObject(typeof(UpdateRunner).Name);
-			DontDestroyOnLoad(runnerObject);
-			s_Runner = runnerObject.AddComponent<UpdateRunner>();
-		}
-	}
-
-	/// <summary>
-	/// Raises <see cref="UpdateCallback"/>. A subscriber may unsubscribe while it is called.
+	/// Raises <see cref="UpdateCallback"/>. A subscriber may subscribe or unsubscribe while it is called; that takes
+	/// effect from the next frame.
 	/// </summary>
 	private void Update()
 	{
-		if(s_UpdateCallback != null)
+		if(m_UpdateCallback != null)
 		{
-			s_UpdateCallback();
+			m_UpdateCallback();
 		}
 	}
 	#endregion
