@@ -16,7 +16,7 @@ namespace Landano.CYLAVEL.MicroGames
             get { return eMicroGameName.SuperGirlKryptoniteContainment.ToString(); }
         }
 
-        public override void Initialize( Action<bool> onTouchResult, AssetVisual microGameVisual, Random random, int difficultyIndex )
+        public override void Initialize( Action<bool> onTouchResult, AssetVisual microGameVisual, TelraTia.SeededRandom.Random random, int difficultyIndex )
         {
             base.Initialize( onTouchResult, microGameVisual, random, difficultyIndex );
             // The aim visuals are shown again because the context hides them when a round leaves

@@ -81,7 +81,7 @@ namespace Landano.CYLAVEL.MicroGames
             m_Context.StopHandHint();
         }
 
-        public override void Initialize(ProtectContext context, AssetVisual visuals, int difficultyIndex, SeededRandom.Random random)
+        public override void Initialize(ProtectContext context, AssetVisual visuals, int difficultyIndex, TelraTia.SeededRandom.Random random)
         {
             base.Initialize(context, visuals, difficultyIndex, random);
             // The handler removes itself before checking the key, so it handles exactly one event.

@@ -115,7 +115,7 @@ namespace Landano.CYLAVEL.MicroGames
         private bool IsBeastMode => m_TapInput.CompletionRatio < SWITCH_TO_BUNNY_PILE_RATIO;
 
 
-        public override void Initialize(MicroGameContext context, AssetVisual microGameVisual, SeededRandom.Random random, int difficultyIndex, System.Action onSuccess)
+        public override void Initialize(MicroGameContext context, AssetVisual microGameVisual, TelraTia.SeededRandom.Random random, int difficultyIndex, System.Action onSuccess)
         {
             base.Initialize(context, microGameVisual, random, difficultyIndex, onSuccess);
 

@@ -142,7 +142,7 @@ namespace Landano.CYLAVEL.MicroGames
         /// <summary>
         /// Method <c>Initialize</c> Initializes the game mode
         /// </summary>
-        public override void Initialize(ArrowMechanicContext context, Random random)
+        public override void Initialize(ArrowMechanicContext context, TelraTia.SeededRandom.Random random)
         {
             base.Initialize(context, random);
 

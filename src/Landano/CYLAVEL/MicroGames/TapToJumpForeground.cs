@@ -1,7 +1,7 @@
 using TelraTia.LandanoAnimations;
 using TelraTia.SeededRandom;
 using Landano.CYLAVEL.Common;
-using Landano.CYLAVEL.CYLAVELExtentions.ListExtensions;
+using static Landano.CYLAVEL.CYLAVELExtentions.ListExtensions;
 using System;
 using System.Collections.Generic;
 using System.Collections;
