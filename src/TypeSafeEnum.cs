@@ -23,11 +23,11 @@ public abstract class TypeSafeEnum
 		{
 			if(m_Value == null)
 			{
-				foreach(FieldInfo field in GetType().GetFields(BindingFlags.Public | BindingFlags.Static))
+				foreach(FieldInfo fieldInfo in GetType().GetFields(BindingFlags.Public | BindingFlags.Static))
 				{
-					if(ReferenceEquals(field.GetValue(null), this))
+					if(ReferenceEquals(fieldInfo.GetValue(null), this))
 					{
-						m_Value = field.Name;
+						m_Value = fieldInfo.Name;
 						break;
 					}
 				}
@@ -55,11 +55,11 @@ public abstract class TypeSafeEnum
 	/// <param name="value">The string value</param>
 	protected static T CastedImplicitOperator<T>(string value) where T : TypeSafeEnum
 	{
-		foreach(FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static))
+		foreach(FieldInfo fieldInfo in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static))
 		{
-			if(field.FieldType == typeof(T) && field.Name == value)
+			if(fieldInfo.FieldType == typeof(T) && fieldInfo.Name == value)
 			{
-				return (T)field.GetValue(null);
+				return (T)fieldInfo.GetValue(null);
 			}
 		}
 		return null;
