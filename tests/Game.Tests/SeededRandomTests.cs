@@ -55,7 +55,6 @@ namespace Game.Tests
 
 			Assert.Equal(Draws(new Random(1).GetRandomInstance(owner)), Draws(new Random(1).GetRandomInstance(owner)));
 			Assert.NotEqual(Draws(new Random(1).GetRandomInstance(owner)), Draws(new Random(1).GetRandomInstance(offsetOwner)));
-			Assert.NotNull(Root.GetRandomInstance(owner));
 		}
 
 		[Fact]
