@@ -72,6 +72,9 @@ namespace Game.Tests
 			DelayCall.ByOneFrame(() => calls.Add("frame"));
 			Assert.Empty(calls);
 
+			// Between steps the engine already counts the coming frame, so the next one is the frame after it.
+			UnityHost.Step(1);
+			Assert.Empty(calls);
 			UnityHost.Step(1);
 			Assert.Equal(new[] { "frame" }, calls);
 			UnityHost.Step(20);
