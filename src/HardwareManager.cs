@@ -4,7 +4,7 @@ using UnityEngine;
 /// Answers questions about the device the game runs on: its screen, its power, and whether it is one of the studio's
 /// own devices.
 /// </summary>
-public class HardwareManager
+public class HardwareManager : Singleton<HardwareManager>
 {
 	#region Constants
 	/// <summary>
@@ -18,29 +18,7 @@ public class HardwareManager
 	private const int LOW_END_MEMORY_SIZE = 1024;
 	#endregion
 
-	#region Vars
-	/// <summary>
-	/// The instance, null until first asked for.
-	/// </summary>
-	private static HardwareManager s_Instance;
-	#endregion
-
 	#region Public properties
-	/// <summary>
-	/// The instance, created when first asked for.
-	/// </summary>
-	public static HardwareManager Instance
-	{
-		get
-		{
-			if(s_Instance == null)
-			{
-				s_Instance = new HardwareManager();
-			}
-			return s_Instance;
-		}
-	}
-
 	/// <summary>
 	/// The screen's longer side over its shorter side, e.g. 1.33 for a 4:3 tablet and about 2.17 for a tall phone.
 	/// </summary>
