@@ -27,9 +27,15 @@ public class View : MonoBehaviour
 	public string Key { get; set; }
 
 	/// <summary>
-	/// Whether the view is still preparing itself; the flow manager waits until it is done.
+	/// Whether the view is still preparing itself, which the flow manager waits for: a view is ready once loaded.
 	/// </summary>
-	public bool IsLoading { get; protected set; }
+	public bool IsLoading
+	{
+		get
+		{
+			return false;
+		}
+	}
 
 	/// <summary>
 	/// Whether the actions queued while the flow was busy run once this view is displayed.
