@@ -82,6 +82,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BackButtonTriggersTheViewsDefaultAction()
+		{
+			StartGame();
+
+			UnityHost.KeyDown(KeyCode.Escape);
+			UnityHost.Step();
+			UnityHost.KeyUp(KeyCode.Escape);
+			UnityHost.Step(10);
+
+			Assert.Equal("MAIN_MENU", Flow.CurrentView.Key);
+		}
+
+		[Fact]
 		public void FlowFileThatFailsToParseIsReported()
 		{
 			FlowManager.sFlowManagerXMLData data = FlowManager.Load("XML/BrokenFlow");
