@@ -22,6 +22,9 @@ namespace Player
 
 			RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
 			new GameObject("Initialization").AddComponent<InitializationRunner>();
+			// The boot scene also holds the save manager's object, which SaveManager.Instance looks up by name: the parts
+			// run after the scene loads (ValidatedTime) save only once it exists.
+			new GameObject("SaveManager").AddComponent<SaveManager>();
 			RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
 
 			for(int frame = 0; frame < frames && !UnityHost.QuitRequested; frame++)

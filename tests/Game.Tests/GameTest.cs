@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using TelraTia.Initialization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,9 +22,18 @@ namespace Game.Tests
 		/// </summary>
 		protected readonly Dictionary<string, Action<Scene>> SceneContents = new Dictionary<string, Action<Scene>>();
 
+		/// <summary>
+		/// The test's own folder, holding the device's data (Application.persistentDataPath) and the cloud save.
+		/// </summary>
+		protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
 		protected GameTest()
 		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(DataFolder, "device"));
+			Environment.SetEnvironmentVariable("CLOUD_SAVE_PATH", Path.Combine(DataFolder, "cloud"));
 			UnityHost.Reset();
+			// Each test is a fresh process.
+			SaveManager.m_Loaded = false;
 			Application.logMessageReceived += OnLog;
 			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
@@ -33,6 +43,12 @@ namespace Game.Tests
 			Application.logMessageReceived -= OnLog;
 			SceneManager.sceneLoaded -= OnSceneLoaded;
 			UnityHost.Reset();
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+			Environment.SetEnvironmentVariable("CLOUD_SAVE_PATH", null);
+			if(Directory.Exists(DataFolder))
+			{
+				Directory.Delete(DataFolder, true);
+			}
 		}
 
 		/// <summary>
@@ -41,6 +57,7 @@ namespace Game.Tests
 		protected void StartGame(int frames = 10)
 		{
 			new GameObject("Initialization").AddComponent<InitializationRunner>();
+			new GameObject("SaveManager").AddComponent<SaveManager>();
 			UnityHost.Step(frames);
 		}
 
