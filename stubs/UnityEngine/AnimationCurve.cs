@@ -8,23 +8,15 @@ namespace UnityEngine
 	/// A collection of keyframes evaluated with Unity's cubic Hermite interpolation between consecutive keys.
 	/// </summary>
 	[Serializable]
-	public class AnimationCurve : IEquatable<AnimationCurve>
+	public class AnimationCurve
 	{
 		#region Fields
 
 		private List<Keyframe> m_Keys = new List<Keyframe>();
-		private WrapMode m_PreWrapMode = WrapMode.ClampForever;
-		private WrapMode m_PostWrapMode = WrapMode.ClampForever;
 
 		#endregion
 
 		#region Construction
-
-		/// <summary>Creates an animation curve from an arbitrary number of keyframes.</summary>
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			SetKeys(keys);
-		}
 
 		/// <summary>Creates an empty animation curve.</summary>
 		public AnimationCurve()
@@ -41,18 +33,6 @@ namespace UnityEngine
 			get { return m_Keys.ToArray(); }
 			set { SetKeys(value); }
 		}
-
-		/// <summary>The number of keys in the curve.</summary>
-		public int length { get { return m_Keys.Count; } }
-
-		/// <summary>Retrieves the key at <paramref name="index"/>.</summary>
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		/// <summary>The behaviour of the curve before the first keyframe.</summary>
-		public WrapMode preWrapMode { get { return m_PreWrapMode; } set { m_PreWrapMode = value; } }
-
-		/// <summary>The behaviour of the curve after the last keyframe.</summary>
-		public WrapMode postWrapMode { get { return m_PostWrapMode; } set { m_PostWrapMode = value; } }
 
 		/// <summary>Replaces the keys with <paramref name="keys"/> (null clears), sorted by time.</summary>
 		private void SetKeys(Keyframe[] keys)
@@ -87,7 +67,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Adds a new key to the curve. Returns its index, or -1 if a key already exists at that time.</summary>
-		public int AddKey(Keyframe key)
+		private int AddKey(Keyframe key)
 		{
 			int index = 0;
 			while (index < m_Keys.Count && m_Keys[index].time < key.time)
@@ -96,12 +76,6 @@ namespace UnityEngine
 				return -1;
 			m_Keys.Insert(index, key);
 			return index;
-		}
-
-		/// <summary>Removes the key at <paramref name="index"/>.</summary>
-		public void RemoveKey(int index)
-		{
-			m_Keys.RemoveAt(index);
 		}
 
 		/// <summary>Sets the tangents of the key at <paramref name="index"/> to the smooth slope through its neighbours.</summary>
@@ -153,12 +127,6 @@ namespace UnityEngine
 
 			float begin = m_Keys[0].time;
 			float end = m_Keys[count - 1].time;
-			float range = end - begin;
-
-			if (time < begin)
-				time = WrapTime(time, begin, range, m_PreWrapMode);
-			else if (time > end)
-				time = WrapTime(time, begin, range, m_PostWrapMode);
 
 			if (time <= begin)
 				return m_Keys[0].value;
@@ -170,22 +138,6 @@ namespace UnityEngine
 			while (rhsIndex < count - 1 && m_Keys[rhsIndex].time <= time)
 				rhsIndex++;
 			return HermiteInterpolate(time, m_Keys[rhsIndex - 1], m_Keys[rhsIndex]);
-		}
-
-		/// <summary>Maps a time outside [begin, begin + range] according to <paramref name="mode"/>.</summary>
-		private static float WrapTime(float time, float begin, float range, WrapMode mode)
-		{
-			if (range <= 0F)
-				return begin;
-			switch (mode)
-			{
-				case WrapMode.Loop:
-					return Mathf.Repeat(time - begin, range) + begin;
-				case WrapMode.PingPong:
-					return Mathf.PingPong(time - begin, range) + begin;
-				default:
-					return Mathf.Clamp(time, begin, begin + range);
-			}
 		}
 
 		/// <summary>Cubic Hermite interpolation between two keys using the outgoing tangent of lhs and incoming tangent of rhs.</summary>
@@ -212,44 +164,6 @@ namespace UnityEngine
 			float d = -2.0F * t3 + 3.0F * t2;
 
 			return a * lhs.value + b * m0 + c * m1 + d * rhs.value;
-		}
-
-		#endregion
-
-		#region Object overrides
-
-		/// <summary>Returns true if the other curve has the same keys and wrap modes.</summary>
-		public bool Equals(AnimationCurve other)
-		{
-			if (ReferenceEquals(other, null))
-				return false;
-			if (ReferenceEquals(this, other))
-				return true;
-			if (m_PreWrapMode != other.m_PreWrapMode || m_PostWrapMode != other.m_PostWrapMode || m_Keys.Count != other.m_Keys.Count)
-				return false;
-			for (int i = 0; i < m_Keys.Count; i++)
-			{
-				Keyframe a = m_Keys[i];
-				Keyframe b = other.m_Keys[i];
-				if (a.time != b.time || a.value != b.value || a.inTangent != b.inTangent || a.outTangent != b.outTangent)
-					return false;
-			}
-			return true;
-		}
-
-		/// <summary>Returns true if the other object is a curve with the same keys and wrap modes.</summary>
-		public override bool Equals(object o)
-		{
-			return Equals(o as AnimationCurve);
-		}
-
-		/// <summary>Hash code of the curve.</summary>
-		public override int GetHashCode()
-		{
-			int hash = m_Keys.Count;
-			for (int i = 0; i < m_Keys.Count; i++)
-				hash = hash * 31 + m_Keys[i].time.GetHashCode() ^ m_Keys[i].value.GetHashCode();
-			return hash;
 		}
 
 		#endregion

@@ -42,24 +42,6 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		/// <summary>Always false: this is not the editor.</summary>
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		/// <summary>Always Android.</summary>
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.Android; }
-		}
-
-		/// <summary>True on mobile platforms.</summary>
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
 		/// <summary>
 		/// Folder for persistent data: the UNITY_PERSISTENT_DATA_PATH environment variable, else a folder
 		/// under the system temp folder. Created if missing.
@@ -83,34 +65,10 @@ namespace UnityEngine
 			get { return EnsureFolder(Path.Combine(Path.GetTempPath(), "unity-standin", identifier, "cache")); }
 		}
 
-		/// <summary>The folder of the running assembly.</summary>
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); }
-		}
-
-		/// <summary>The StreamingAssets folder beside the running assembly.</summary>
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(dataPath, "StreamingAssets"); }
-		}
-
 		/// <summary>The application (bundle) identifier.</summary>
 		public static string identifier
 		{
 			get { return k_Identifier; }
-		}
-
-		/// <summary>The application version.</summary>
-		public static string version
-		{
-			get { return "1.0"; }
-		}
-
-		/// <summary>The engine version string.</summary>
-		public static string unityVersion
-		{
-			get { return "2019.4.0f1"; }
 		}
 
 		/// <summary>Network reachability, set by the host (UnityHost.InternetReachability).</summary>
@@ -118,12 +76,6 @@ namespace UnityEngine
 		{
 			get { return s_Reachability; }
 		}
-
-		/// <summary>Requested frame rate (-1: platform default). Stored only.</summary>
-		public static int targetFrameRate { get; set; } = -1;
-
-		/// <summary>Whether the player runs in the background. Stored only.</summary>
-		public static bool runInBackground { get; set; }
 
 		#endregion
 
@@ -133,18 +85,6 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			s_QuitRequested = true;
-		}
-
-		/// <summary>Asks the host to quit with an exit code.</summary>
-		public static void Quit(int exitCode)
-		{
-			s_QuitRequested = true;
-		}
-
-		/// <summary>Logs the URL instead of opening it.</summary>
-		public static void OpenURL(string url)
-		{
-			Debug.Log("Application.OpenURL: " + url);
 		}
 
 		#endregion
@@ -190,8 +130,6 @@ namespace UnityEngine
 			s_QuitRequested = false;
 			s_Reachability = NetworkReachability.NotReachable;
 			s_LogMessageReceived = null;
-			targetFrameRate = -1;
-			runInBackground = false;
 		}
 
 		private static string EnsureFolder(string path)

@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		private Action m_Work;
 		private bool m_IsDone;
-		private float m_Progress;
-		private bool m_AllowSceneActivation = true;
 		private Action<AsyncOperation> m_Completed;
 
 		#endregion
@@ -40,22 +38,6 @@ namespace UnityEngine
 		public bool isDone
 		{
 			get { return m_IsDone; }
-		}
-
-		/// <summary>Progress from 0 to 1 (0.9 while a scene waits for activation).</summary>
-		public float progress
-		{
-			get { return m_Progress; }
-		}
-
-		/// <summary>Priority hint (ignored by the stand-in).</summary>
-		public int priority { get; set; }
-
-		/// <summary>When false, a scene load stops at 0.9 progress until set back to true.</summary>
-		public bool allowSceneActivation
-		{
-			get { return m_AllowSceneActivation; }
-			set { m_AllowSceneActivation = value; }
 		}
 
 		#endregion
@@ -86,22 +68,10 @@ namespace UnityEngine
 
 		#region Internal
 
-		/// <summary>True when the engine may complete the operation now.</summary>
-		internal virtual bool CanComplete
-		{
-			get { return m_AllowSceneActivation; }
-		}
-
 		/// <summary>Sets the work run on completion.</summary>
 		internal void SetWork(Action work)
 		{
 			m_Work = work;
-		}
-
-		/// <summary>Marks the progress while the operation waits for activation.</summary>
-		internal void SetWaitingForActivation()
-		{
-			m_Progress = 0.9f;
 		}
 
 		/// <summary>Runs the work (once), marks the operation done and raises <see cref="completed"/>.</summary>
@@ -118,7 +88,6 @@ namespace UnityEngine
 				work();
 			}
 			m_IsDone = true;
-			m_Progress = 1f;
 			Action<AsyncOperation> handlers = m_Completed;
 			m_Completed = null;
 			if (handlers != null)

@@ -30,12 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Is the behaviour enabled and its GameObject active in the hierarchy?</summary>
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy && !IsDestroyed; }
-		}
-
 		/// <summary>The enabled flag drives the lifecycle.</summary>
 		internal override bool LifecycleEnabled
 		{

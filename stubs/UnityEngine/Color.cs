@@ -64,9 +64,6 @@ namespace UnityEngine
 		/// <summary>Solid blue. RGBA is (0, 0, 1, 1).</summary>
 		public static Color blue { get { return new Color(0F, 0F, 1F, 1F); } }
 
-		/// <summary>Completely transparent. RGBA is (0, 0, 0, 0).</summary>
-		public static Color clear { get { return new Color(0F, 0F, 0F, 0F); } }
-
 		#endregion
 
 		#region Interpolation
@@ -75,16 +72,6 @@ namespace UnityEngine
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
-			return new Color(
-				a.r + (b.r - a.r) * t,
-				a.g + (b.g - a.g) * t,
-				a.b + (b.b - a.b) * t,
-				a.a + (b.a - a.a) * t);
-		}
-
-		/// <summary>Linearly interpolates between colors <paramref name="a"/> and <paramref name="b"/> with no limit to <paramref name="t"/>.</summary>
-		public static Color LerpUnclamped(Color a, Color b, float t)
-		{
 			return new Color(
 				a.r + (b.r - a.r) * t,
 				a.g + (b.g - a.g) * t,
@@ -114,17 +101,15 @@ namespace UnityEngine
 		/// <summary>Divides every component of a color by a number.</summary>
 		public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
 
-		/// <summary>Returns true if the colors are approximately equal (compared as Vector4).</summary>
-		public static bool operator ==(Color lhs, Color rhs) { return (Vector4)lhs == (Vector4)rhs; }
+		/// <summary>Returns true if the colors are approximately equal (their squared distance is below 1e-10).</summary>
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			Color d = lhs - rhs;
+			return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944E-11F;
+		}
 
 		/// <summary>Returns true if the colors are not approximately equal.</summary>
 		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
-
-		/// <summary>Converts a Color to a Vector4 (r, g, b, a).</summary>
-		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-
-		/// <summary>Converts a Vector4 (x, y, z, w) to a Color.</summary>
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
 		#endregion
 
@@ -142,7 +127,7 @@ namespace UnityEngine
 		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
 
 		/// <summary>Hash code of the color.</summary>
-		public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
+		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
 
 		/// <summary>Returns a formatted string like "RGBA(1.000, 1.000, 1.000, 1.000)".</summary>
 		public override string ToString() { return ToString(null, null); }

@@ -9,37 +9,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		#region Fields
-
-		/// <summary>The name of the context menu item.</summary>
-		public readonly string menuItem;
-
-		/// <summary>Whether this is a validate function.</summary>
-		public readonly bool validate;
-
-		/// <summary>Priority used to override the ordering of the menu items.</summary>
-		public readonly int priority;
-
-		#endregion
-
 		#region Construction
 
 		/// <summary>Creates a context menu item.</summary>
-		public ContextMenu(string itemName) : this(itemName, false)
+		public ContextMenu(string itemName)
 		{
-		}
-
-		/// <summary>Creates a context menu item or its validate function.</summary>
-		public ContextMenu(string itemName, bool isValidateFunction) : this(itemName, isValidateFunction, 1000000)
-		{
-		}
-
-		/// <summary>Creates a context menu item or its validate function with a priority.</summary>
-		public ContextMenu(string itemName, bool isValidateFunction, int priority)
-		{
-			menuItem = itemName;
-			validate = isValidateFunction;
-			this.priority = priority;
 		}
 
 		#endregion

@@ -16,7 +16,6 @@ namespace UnityEngine
 		private const int k_WaitFrame = 0;
 		private const int k_WaitSeconds = 1;
 		private const int k_WaitEndOfFrame = 2;
-		private const int k_WaitFixedUpdate = 3;
 		private const int k_WaitCoroutine = 4;
 		private const int k_WaitOperation = 5;
 
@@ -82,12 +81,6 @@ namespace UnityEngine
 			get { return m_WaitKind == k_WaitEndOfFrame; }
 		}
 
-		/// <summary>True when waiting for a fixed step.</summary>
-		internal bool WaitsForFixedUpdate
-		{
-			get { return m_WaitKind == k_WaitFixedUpdate; }
-		}
-
 		/// <summary>The coroutine this one waits on, if any.</summary>
 		internal Coroutine WaitedCoroutine
 		{
@@ -124,12 +117,6 @@ namespace UnityEngine
 		internal bool IsReadyAtEndOfFrame()
 		{
 			return !m_Done && !m_Running && m_WaitKind == k_WaitEndOfFrame && EngineLoop.StepIndex >= m_TargetStep;
-		}
-
-		/// <summary>Is the coroutine waiting for this fixed step?</summary>
-		internal bool IsReadyAfterFixedUpdate()
-		{
-			return !m_Done && !m_Running && m_WaitKind == k_WaitFixedUpdate && EngineLoop.StepIndex >= m_TargetStep;
 		}
 
 		/// <summary>Runs the coroutine up to its next yield (or its end).</summary>
@@ -215,11 +202,6 @@ namespace UnityEngine
 			{
 				m_WaitKind = k_WaitEndOfFrame;
 				m_TargetStep = EngineLoop.EndOfFrameStepForNewWaits();
-			}
-			else if (instruction is WaitForFixedUpdate)
-			{
-				m_WaitKind = k_WaitFixedUpdate;
-				m_TargetStep = EngineLoop.StepIndex + 1;
 			}
 			else if (instruction is Coroutine other)
 			{

@@ -33,12 +33,6 @@ namespace UnityEngine
 			get { return s_StepIndex; }
 		}
 
-		/// <summary>True while a frame step runs.</summary>
-		public static bool InStep
-		{
-			get { return s_InStep; }
-		}
-
 		#endregion
 
 		#region Frame
@@ -135,14 +129,6 @@ namespace UnityEngine
 		private static void RunFixedUpdatePass()
 		{
 			RunBehaviourPass("FixedUpdate");
-			foreach (Coroutine coroutine in s_Coroutines.ToArray())
-			{
-				if (coroutine.IsReadyAfterFixedUpdate())
-				{
-					coroutine.Resume();
-				}
-			}
-			s_Coroutines.RemoveAll(c => c.IsDone);
 		}
 
 		private static void RunCoroutinePass()
@@ -218,11 +204,6 @@ namespace UnityEngine
 			{
 				if (!s_PendingOperations.Contains(operation))
 				{
-					continue;
-				}
-				if (!operation.CanComplete)
-				{
-					operation.SetWaitingForActivation();
 					continue;
 				}
 				s_PendingOperations.Remove(operation);

@@ -435,39 +435,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Returns the first active GameObject with the tag, or null.</summary>
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		/// <summary>Returns the first active GameObject with the tag, or null.</summary>
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		/// <summary>Returns every active GameObject with the tag.</summary>
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> results = new List<GameObject>();
-			foreach (SceneData scene in SceneManager.AllLoadedScenes())
-			{
-				foreach (GameObject root in scene.Roots.ToArray())
-				{
-					foreach (GameObject candidate in root.Hierarchy(false))
-					{
-						if (candidate.m_Tag == tag)
-						{
-							results.Add(candidate);
-						}
-					}
-				}
-			}
-			return results.ToArray();
-		}
-
 		#endregion
 
 		#region Internal

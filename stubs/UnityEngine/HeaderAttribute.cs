@@ -9,19 +9,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		#region Fields
-
-		/// <summary>The header text.</summary>
-		public readonly string header;
-
-		#endregion
-
 		#region Construction
 
 		/// <summary>Adds a header above some fields in the Inspector.</summary>
 		public HeaderAttribute(string header)
 		{
-			this.header = header;
 		}
 
 		#endregion

@@ -22,9 +22,6 @@ namespace UnityEngine
 		/// <summary>A tiny floating point value (the smallest positive denormal float, as on desktop Unity).</summary>
 		public static readonly float Epsilon = float.Epsilon;
 
-		/// <summary>A representation of positive infinity.</summary>
-		public const float Infinity = float.PositiveInfinity;
-
 		/// <summary>A representation of negative infinity.</summary>
 		public const float NegativeInfinity = float.NegativeInfinity;
 
@@ -40,12 +37,6 @@ namespace UnityEngine
 
 		/// <summary>Returns the arc-sine of <paramref name="f"/>, in radians.</summary>
 		public static float Asin(float f) { return (float)Math.Asin(f); }
-
-		/// <summary>Returns the arc-cosine of <paramref name="f"/>, in radians.</summary>
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-
-		/// <summary>Returns the angle in radians whose tangent is y/x.</summary>
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 
 		/// <summary>Returns the square root of <paramref name="f"/>.</summary>
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
@@ -143,15 +134,6 @@ namespace UnityEngine
 		#region Rounding
 
 		/// <summary>Returns the largest integer smaller than or equal to <paramref name="f"/>.</summary>
-		public static float Floor(float f) { return (float)Math.Floor(f); }
-
-		/// <summary>Returns the smallest integer greater than or equal to <paramref name="f"/>.</summary>
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-
-		/// <summary>Returns <paramref name="f"/> rounded to the nearest integer (halves round to even, as in Unity).</summary>
-		public static float Round(float f) { return (float)Math.Round(f); }
-
-		/// <summary>Returns the largest integer smaller than or equal to <paramref name="f"/>.</summary>
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
 		/// <summary>Returns the smallest integer greater than or equal to <paramref name="f"/>.</summary>
@@ -196,30 +178,6 @@ namespace UnityEngine
 
 		/// <summary>Linearly interpolates between <paramref name="a"/> and <paramref name="b"/>; <paramref name="t"/> is clamped to [0, 1].</summary>
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
-		/// <summary>Linearly interpolates between <paramref name="a"/> and <paramref name="b"/> with no limit to <paramref name="t"/>.</summary>
-		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-
-		/// <summary>Returns the clamped fraction of <paramref name="value"/> between <paramref name="a"/> and <paramref name="b"/>.</summary>
-		public static float InverseLerp(float a, float b, float value)
-		{
-			if (a != b)
-				return Clamp01((value - a) / (b - a));
-			return 0.0f;
-		}
-
-		/// <summary>Loops <paramref name="t"/> so that it is never larger than <paramref name="length"/> and never smaller than 0.</summary>
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - Floor(t / length) * length, 0.0f, length);
-		}
-
-		/// <summary>Ping-pongs <paramref name="t"/> so that it is never larger than <paramref name="length"/> and never smaller than 0.</summary>
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2F);
-			return length - Abs(t - length);
-		}
 
 		#endregion
 

@@ -112,28 +112,6 @@ namespace UnityEngine
 			EngineLoop.AddInvoke(new InvokeCall(this, methodName, Time.time + Math.Max(0f, time), -1f));
 		}
 
-		/// <summary>Calls the method after <paramref name="time"/> seconds, then every <paramref name="repeatRate"/> seconds.</summary>
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			if (repeatRate <= 0.00001f && repeatRate != 0f)
-			{
-				throw new UnityException("Invoke repeat rate has to be larger than 0.00001F");
-			}
-			EngineLoop.AddInvoke(new InvokeCall(this, methodName, Time.time + Math.Max(0f, time), repeatRate));
-		}
-
-		/// <summary>Cancels every Invoke on this behaviour.</summary>
-		public void CancelInvoke()
-		{
-			EngineLoop.CancelInvokes(this, null);
-		}
-
-		/// <summary>Cancels every Invoke of the given method on this behaviour.</summary>
-		public void CancelInvoke(string methodName)
-		{
-			EngineLoop.CancelInvokes(this, methodName);
-		}
-
 		/// <summary>Is any Invoke pending on this behaviour?</summary>
 		public bool IsInvoking()
 		{
@@ -149,12 +127,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Logging
-
-		/// <summary>Logs a message (same as Debug.Log).</summary>
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 
 		#endregion
 

@@ -200,22 +200,6 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
 
-		/// <summary>Destroys the object immediately.</summary>
-		public static void DestroyImmediate(Object obj)
-		{
-			DestroyImmediate(obj, false);
-		}
-
-		/// <summary>Destroys the object immediately.</summary>
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			if (obj == null)
-			{
-				return;
-			}
-			EngineLoop.DestroyNow(obj);
-		}
-
 		/// <summary>Keeps the root GameObject (of the object) alive when scenes are unloaded.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{

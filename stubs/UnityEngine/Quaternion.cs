@@ -210,27 +210,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(c.x, c.y, c.z, 1F + dot));
 		}
 
-		/// <summary>Creates a rotation with the specified forward direction and the world up direction.</summary>
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		/// <summary>Creates a rotation with the specified <paramref name="forward"/> and <paramref name="upwards"/> directions.</summary>
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude == 0F)
-				return identity;
-
-			Vector3 r = Vector3.Cross(upwards, f);
-			if (r.sqrMagnitude < 1e-12F)
-			{
-				// Up is parallel to forward: fall back to the shortest rotation from the z axis.
-				return FromToRotation(Vector3.forward, f);
-			}
-			r = r.normalized;
-			Vector3 u = Vector3.Cross(f, r);
-			return FromRotationMatrix(r.x, u.x, f.x, r.y, u.y, f.y, r.z, u.z, f.z);
-		}
-
 		/// <summary>Builds a unit quaternion from the 3x3 rotation matrix given row by row.</summary>
 		internal static Quaternion FromRotationMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)
 		{

@@ -27,7 +27,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Initializes the random number generator state with <paramref name="seed"/>.</summary>
-		public static void InitState(int seed)
+		private static void InitState(int seed)
 		{
 			m_S0 = (uint)seed;
 			m_S1 = m_S0 * 1812433253U + 1U;
@@ -89,40 +89,6 @@ namespace UnityEngine
 				return minInclusive - (int)(NextUInt() % dif);
 			}
 			return minInclusive;
-		}
-
-		/// <summary>Returns a random point on the surface of a sphere with radius 1.</summary>
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = RangedFloat(-1.0F, 1.0F);
-				float a = RangedFloat(0.0F, 2.0F * Mathf.PI);
-				float r = Mathf.Sqrt(1.0F - z * z);
-				return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
-			}
-		}
-
-		/// <summary>Returns a random point inside or on a sphere with radius 1.</summary>
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 direction = onUnitSphere;
-				float length = Mathf.Pow(NextFloat01(), 1.0F / 3.0F);
-				return direction * length;
-			}
-		}
-
-		/// <summary>Returns a random point inside or on a circle with radius 1.</summary>
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float theta = RangedFloat(0.0F, 2.0F * Mathf.PI);
-				float radius = Mathf.Sqrt(RangedFloat(0.0F, 1.0F));
-				return new Vector2(radius * Mathf.Cos(theta), radius * Mathf.Sin(theta));
-			}
 		}
 
 		#endregion

@@ -65,55 +65,6 @@ namespace UnityEngine
 			return loaded;
 		}
 
-		/// <summary>Loads every asset of type T in the folder at the path.</summary>
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			List<T> results = new List<T>();
-			foreach (Object asset in LoadAll(path, typeof(T)))
-			{
-				results.Add((T)asset);
-			}
-			return results.ToArray();
-		}
-
-		/// <summary>Loads every asset in the folder at the path.</summary>
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
-		/// <summary>Loads every asset of the given type in the folder at the path.</summary>
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> results = new List<Object>();
-			string folder = FindFolder(Root, (path ?? string.Empty).Replace('\\', '/').Trim('/'));
-			if (folder == null)
-			{
-				return results.ToArray();
-			}
-			string relativeFolder = Path.GetRelativePath(Root, folder).Replace('\\', '/');
-			HashSet<string> seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-			foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-			{
-				if (file.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
-				{
-					continue;
-				}
-				string relative = Path.GetRelativePath(Root, file).Replace('\\', '/');
-				string withoutExtension = relative.Substring(0, relative.Length - Path.GetExtension(relative).Length);
-				if (!seen.Add(withoutExtension))
-				{
-					continue;
-				}
-				Object asset = Load(withoutExtension, systemTypeInstance);
-				if (asset != null)
-				{
-					results.Add(asset);
-				}
-			}
-			return results.ToArray();
-		}
-
 		/// <summary>Loads the asset on the next frame step (or at once when <see cref="ResourceRequest.asset"/> is read).</summary>
 		public static ResourceRequest LoadAsync(string path)
 		{

@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine: screen size and orientation (plain state).
 namespace UnityEngine
 {
-	/// <summary>Screen information; plain state a host may change (defaults: 1920x1080 landscape, 326 dpi).</summary>
+	/// <summary>Screen information; plain state a host may change (default: 1920x1080).</summary>
 	public class Screen
 	{
 		#region Properties
@@ -12,15 +12,6 @@ namespace UnityEngine
 		/// <summary>Screen height in pixels.</summary>
 		public static int height { get; internal set; } = 1080;
 
-		/// <summary>Screen density in dots per inch.</summary>
-		public static float dpi { get; internal set; } = 326f;
-
-		/// <summary>The screen orientation.</summary>
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
-		/// <summary>Idle timeout setting (stored only).</summary>
-		public static int sleepTimeout { get; set; } = -2;
-
 		#endregion
 
 		#region Internal
@@ -30,9 +21,6 @@ namespace UnityEngine
 		{
 			width = 1920;
 			height = 1080;
-			dpi = 326f;
-			orientation = ScreenOrientation.LandscapeLeft;
-			sleepTimeout = -2;
 		}
 
 		#endregion

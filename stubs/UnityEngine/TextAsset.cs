@@ -14,17 +14,6 @@ namespace UnityEngine
 
 		#region Construction
 
-		/// <summary>Creates an empty text asset.</summary>
-		public TextAsset() : this(string.Empty)
-		{
-		}
-
-		/// <summary>Creates a text asset holding the given text.</summary>
-		public TextAsset(string text)
-		{
-			m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
-		}
-
 		/// <summary>Creates a text asset from raw bytes.</summary>
 		internal TextAsset(byte[] bytes, string assetName)
 		{
@@ -44,18 +33,6 @@ namespace UnityEngine
 				int offset = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
 				return Encoding.UTF8.GetString(m_Bytes, offset, m_Bytes.Length - offset);
 			}
-		}
-
-		/// <summary>The raw content.</summary>
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
-		}
-
-		/// <summary>Content size in bytes.</summary>
-		public long dataSize
-		{
-			get { return m_Bytes.LongLength; }
 		}
 
 		#endregion

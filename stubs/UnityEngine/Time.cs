@@ -13,14 +13,11 @@ namespace UnityEngine
 		private static float s_DeltaTime;
 		private static float s_UnscaledDeltaTime;
 		private static double s_Time;
-		private static double s_UnscaledTime;
 		private static double s_Realtime;
 		private static double s_FixedTime;
 		private static double s_LevelLoadTime;
 		private static float s_TimeScale = 1f;
 		private static float s_FixedDeltaTime = 0.02f;
-		private static float s_MaximumDeltaTime = 1f / 3f;
-		private static float s_SmoothDeltaTime;
 		private static int s_FrameCount;
 		private static bool s_InFixedStep;
 
@@ -40,40 +37,16 @@ namespace UnityEngine
 			get { return s_UnscaledDeltaTime; }
 		}
 
-		/// <summary>Smoothed scaled delta time.</summary>
-		public static float smoothDeltaTime
-		{
-			get { return s_SmoothDeltaTime; }
-		}
-
 		/// <summary>Scaled time at the start of this frame (fixedTime inside FixedUpdate).</summary>
 		public static float time
 		{
 			get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); }
 		}
 
-		/// <summary>Scaled time of the latest fixed step.</summary>
-		public static float fixedTime
-		{
-			get { return (float)s_FixedTime; }
-		}
-
-		/// <summary>Unscaled time at the start of this frame.</summary>
-		public static float unscaledTime
-		{
-			get { return (float)s_UnscaledTime; }
-		}
-
 		/// <summary>Simulated real time since startup (advanced by each host step).</summary>
 		public static float realtimeSinceStartup
 		{
 			get { return (float)s_Realtime; }
-		}
-
-		/// <summary>Simulated real time since startup, as a double.</summary>
-		public static double realtimeSinceStartupAsDouble
-		{
-			get { return s_Realtime; }
 		}
 
 		/// <summary>Scaled time since the last scene was loaded in Single mode.</summary>
@@ -104,23 +77,10 @@ namespace UnityEngine
 			set { s_FixedDeltaTime = Math.Max(0.0001f, value); }
 		}
 
-		/// <summary>Largest number of scaled seconds a frame may cover for fixed steps.</summary>
-		public static float maximumDeltaTime
-		{
-			get { return s_MaximumDeltaTime; }
-			set { s_MaximumDeltaTime = value; }
-		}
-
 		/// <summary>Number of frames stepped so far.</summary>
 		public static int frameCount
 		{
 			get { return s_FrameCount; }
-		}
-
-		/// <summary>True while FixedUpdate runs.</summary>
-		public static bool inFixedTimeStep
-		{
-			get { return s_InFixedStep; }
 		}
 
 		#endregion
@@ -136,9 +96,7 @@ namespace UnityEngine
 			}
 			s_UnscaledDeltaTime = unscaledDelta;
 			s_DeltaTime = unscaledDelta * s_TimeScale;
-			s_SmoothDeltaTime = s_FrameCount == 0 ? s_DeltaTime : s_SmoothDeltaTime + (s_DeltaTime - s_SmoothDeltaTime) * 0.2f;
 			s_Time += s_DeltaTime;
-			s_UnscaledTime += unscaledDelta;
 			s_Realtime += unscaledDelta;
 		}
 
@@ -178,15 +136,12 @@ namespace UnityEngine
 		{
 			s_DeltaTime = 0f;
 			s_UnscaledDeltaTime = 0f;
-			s_SmoothDeltaTime = 0f;
 			s_Time = 0;
-			s_UnscaledTime = 0;
 			s_Realtime = 0;
 			s_FixedTime = 0;
 			s_LevelLoadTime = 0;
 			s_TimeScale = 1f;
 			s_FixedDeltaTime = 0.02f;
-			s_MaximumDeltaTime = 1f / 3f;
 			s_FrameCount = 0;
 			s_InFixedStep = false;
 		}

@@ -9,19 +9,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public class TooltipAttribute : PropertyAttribute
 	{
-		#region Fields
-
-		/// <summary>The tooltip text.</summary>
-		public readonly string tooltip;
-
-		#endregion
-
 		#region Construction
 
 		/// <summary>Specifies a tooltip for a field.</summary>
 		public TooltipAttribute(string tooltip)
 		{
-			this.tooltip = tooltip;
 		}
 
 		#endregion

@@ -142,14 +142,8 @@ namespace UnityEngine
 			get { return m_Children.Count; }
 		}
 
-		/// <summary>Sets the parent, keeping the world position, rotation and scale.</summary>
-		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
-		}
-
 		/// <summary>Sets the parent; with <paramref name="worldPositionStays"/> the world values are kept.</summary>
-		public void SetParent(Transform parent, bool worldPositionStays)
+		private void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == m_Parent || IsDestroyed)
 			{
@@ -228,7 +222,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Is this transform <paramref name="parent"/> or one of its descendants?</summary>
-		public bool IsChildOf(Transform parent)
+		private bool IsChildOf(Transform parent)
 		{
 			if (parent == null)
 			{
@@ -244,117 +238,12 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>Index among its siblings (or among the scene roots).</summary>
-		public int GetSiblingIndex()
-		{
-			return Siblings().IndexOf(this);
-		}
-
-		/// <summary>Moves the transform to the index among its siblings.</summary>
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent != null)
-			{
-				m_Parent.m_Children.Remove(this);
-				m_Parent.m_Children.Insert(Clamp(index, m_Parent.m_Children.Count), this);
-			}
-			else if (gameObject.SceneData != null)
-			{
-				List<GameObject> roots = gameObject.SceneData.Roots;
-				roots.Remove(gameObject);
-				roots.Insert(Clamp(index, roots.Count), gameObject);
-			}
-		}
-
-		/// <summary>Moves the transform to the start of its siblings.</summary>
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		/// <summary>Moves the transform to the end of its siblings.</summary>
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		/// <summary>Unparents all children (they keep their world values).</summary>
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
 		/// <summary>Enumerates the children (live, by index, like Unity).</summary>
 		public IEnumerator GetEnumerator()
 		{
 			for (int i = 0; i < m_Children.Count; i++)
 			{
 				yield return m_Children[i];
-			}
-		}
-
-		#endregion
-
-		#region Movement
-
-		/// <summary>Moves the transform in its own space.</summary>
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		/// <summary>Moves the transform in the given space.</summary>
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = relativeTo == Space.World ? position + translation : position + TransformDirection(translation);
-		}
-
-		/// <summary>Moves the transform in its own space.</summary>
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		/// <summary>Rotates by Euler angles in its own space.</summary>
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		/// <summary>Rotates by Euler angles in the given space.</summary>
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion delta = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				m_LocalRotation = m_LocalRotation * delta;
-			}
-			else
-			{
-				rotation = delta * rotation;
-			}
-		}
-
-		/// <summary>Rotates by Euler angles in its own space.</summary>
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		}
-
-		/// <summary>Rotates around an axis.</summary>
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			Quaternion delta = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-			{
-				m_LocalRotation = m_LocalRotation * delta;
-			}
-			else
-			{
-				rotation = delta * rotation;
 			}
 		}
 
@@ -369,48 +258,12 @@ namespace UnityEngine
 			return m_Parent == null ? inParent : m_Parent.TransformPoint(inParent);
 		}
 
-		/// <summary>Local point to world space.</summary>
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		/// <summary>World point to local space.</summary>
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 inParent = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
 			Vector3 unrotated = Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition);
 			return Vector3.Scale(InverseScale(m_LocalScale), unrotated);
-		}
-
-		/// <summary>World point to local space.</summary>
-		public Vector3 InverseTransformPoint(float x, float y, float z)
-		{
-			return InverseTransformPoint(new Vector3(x, y, z));
-		}
-
-		/// <summary>Local direction to world space (rotation only).</summary>
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		/// <summary>World direction to local space (rotation only).</summary>
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		/// <summary>Local vector to world space (rotation and scale).</summary>
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return TransformPoint(vector) - TransformPoint(Vector3.zero);
-		}
-
-		/// <summary>World vector to local space (rotation and scale).</summary>
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
 		}
 
 		#endregion
@@ -497,28 +350,6 @@ namespace UnityEngine
 			m_LocalPosition = source.m_LocalPosition;
 			m_LocalRotation = source.m_LocalRotation;
 			m_LocalScale = source.m_LocalScale;
-		}
-
-		private List<Transform> Siblings()
-		{
-			if (m_Parent != null)
-			{
-				return m_Parent.m_Children;
-			}
-			List<Transform> roots = new List<Transform>();
-			if (gameObject.SceneData != null)
-			{
-				foreach (GameObject root in gameObject.SceneData.Roots)
-				{
-					roots.Add(root.transform);
-				}
-			}
-			return roots;
-		}
-
-		private static int Clamp(int index, int count)
-		{
-			return index < 0 ? 0 : index > count ? count : index;
 		}
 
 		private static float SafeDivide(float a, float b)

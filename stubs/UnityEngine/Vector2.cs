@@ -35,7 +35,6 @@ namespace UnityEngine
 		private static readonly Vector2 m_One = new Vector2(1F, 1F);
 		private static readonly Vector2 m_Up = new Vector2(0F, 1F);
 		private static readonly Vector2 m_Down = new Vector2(0F, -1F);
-		private static readonly Vector2 m_Left = new Vector2(-1F, 0F);
 		private static readonly Vector2 m_Right = new Vector2(1F, 0F);
 
 		/// <summary>Shorthand for Vector2(0, 0).</summary>
@@ -49,9 +48,6 @@ namespace UnityEngine
 
 		/// <summary>Shorthand for Vector2(0, -1).</summary>
 		public static Vector2 down { get { return m_Down; } }
-
-		/// <summary>Shorthand for Vector2(-1, 0).</summary>
-		public static Vector2 left { get { return m_Left; } }
 
 		/// <summary>Shorthand for Vector2(1, 0).</summary>
 		public static Vector2 right { get { return m_Right; } }
@@ -161,22 +157,6 @@ namespace UnityEngine
 			float sign = Mathf.Sign(from.x * to.y - from.y * to.x);
 			return unsignedAngle * sign;
 		}
-
-		/// <summary>Linearly interpolates between vectors <paramref name="a"/> and <paramref name="b"/>; <paramref name="t"/> is clamped to [0, 1].</summary>
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		/// <summary>Linearly interpolates between vectors <paramref name="a"/> and <paramref name="b"/> with no limit to <paramref name="t"/>.</summary>
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-		{
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		/// <summary>Multiplies two vectors component-wise.</summary>
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
 		#endregion
 

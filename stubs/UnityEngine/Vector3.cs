@@ -38,7 +38,6 @@ namespace UnityEngine
 		private static readonly Vector3 m_One = new Vector3(1F, 1F, 1F);
 		private static readonly Vector3 m_Up = new Vector3(0F, 1F, 0F);
 		private static readonly Vector3 m_Down = new Vector3(0F, -1F, 0F);
-		private static readonly Vector3 m_Left = new Vector3(-1F, 0F, 0F);
 		private static readonly Vector3 m_Right = new Vector3(1F, 0F, 0F);
 		private static readonly Vector3 m_Forward = new Vector3(0F, 0F, 1F);
 		private static readonly Vector3 m_Back = new Vector3(0F, 0F, -1F);
@@ -54,9 +53,6 @@ namespace UnityEngine
 
 		/// <summary>Shorthand for Vector3(0, -1, 0).</summary>
 		public static Vector3 down { get { return m_Down; } }
-
-		/// <summary>Shorthand for Vector3(-1, 0, 0).</summary>
-		public static Vector3 left { get { return m_Left; } }
 
 		/// <summary>Shorthand for Vector3(1, 0, 0).</summary>
 		public static Vector3 right { get { return m_Right; } }
@@ -148,9 +144,6 @@ namespace UnityEngine
 			return zero;
 		}
 
-		/// <summary>Returns the length of <paramref name="vector"/>.</summary>
-		public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-
 		#endregion
 
 		#region Static methods
@@ -159,12 +152,6 @@ namespace UnityEngine
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		/// <summary>Linearly interpolates between two points with no limit to <paramref name="t"/>.</summary>
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
@@ -198,17 +185,6 @@ namespace UnityEngine
 				lhs.y * rhs.z - lhs.z * rhs.y,
 				lhs.z * rhs.x - lhs.x * rhs.z,
 				lhs.x * rhs.y - lhs.y * rhs.x);
-		}
-
-		/// <summary>Returns the unsigned angle in degrees between <paramref name="from"/> and <paramref name="to"/>.</summary>
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < kEpsilonNormalSqrt)
-				return 0F;
-
-			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1F, 1F);
-			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
 		}
 
 		/// <summary>Returns a vector made from the smallest components of two vectors.</summary>

@@ -39,52 +39,12 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Raised after a scene has been loaded.</summary>
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-		/// <summary>Raised after a scene has been unloaded.</summary>
-		public static event UnityAction<Scene> sceneUnloaded;
-
-		/// <summary>Raised when the active scene changes (previous, new).</summary>
-		public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-		#endregion
-
-		#region Properties
-
-		/// <summary>Number of loaded scenes.</summary>
-		public static int sceneCount
-		{
-			get { return s_Loaded.Count; }
-		}
-
-		/// <summary>Number of scenes in the build settings (the boot scene only).</summary>
-		public static int sceneCountInBuildSettings
-		{
-			get { return 1; }
-		}
-
 		#endregion
 
 		#region Queries
 
-		/// <summary>Returns the active scene.</summary>
-		public static Scene GetActiveScene()
-		{
-			return new Scene(s_Active.Handle);
-		}
-
-		/// <summary>Makes a loaded scene the active one.</summary>
-		public static bool SetActiveScene(Scene scene)
-		{
-			SceneData data = FindData(scene.handle);
-			if (data == null || !data.IsLoaded || data == s_DontDestroyOnLoad)
-			{
-				throw new ArgumentException("SceneManager.SetActiveScene failed; scene '" + scene.name + "' is not loaded and therefore cannot be set active");
-			}
-			ChangeActive(data);
-			return true;
-		}
-
 		/// <summary>Returns a loaded scene by name (invalid scene if none).</summary>
-		public static Scene GetSceneByName(string name)
+		private static Scene GetSceneByName(string name)
 		{
 			foreach (SceneData data in s_Loaded)
 			{
@@ -94,29 +54,6 @@ namespace UnityEngine.SceneManagement
 				}
 			}
 			return default(Scene);
-		}
-
-		/// <summary>Returns a loaded scene by build index (invalid scene if none).</summary>
-		public static Scene GetSceneByBuildIndex(int buildIndex)
-		{
-			foreach (SceneData data in s_Loaded)
-			{
-				if (data.BuildIndex == buildIndex)
-				{
-					return new Scene(data.Handle);
-				}
-			}
-			return default(Scene);
-		}
-
-		/// <summary>Returns the loaded scene at the index.</summary>
-		public static Scene GetSceneAt(int index)
-		{
-			if (index < 0 || index >= s_Loaded.Count)
-			{
-				throw new ArgumentException("Invalid scene index: " + index);
-			}
-			return new Scene(s_Loaded[index].Handle);
 		}
 
 		#endregion
@@ -138,28 +75,10 @@ namespace UnityEngine.SceneManagement
 			return new Scene(created.Handle);
 		}
 
-		/// <summary>Loads the scene at once (Single unloads the other scenes first).</summary>
-		public static void LoadScene(string sceneName)
-		{
-			LoadScene(sceneName, LoadSceneMode.Single);
-		}
-
 		/// <summary>Loads the scene at once.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
 			DoLoad(sceneName, BuildIndexOf(sceneName), mode);
-		}
-
-		/// <summary>Loads the scene with the build index at once.</summary>
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			DoLoad(NameOfBuildIndex(sceneBuildIndex), sceneBuildIndex, mode);
-		}
-
-		/// <summary>Loads the scene on the next frame step.</summary>
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
 		}
 
 		/// <summary>Loads the scene on the next frame step.</summary>
@@ -169,22 +88,10 @@ namespace UnityEngine.SceneManagement
 			return QueueLoad(sceneName, buildIndex, mode);
 		}
 
-		/// <summary>Loads the scene with the build index on the next frame step.</summary>
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			return QueueLoad(NameOfBuildIndex(sceneBuildIndex), sceneBuildIndex, mode);
-		}
-
 		/// <summary>Unloads the loaded scene with that name on the next frame step.</summary>
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
 			return UnloadSceneAsync(GetSceneByName(sceneName));
-		}
-
-		/// <summary>Unloads the loaded scene with that build index on the next frame step.</summary>
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-		{
-			return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
 		}
 
 		/// <summary>Unloads the scene on the next frame step (its objects are destroyed then).</summary>
@@ -225,25 +132,6 @@ namespace UnityEngine.SceneManagement
 			});
 			EngineLoop.QueueOperation(operation);
 			return operation;
-		}
-
-		/// <summary>Moves a root GameObject to another loaded scene.</summary>
-		public static void MoveGameObjectToScene(GameObject go, Scene scene)
-		{
-			SceneData data = FindData(scene.handle);
-			if (go == null || data == null || !data.IsLoaded)
-			{
-				throw new ArgumentException("MoveGameObjectToScene: the GameObject or the scene is invalid.");
-			}
-			if (go.transform.parent != null)
-			{
-				throw new ArgumentException("Gameobject is not a root in a scene");
-			}
-			if (go.SceneData != null)
-			{
-				go.SceneData.Roots.Remove(go);
-			}
-			data.AddRoot(go);
 		}
 
 		#endregion
@@ -297,8 +185,6 @@ namespace UnityEngine.SceneManagement
 			s_Active = NewScene(k_BootSceneName, 0);
 			s_Loaded.Add(s_Active);
 			sceneLoaded = null;
-			sceneUnloaded = null;
-			activeSceneChanged = null;
 		}
 
 		private static AsyncOperation QueueLoad(string sceneName, int buildIndex, LoadSceneMode mode)
@@ -327,22 +213,11 @@ namespace UnityEngine.SceneManagement
 			return sceneName == k_BootSceneName ? 0 : -1;
 		}
 
-		private static string NameOfBuildIndex(int buildIndex)
-		{
-			if (buildIndex != 0)
-			{
-				throw new ArgumentException("Scene with build index " + buildIndex + " couldn't be loaded because it has not been added to the build settings.");
-			}
-			return k_BootSceneName;
-		}
-
 		private static void DoLoad(string sceneName, int buildIndex, LoadSceneMode mode)
 		{
 			SceneData loaded = NewScene(sceneName, buildIndex);
 			if (mode == LoadSceneMode.Single)
 			{
-				SceneData previousActive = s_Active;
-				Scene previousScene = new Scene(previousActive.Handle);
 				s_Loaded.Add(loaded);
 				s_Active = loaded;
 				SceneData previousOverride = s_NewObjectsOverride;
@@ -362,7 +237,6 @@ namespace UnityEngine.SceneManagement
 					s_NewObjectsOverride = previousOverride;
 				}
 				Time.MarkLevelLoaded();
-				RaiseActiveSceneChanged(previousScene, new Scene(loaded.Handle));
 			}
 			else
 			{
@@ -385,56 +259,9 @@ namespace UnityEngine.SceneManagement
 			s_Loaded.Remove(data);
 			if (s_Active == data && s_Loaded.Count > 0)
 			{
-				ChangeActive(s_Loaded[0]);
-			}
-			Scene scene = new Scene(data.Handle);
-			UnityAction<Scene> handlers = sceneUnloaded;
-			if (handlers != null)
-			{
-				foreach (UnityAction<Scene> handler in handlers.GetInvocationList())
-				{
-					try
-					{
-						handler(scene);
-					}
-					catch (Exception exception)
-					{
-						Debug.LogException(exception);
-					}
-				}
+				s_Active = s_Loaded[0];
 			}
 			s_Table.Remove(data.Handle);
-		}
-
-		private static void ChangeActive(SceneData data)
-		{
-			if (s_Active == data)
-			{
-				return;
-			}
-			Scene previous = s_Active != null ? new Scene(s_Active.Handle) : default(Scene);
-			s_Active = data;
-			RaiseActiveSceneChanged(previous, new Scene(data.Handle));
-		}
-
-		private static void RaiseActiveSceneChanged(Scene previous, Scene current)
-		{
-			UnityAction<Scene, Scene> handlers = activeSceneChanged;
-			if (handlers == null)
-			{
-				return;
-			}
-			foreach (UnityAction<Scene, Scene> handler in handlers.GetInvocationList())
-			{
-				try
-				{
-					handler(previous, current);
-				}
-				catch (Exception exception)
-				{
-					Debug.LogException(exception);
-				}
-			}
 		}
 
 		private static void RaiseSceneLoaded(SceneData data, LoadSceneMode mode)

@@ -9,30 +9,11 @@ namespace UnityEngine.Timeline
 	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
 	public class TrackClipTypeAttribute : Attribute
 	{
-		#region Fields
-
-		/// <summary>The type of the clip class associated with this track.</summary>
-		public readonly Type inspectedType;
-
-		/// <summary>Whether to allow automatic creation of these types.</summary>
-		public readonly bool allowAutoCreate;
-
-		#endregion
-
 		#region Construction
 
-		/// <summary>Specifies the clip type, allowing automatic creation.</summary>
+		/// <summary>Specifies the clip type.</summary>
 		public TrackClipTypeAttribute(Type clipClass)
 		{
-			inspectedType = clipClass;
-			allowAutoCreate = true;
-		}
-
-		/// <summary>Specifies the clip type and whether it can be created automatically.</summary>
-		public TrackClipTypeAttribute(Type clipClass, bool allowAutoCreate)
-		{
-			inspectedType = clipClass;
-			this.allowAutoCreate = allowAutoCreate;
 		}
 
 		#endregion
