@@ -25,6 +25,10 @@ namespace Player
 			// The boot scene also holds the save manager's object, which SaveManager.Instance looks up by name: the parts
 			// run after the scene loads (ValidatedTime) save only once it exists.
 			new GameObject("SaveManager").AddComponent<SaveManager>();
+			// It holds the audio manager too, which plays the audio events from the first scene on, and the
+			// localization manager, which the age gate asks for texts only once it exists.
+			new GameObject("AudioManager").AddComponent<AudioManager>();
+			new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
 			RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
 
 			for(int frame = 0; frame < frames && !UnityHost.QuitRequested; frame++)

@@ -59,6 +59,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The folder of the files shipped beside the game (StreamingAssets, beside the program).</summary>
+		public static string streamingAssetsPath
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+		}
+
 		/// <summary>Folder for temporary data under the system temp folder. Created if missing.</summary>
 		public static string temporaryCachePath
 		{

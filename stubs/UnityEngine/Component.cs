@@ -204,6 +204,17 @@ namespace UnityEngine
 		{
 		}
 
+		/// <summary>Does the engine step this component (its EngineUpdate) each frame while it is enabled?</summary>
+		internal virtual bool Ticks
+		{
+			get { return false; }
+		}
+
+		/// <summary>Called each frame after Update, while enabled, for the engine's own components that tick.</summary>
+		internal virtual void EngineUpdate()
+		{
+		}
+
 		/// <summary>Called when an awoken component is destroyed.</summary>
 		internal virtual void EngineOnDestroy()
 		{

@@ -19,6 +19,7 @@ namespace UnityEngine
 		private static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
 		private static readonly List<KeyValuePair<Object, float>> s_PendingDestroys = new List<KeyValuePair<Object, float>>();
 		private static readonly List<AsyncOperation> s_PendingOperations = new List<AsyncOperation>();
+		private static readonly List<Component> s_Ticking = new List<Component>();
 		private static int s_StepIndex;
 		private static bool s_InStep;
 		private static bool s_EndOfFramePassed;
@@ -64,6 +65,7 @@ namespace UnityEngine
 				RunBehaviourPass("Update");
 				RunCoroutinePass();
 				RunInvokePass();
+				RunTickPass();
 				RunBehaviourPass("LateUpdate");
 
 				s_EndOfFramePassed = true;
@@ -122,6 +124,18 @@ namespace UnityEngine
 				if (behaviour.EnableCalled && behaviour.Started && !behaviour.IsDestroyed)
 				{
 					MessageCache.Send(behaviour, message);
+				}
+			}
+		}
+
+		/// <summary>Steps the engine's own components (directors, animations) after Update, as Unity evaluates them.</summary>
+		private static void RunTickPass()
+		{
+			foreach (Component component in s_Ticking.ToArray())
+			{
+				if (component.EnableCalled && !component.IsDestroyed)
+				{
+					SafeCall(component.EngineUpdate, component);
 				}
 			}
 		}
@@ -247,6 +261,10 @@ namespace UnityEngine
 						s_StartQueue.Add(behaviour);
 					}
 				}
+				if (component.Ticks)
+				{
+					s_Ticking.Add(component);
+				}
 				SafeCall(component.EngineOnEnable, component);
 			}
 			else if (!shouldEnable && component.EnableCalled)
@@ -256,6 +274,7 @@ namespace UnityEngine
 				{
 					s_Enabled.Remove(behaviour);
 				}
+				s_Ticking.Remove(component);
 				SafeCall(component.EngineOnDisable, component);
 			}
 			if (behaviour != null && !owner.activeInHierarchy && !behaviour.IsDestroyed)
@@ -399,6 +418,7 @@ namespace UnityEngine
 				{
 					s_Enabled.Remove(behaviour);
 				}
+				s_Ticking.Remove(component);
 				SafeCall(component.EngineOnDisable, component);
 			}
 		}
@@ -524,6 +544,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_PendingDestroys.Clear();
 			s_PendingOperations.Clear();
+			s_Ticking.Clear();
 			s_StepIndex = 0;
 			s_EndOfFramePassed = false;
 		}

@@ -58,6 +58,8 @@ namespace Game.Tests
 		{
 			new GameObject("Initialization").AddComponent<InitializationRunner>();
 			new GameObject("SaveManager").AddComponent<SaveManager>();
+			new GameObject("AudioManager").AddComponent<AudioManager>();
+			new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
 			UnityHost.Step(frames);
 		}
 

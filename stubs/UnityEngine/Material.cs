@@ -1,0 +1,92 @@
+// Part of the stand-in for the Unity engine: a material (the values of its shader's properties; nothing is drawn).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// A material: the values set on its shader's properties. A property exists once a value was set on it.
+	/// </summary>
+	public class Material : Object
+	{
+		#region Fields
+
+		private const string MAIN_COLOR = "_Color";
+
+		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+		private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+		private readonly Dictionary<string, Vector2> m_TextureScales = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Vector2> m_TextureOffsets = new Dictionary<string, Vector2>();
+
+		#endregion
+
+		#region Construction
+
+		/// <summary>A material of the shader.</summary>
+		public Material(Shader shader)
+		{
+			name = shader != null ? shader.name : string.Empty;
+		}
+
+		/// <summary>A copy of the material, with its values.</summary>
+		public Material(Material source)
+		{
+			name = source.name;
+			m_Floats = new Dictionary<string, float>(source.m_Floats);
+			m_Colors = new Dictionary<string, Color>(source.m_Colors);
+			m_TextureScales = new Dictionary<string, Vector2>(source.m_TextureScales);
+			m_TextureOffsets = new Dictionary<string, Vector2>(source.m_TextureOffsets);
+		}
+
+		#endregion
+
+		#region Properties
+
+		/// <summary>The main color ("_Color"), white until set.</summary>
+		public Color color
+		{
+			get
+			{
+				Color value;
+				return m_Colors.TryGetValue(MAIN_COLOR, out value) ? value : Color.white;
+			}
+			set { m_Colors[MAIN_COLOR] = value; }
+		}
+
+		#endregion
+
+		#region Public API
+
+		/// <summary>Does the material have the property?</summary>
+		public bool HasProperty(string name)
+		{
+			return m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_TextureScales.ContainsKey(name) || m_TextureOffsets.ContainsKey(name);
+		}
+
+		/// <summary>The float value of the property (0 until set).</summary>
+		public float GetFloat(string name)
+		{
+			float value;
+			return m_Floats.TryGetValue(name, out value) ? value : 0f;
+		}
+
+		/// <summary>Sets the float value of the property.</summary>
+		public void SetFloat(string name, float value)
+		{
+			m_Floats[name] = value;
+		}
+
+		/// <summary>Sets the tiling of the texture property.</summary>
+		public void SetTextureScale(string name, Vector2 value)
+		{
+			m_TextureScales[name] = value;
+		}
+
+		/// <summary>Sets the offset of the texture property.</summary>
+		public void SetTextureOffset(string name, Vector2 value)
+		{
+			m_TextureOffsets[name] = value;
+		}
+
+		#endregion
+	}
+}
