@@ -11,6 +11,9 @@ namespace UnityEngine
 		/// <summary>The material, shared with the other renderers that use it.</summary>
 		public Material sharedMaterial { get; set; }
 
+		/// <summary>Is the object drawn?</summary>
+		public bool enabled { get; set; } = true;
+
 		#endregion
 	}
 }
