@@ -2,8 +2,8 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// Position, size, anchor and pivot of a rectangle. anchoredPosition is the pivot's position
-	/// relative to the anchor reference point inside the parent's rect (stored as localPosition).
+	/// Size, anchors and pivot of a rectangle (the layout values a scene sets); the game reads its rect and its
+	/// world corners.
 	/// </summary>
 	public sealed class RectTransform : Transform
 	{
@@ -55,38 +55,6 @@ namespace UnityEngine
 			set { m_Pivot = value; }
 		}
 
-		/// <summary>Position of the pivot relative to the anchor reference point.</summary>
-		public Vector2 anchoredPosition
-		{
-			get
-			{
-				Vector2 reference = AnchorReference();
-				Vector3 local = localPosition;
-				return new Vector2(local.x - reference.x, local.y - reference.y);
-			}
-			set
-			{
-				Vector2 reference = AnchorReference();
-				localPosition = new Vector3(value.x + reference.x, value.y + reference.y, localPosition.z);
-			}
-		}
-
-		/// <summary>3D position of the pivot relative to the anchor reference point.</summary>
-		public Vector3 anchoredPosition3D
-		{
-			get
-			{
-				Vector2 anchored = anchoredPosition;
-				return new Vector3(anchored.x, anchored.y, localPosition.z);
-			}
-			set
-			{
-				anchoredPosition = new Vector2(value.x, value.y);
-				Vector3 local = localPosition;
-				localPosition = new Vector3(local.x, local.y, value.z);
-			}
-		}
-
 		/// <summary>The rectangle in local space (relative to the pivot).</summary>
 		public Rect rect
 		{
@@ -97,54 +65,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Offset of the lower-left corner from the lower-left anchor.</summary>
-		public Vector2 offsetMin
-		{
-			get
-			{
-				Vector2 anchored = anchoredPosition;
-				return new Vector2(anchored.x - m_SizeDelta.x * m_Pivot.x, anchored.y - m_SizeDelta.y * m_Pivot.y);
-			}
-			set
-			{
-				Vector2 current = offsetMin;
-				Vector2 offset = new Vector2(value.x - current.x, value.y - current.y);
-				m_SizeDelta = new Vector2(m_SizeDelta.x - offset.x, m_SizeDelta.y - offset.y);
-				Vector2 anchored = anchoredPosition;
-				anchoredPosition = new Vector2(anchored.x + offset.x * (1f - m_Pivot.x), anchored.y + offset.y * (1f - m_Pivot.y));
-			}
-		}
-
-		/// <summary>Offset of the upper-right corner from the upper-right anchor.</summary>
-		public Vector2 offsetMax
-		{
-			get
-			{
-				Vector2 anchored = anchoredPosition;
-				return new Vector2(anchored.x + m_SizeDelta.x * (1f - m_Pivot.x), anchored.y + m_SizeDelta.y * (1f - m_Pivot.y));
-			}
-			set
-			{
-				Vector2 current = offsetMax;
-				Vector2 offset = new Vector2(value.x - current.x, value.y - current.y);
-				m_SizeDelta = new Vector2(m_SizeDelta.x + offset.x, m_SizeDelta.y + offset.y);
-				Vector2 anchored = anchoredPosition;
-				anchoredPosition = new Vector2(anchored.x + offset.x * m_Pivot.x, anchored.y + offset.y * m_Pivot.y);
-			}
-		}
-
 		#endregion
 
 		#region Corners
 
 		/// <summary>Fills the four corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
-		public void GetLocalCorners(Vector3[] fourCornersArray)
+		private void GetLocalCorners(Vector3[] fourCornersArray)
 		{
-			if (fourCornersArray == null || fourCornersArray.Length < 4)
-			{
-				Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements.");
-				return;
-			}
 			Rect r = rect;
 			fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
 			fourCornersArray[1] = new Vector3(r.x, r.y + r.height, 0f);
@@ -195,19 +122,6 @@ namespace UnityEngine
 			Rect parentArea = parentRect.rect;
 			return new Vector2(parentArea.width * (m_AnchorMax.x - m_AnchorMin.x) + m_SizeDelta.x,
 				parentArea.height * (m_AnchorMax.y - m_AnchorMin.y) + m_SizeDelta.y);
-		}
-
-		private Vector2 AnchorReference()
-		{
-			RectTransform parentRect = parent as RectTransform;
-			if (parentRect == null)
-			{
-				return new Vector2(0f, 0f);
-			}
-			Rect parentArea = parentRect.rect;
-			float ax = m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x;
-			float ay = m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y;
-			return new Vector2(parentArea.x + parentArea.width * ax, parentArea.y + parentArea.height * ay);
 		}
 
 		#endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using TelraTia.Initialization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -70,6 +71,23 @@ namespace Game.Tests
 			{
 				SceneContents[sceneName] = scene => new GameObject(sceneName).AddComponent<RecordingView>();
 			}
+		}
+
+		/// <summary>
+		/// Sets a field as the scene would (a [SerializeField] one included), looking through the base types.
+		/// </summary>
+		protected static void SetField(object target, string name, object value)
+		{
+			for(Type type = target.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if(field != null)
+				{
+					field.SetValue(target, value);
+					return;
+				}
+			}
+			throw new ArgumentException("No field " + name + " on " + target.GetType().Name);
 		}
 
 		private void OnLog(string condition, string stackTrace, LogType type)

@@ -1,0 +1,43 @@
+// Part of the stand-in for the Unity engine: an orthographic camera over the whole screen (nothing is rendered).
+namespace UnityEngine
+{
+	/// <summary>
+	/// A camera looking along its transform's forward axis. Every camera here is orthographic and covers the whole
+	/// screen: it sees orthographicSize world units above and below its centre, and that times aspect to either side.
+	/// </summary>
+	public class Camera : Behaviour
+	{
+		#region Properties
+
+		/// <summary>Half the height of the view, in world units.</summary>
+		public float orthographicSize { get; set; } = 5f;
+
+		/// <summary>Width over height of the view: the screen's.</summary>
+		public float aspect
+		{
+			get { return (float)Screen.width / Screen.height; }
+		}
+
+		#endregion
+
+		#region Space conversion
+
+		/// <summary>
+		/// Screen point (pixels from the bottom left; z is the distance in front of the camera) to world space.
+		/// </summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * orthographicSize * aspect,
+				(position.y / Screen.height * 2f - 1f) * orthographicSize, position.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		/// <summary>The ray from the camera's plane through the screen point, along the camera's forward axis.</summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
+		}
+
+		#endregion
+	}
+}
