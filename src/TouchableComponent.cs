@@ -69,13 +69,15 @@ public class TouchableComponent
 	{
 		return m_TouchHandler;
 	}
+	#endregion
 
+	#region Internal Methods
 	/// <summary>
 	/// The world point under a screen position, through the touchable's camera.
 	/// </summary>
 	/// <param name="screenPosition">The screen position, in pixels</param>
 	/// <returns>The world point, on the camera's plane</returns>
-	public Vector3 ScreenToWorldPoint(Vector2 screenPosition)
+	internal Vector3 ScreenToWorldPoint(Vector2 screenPosition)
 	{
 		return Camera.ScreenToWorldPoint(screenPosition);
 	}
@@ -85,7 +87,7 @@ public class TouchableComponent
 	/// </summary>
 	/// <param name="evt">The touch</param>
 	/// <returns>True when the touch is on the touchable</returns>
-	public bool IsTouchInside(TouchEvent evt)
+	internal bool IsTouchInside(TouchEvent evt)
 	{
 		Component owner = m_Owner as Component;
 		if(owner == null)
@@ -107,9 +109,7 @@ public class TouchableComponent
 		}
 		return true;
 	}
-	#endregion
 
-	#region Internal Methods
 	/// <summary>
 	/// Offers a touch that begins to the touchable, when it is active and the touch is on it.
 	/// </summary>
