@@ -1,5 +1,7 @@
 // Part of the stand-in for the Unity engine: the host hook (not Unity API) used by the console player and tests.
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -38,8 +40,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// For tests: destroys every object and scene, resets Time, Input, Screen, the scenes (one empty
-		/// active scene "Boot", build index 0), the quit flag, reachability, the Resources cache and the
-		/// in-memory PlayerPrefs, and clears the engine's static events (scene events, logMessageReceived).
+		/// active scene "Boot", build index 0), the quit flag, reachability, the Resources cache, the
+		/// in-memory PlayerPrefs, the UI input and current event system, and clears the engine's static events
+		/// (scene events, logMessageReceived).
 		/// </summary>
 		public static void Reset()
 		{
@@ -51,6 +54,7 @@ namespace UnityEngine
 			Application.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reset();
+			EventSystem.ResetAll();
 		}
 
 		#endregion
@@ -87,6 +91,31 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches)
 		{
 			Input.SetPendingTouches(touches);
+		}
+
+		#endregion
+
+		#region UI
+
+		/// <summary>
+		/// A finger presses the UI at a screen position, over <paramref name="over"/> (the object a raycast would hit);
+		/// the current event system hands it on in its next Update.
+		/// </summary>
+		public static void UIPointerDown(GameObject over, Vector2 position)
+		{
+			EventSystem.QueuePointer(over, position, true);
+		}
+
+		/// <summary>The finger lifts at a screen position, over <paramref name="over"/> (null: over no UI).</summary>
+		public static void UIPointerUp(GameObject over, Vector2 position)
+		{
+			EventSystem.QueuePointer(over, position, false);
+		}
+
+		/// <summary>The color a UI graphic shows now: its color times its cross-fade tint.</summary>
+		public static Color ShownColor(Graphic graphic)
+		{
+			return graphic.ShownColor;
 		}
 
 		#endregion

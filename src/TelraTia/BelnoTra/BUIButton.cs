@@ -271,6 +271,13 @@ namespace TelraTia.BelnoTra
 		
 		#region Protected Methods
 
+		protected override void Awake()
+		{
+			base.Awake();
+			// The label keeps the inspector's text color in every state until ForegroundColors sets state colors.
+			m_TextColors = new ColorBlock { normalColor = m_TextColor, highlightedColor = m_TextColor, pressedColor = m_TextColor, disabledColor = m_TextColor };
+		}
+
 		protected void SetDisabledColors()
 		{
 			SetBackgroundColor(colors.disabledColor);
@@ -360,7 +367,7 @@ namespace TelraTia.BelnoTra
         private bool IsBelowDragThreshold(Vector2 pointerDownPosition, Vector2 pointerUpPosition)
         {
             bool isBelowDragThreshold = false;
-            var eventSystem = EventSystem.current as BUIEventSystem;
+            var eventSystem = UnityEngine.EventSystems.EventSystem.current as BUIEventSystem;
             // When the current event system is not a BUIEventSystem, this always returns false.
             if (eventSystem != null) 
             {

@@ -1,0 +1,13 @@
+namespace TelraTia.BelnoTra.Utilities
+{
+	/// <summary>
+	/// The platforms a build targets.
+	/// </summary>
+	public enum eTargetPlatform
+	{
+		Android,
+		iOS,
+		AppleTV,
+		Other
+	}
+}
