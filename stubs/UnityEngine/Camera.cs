@@ -7,15 +7,22 @@ namespace UnityEngine
 	/// </summary>
 	public class Camera : Behaviour
 	{
+		#region Fields
+
+		private float? m_Aspect;
+
+		#endregion
+
 		#region Properties
 
 		/// <summary>Half the height of the view, in world units.</summary>
 		public float orthographicSize { get; set; } = 5f;
 
-		/// <summary>Width over height of the view: the screen's.</summary>
+		/// <summary>Width over height of the view: the screen's unless set.</summary>
 		public float aspect
 		{
-			get { return (float)Screen.width / Screen.height; }
+			get { return m_Aspect ?? (float)Screen.width / Screen.height; }
+			set { m_Aspect = value; }
 		}
 
 		#endregion

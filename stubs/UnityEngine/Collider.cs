@@ -6,7 +6,7 @@ namespace UnityEngine
 	{
 		#region Properties
 
-		/// <summary>The world-space box that encloses the collider.</summary>
+		/// <summary>The world-space box around the collider; empty while its object is inactive.</summary>
 		public abstract Bounds bounds { get; }
 
 		#endregion

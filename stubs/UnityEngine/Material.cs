@@ -14,6 +14,9 @@ namespace UnityEngine
 
 		#region Properties
 
+		/// <summary>The main color.</summary>
+		public Color color { get; set; } = Color.white;
+
 		/// <summary>The shader used.</summary>
 		public Shader shader { get; set; }
 

@@ -2,8 +2,9 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// Size, anchors and pivot of a rectangle (the layout values a scene sets); the game reads its rect and its
-	/// world corners.
+	/// Size, anchors, pivot and anchored position of a rectangle (the layout values a scene sets); the game reads
+	/// its rect and its world corners. anchoredPosition is the pivot's position relative to the anchor reference
+	/// point inside the parent's rect (stored as localPosition).
 	/// </summary>
 	public sealed class RectTransform : Transform
 	{
@@ -53,6 +54,22 @@ namespace UnityEngine
 		{
 			get { return m_Pivot; }
 			set { m_Pivot = value; }
+		}
+
+		/// <summary>Position of the pivot relative to the anchor reference point.</summary>
+		public Vector2 anchoredPosition
+		{
+			get
+			{
+				Vector2 reference = AnchorReference();
+				Vector3 local = localPosition;
+				return new Vector2(local.x - reference.x, local.y - reference.y);
+			}
+			set
+			{
+				Vector2 reference = AnchorReference();
+				localPosition = new Vector3(value.x + reference.x, value.y + reference.y, localPosition.z);
+			}
 		}
 
 		/// <summary>The rectangle in local space (relative to the pivot).</summary>
@@ -122,6 +139,19 @@ namespace UnityEngine
 			Rect parentArea = parentRect.rect;
 			return new Vector2(parentArea.width * (m_AnchorMax.x - m_AnchorMin.x) + m_SizeDelta.x,
 				parentArea.height * (m_AnchorMax.y - m_AnchorMin.y) + m_SizeDelta.y);
+		}
+
+		private Vector2 AnchorReference()
+		{
+			RectTransform parentRect = parent as RectTransform;
+			if (parentRect == null)
+			{
+				return new Vector2(0f, 0f);
+			}
+			Rect parentArea = parentRect.rect;
+			float ax = m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x;
+			float ay = m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y;
+			return new Vector2(parentArea.x + parentArea.width * ax, parentArea.y + parentArea.height * ay);
 		}
 
 		#endregion

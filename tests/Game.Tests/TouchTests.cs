@@ -19,9 +19,7 @@ namespace Game.Tests
 		{
 			Camera mainCamera = CreateCamera("MainCamera");
 			Camera guiCamera = CreateCamera("GUICamera");
-			CameraManager cameraManager = new GameObject("CameraManager").AddComponent<CameraManager>();
-			SetField(cameraManager, "m_MainCamera", mainCamera);
-			SetField(cameraManager, "m_GUICamera", guiCamera);
+			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", mainCamera).Set("m_GUICamera", guiCamera);
 		}
 
 		[Fact]
@@ -271,8 +269,7 @@ namespace Game.Tests
 		{
 			UIButton button = new GameObject(name).AddComponent<UIButton>();
 			button.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
-			SetField(button, "m_TouchPriority", priority);
-			return button;
+			return button.Set("m_TouchPriority", priority);
 		}
 
 		/// <summary>
