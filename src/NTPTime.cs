@@ -8,9 +8,15 @@ using UnityEngine;
 /// Only one request runs at a time. State is kept in static fields shared between socket callbacks
 /// on worker threads and Update on the main thread.
 /// </summary>
-public static class NTPTime
+public class NtpClient
 {
     private const string NTP_SERVER = "2.pool.ntp.org";
+    /// <summary>
+    /// The server asked: the host in the NTP_SERVER environment variable and the port in NTP_PORT when they are set,
+    /// else the public pool's host on the NTP port.
+    /// </summary>
+    private static string Server { get { return Environment.GetEnvironmentVariable("NTP_SERVER") ?? NTP_SERVER; } }
+    private static int Port { get { return int.Parse(Environment.GetEnvironmentVariable("NTP_PORT") ?? "123"); } }
     /// <summary>
     /// Each timeout or failed receive uses one attempt. When the count reaches this value, the
     /// request gives up and calls onTimeout.
@@ -82,7 +88,7 @@ public static class NTPTime
                 m_NtpData[0] = 0x1B; // LeapIndicator = 0 | Version Number = 3 | Mode = 3 ( 0x1b )
 
                 // Get the Host Entry
-                GetHostEntryAsync(NTP_SERVER);
+                GetHostEntryAsync(Server);
             }
         }
         catch (SocketException)
@@ -183,7 +189,7 @@ public static class NTPTime
     static void StartSocketFromAddress(IPAddress address)
     {
         // Using the AddressList passed into this method, since the host may not have IPv4.
-        var endPoint = new IPEndPoint(address, 123);
+        var endPoint = new IPEndPoint(address, Port);
 
         // Create new Socket with a Datagram(UDP) connection
         m_Socket = new Socket(
@@ -194,7 +200,7 @@ public static class NTPTime
         var args = new SocketAsyncEventArgs();
         args.Completed += OnSocketConnected;
         args.RemoteEndPoint = endPoint;
-        m_Socket.ConnectAsync(args);
+        if (!m_Socket.ConnectAsync(args)) OnSocketConnected(m_Socket, args); // .NET raises no Completed when it completes at once
     }
 
     /// <summary>
@@ -207,7 +213,7 @@ public static class NTPTime
         // The request is sent from m_NtpData, and the same buffer receives the reply, which
         // overwrites it.
         args.SetBuffer(m_NtpData, 0, 48);
-        m_Socket.SendAsync(args);
+        if (!m_Socket.SendAsync(args)) OnSocketSend(m_Socket, args);
     }
 
     /// <summary>
@@ -218,7 +224,7 @@ public static class NTPTime
         var args = new SocketAsyncEventArgs();
         args.Completed += OnSocketReceive;
         args.SetBuffer(m_NtpData, 0, 48);
-        m_Socket.ReceiveAsync(args);
+        if (!m_Socket.ReceiveAsync(args)) OnSocketReceive(m_Socket, args);
     }
 
     /// <summary>
@@ -263,7 +269,7 @@ public static class NTPTime
                 OnTimeoutElapsed();
             }
         }
-        else
+        else if (saeaArgs.SocketError != SocketError.OperationAborted) // not the receive that OnTimeoutElapsed aborts by closing the socket
         {
             // Print out the socket error that was received and append the current time
             UnityEngine.Debug.LogWarning("Socket Error when receiving NTP Time " + saeaArgs.SocketError + " " + m_NetworkTime);
