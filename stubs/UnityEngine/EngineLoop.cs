@@ -71,6 +71,8 @@ namespace UnityEngine
 				RunCoroutinePass();
 				RunInvokePass();
 				RunBehaviourPass("LateUpdate");
+				GUI.s_Shown.Clear();
+				RunBehaviourPass("OnGUI");
 
 				s_EndOfFramePassed = true;
 				foreach (Coroutine coroutine in s_Coroutines.ToArray())

@@ -1,4 +1,5 @@
 // Part of the stand-in for the Unity engine: the host hook (not Unity API) used by the console player and tests.
+using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Runs one frame: input edges, Start for new behaviours, FixedUpdate (as many fixed steps as are
-		/// due), Update, coroutines and Invokes, LateUpdate, end-of-frame coroutines, pending Destroy, async
+		/// due), Update, coroutines and Invokes, LateUpdate, OnGUI, end-of-frame coroutines, pending Destroy, async
 		/// operations queued before the step, then frameCount++.
 		/// </summary>
 		public static void Step(float deltaTime = 1f / 60f)
@@ -51,6 +52,12 @@ namespace UnityEngine
 			Application.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reset();
+		}
+
+		/// <summary>The text and text colour of each IMGUI control the last frame's OnGUI calls showed.</summary>
+		public static IReadOnlyList<(string Text, Color Color)> GUIShown
+		{
+			get { return GUI.s_Shown; }
 		}
 
 		#endregion
