@@ -14,14 +14,13 @@ namespace TelraTia.Utilities
         #region Types
         private static class SaveManagerKeys
         {
-            public static readonly string SECONDS_SINCE_SERVER_RESPONSE = PREFIX + "SecondsSinceServerResponse";
-            public static readonly string UTC_SERVER_TIME = PREFIX + "UtcServerTime";
-
             /// <summary>
-            /// Static fields are set up in textual order, so PREFIX is still null when the two keys
-            /// above are built, and they concatenate as if it were empty.
+            /// Static fields are set up in textual order, so PREFIX comes before the two keys built from it.
             /// </summary>
             private static readonly string PREFIX = string.Format("{0}.", typeof(ValidatedTime).FullName);
+
+            public static readonly string SECONDS_SINCE_SERVER_RESPONSE = PREFIX + "SecondsSinceServerResponse";
+            public static readonly string UTC_SERVER_TIME = PREFIX + "UtcServerTime";
         }
         #endregion
 
@@ -247,7 +246,7 @@ namespace TelraTia.Utilities
         {
             if (!SaveManager.IsInstanceNull)
             {
-                SaveManager.Instance.SaveThreadSafe(key, value.ToString());
+                SaveManager.Instance.Save(key, value.ToString()); // at once: IsTrusted reads it back in the same call
             }
         }
         #endregion
