@@ -67,6 +67,8 @@ namespace UnityEngine
 				RunInvokePass();
 				RunTickPass();
 				RunBehaviourPass("LateUpdate");
+				GUI.s_Shown.Clear();
+				RunBehaviourPass("OnGUI");
 
 				s_EndOfFramePassed = true;
 				foreach (Coroutine coroutine in s_Coroutines.ToArray())

@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: a material (the values of its shader's properties; nothing is drawn).
+// Part of the stand-in for the Unity engine: a material keeps its shader and the values set on it (nothing is rendered).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,13 +24,14 @@ namespace UnityEngine
 		/// <summary>A material of the shader.</summary>
 		public Material(Shader shader)
 		{
-			name = shader != null ? shader.name : string.Empty;
+			this.shader = shader;
 		}
 
-		/// <summary>A copy of the material, with its values.</summary>
+		/// <summary>A copy of the material, with its shader and values.</summary>
 		public Material(Material source)
 		{
 			name = source.name;
+			shader = source.shader;
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_TextureScales = new Dictionary<string, Vector2>(source.m_TextureScales);
@@ -51,6 +52,9 @@ namespace UnityEngine
 			}
 			set { m_Colors[MAIN_COLOR] = value; }
 		}
+
+		/// <summary>The shader used.</summary>
+		public Shader shader { get; set; }
 
 		#endregion
 

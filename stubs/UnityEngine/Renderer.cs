@@ -1,15 +1,36 @@
-// Part of the stand-in for the Unity engine: what makes an object visible (it keeps its material; nothing is drawn).
+// Part of the stand-in for the Unity engine: the base of renderers, holding a material (nothing is rendered).
 namespace UnityEngine
 {
-	/// <summary>
-	/// A renderer: the material it draws its object with.
-	/// </summary>
+	/// <summary>Draws its object with a material.</summary>
 	public class Renderer : Component
 	{
+		#region Fields
+
+		private Material m_Material;
+
+		#endregion
+
 		#region Properties
 
 		/// <summary>The material, shared with the other renderers that use it.</summary>
 		public Material sharedMaterial { get; set; }
+
+		/// <summary>
+		/// This renderer's own material: made on first use as a copy of the shared one (or blank without one), and then
+		/// the renderer's material, as in Unity.
+		/// </summary>
+		public Material material
+		{
+			get
+			{
+				if (m_Material == null || sharedMaterial != m_Material)
+				{
+					m_Material = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
+					sharedMaterial = m_Material;
+				}
+				return m_Material;
+			}
+		}
 
 		/// <summary>Is the object drawn?</summary>
 		public bool enabled { get; set; } = true;

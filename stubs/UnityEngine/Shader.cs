@@ -1,14 +1,12 @@
-// Part of the stand-in for the Unity engine: a shader (a name; nothing is drawn).
+// Part of the stand-in for the Unity engine: a shader, known by name only (nothing is rendered).
 namespace UnityEngine
 {
-	/// <summary>
-	/// A shader, known by its name; materials are made from it.
-	/// </summary>
-	public sealed class Shader : Object
+	/// <summary>A shader program, found by name.</summary>
+	public class Shader : Object
 	{
-		#region Public API
+		#region Lookup
 
-		/// <summary>The shader of that name (the stand-in draws nothing, so every shader is available).</summary>
+		/// <summary>The shader of that name.</summary>
 		public static Shader Find(string name)
 		{
 			return new Shader { name = name };

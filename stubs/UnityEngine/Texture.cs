@@ -1,9 +1,7 @@
-// Part of the stand-in for the Unity engine: the base of textures (the game's art is not written).
+// Part of the stand-in for the Unity engine: a texture (smallest form; no pixels are kept, art is not written).
 namespace UnityEngine
 {
-	/// <summary>
-	/// An image used by materials.
-	/// </summary>
+	/// <summary>An image asset.</summary>
 	public class Texture : Object
 	{
 	}

@@ -1,5 +1,8 @@
 // Part of the stand-in for the Unity engine: the host hook (not Unity API) used by the console player and tests.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -13,7 +16,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Runs one frame: input edges, Start for new behaviours, FixedUpdate (as many fixed steps as are
-		/// due), Update, coroutines and Invokes, LateUpdate, end-of-frame coroutines, pending Destroy, async
+		/// due), Update, coroutines and Invokes, LateUpdate, OnGUI, end-of-frame coroutines, pending Destroy, async
 		/// operations queued before the step, then frameCount++.
 		/// </summary>
 		public static void Step(float deltaTime = 1f / 60f)
@@ -38,8 +41,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// For tests: destroys every object and scene, resets Time, Input, Screen, the scenes (one empty
-		/// active scene "Boot", build index 0), the quit flag, reachability, the Resources cache and the
-		/// in-memory PlayerPrefs, and clears the engine's static events (scene events, logMessageReceived).
+		/// active scene "Boot", build index 0), the quit flag, reachability, the Resources cache, the
+		/// in-memory PlayerPrefs, the UI input and current event system, and clears the engine's static events
+		/// (scene events, logMessageReceived).
 		/// </summary>
 		public static void Reset()
 		{
@@ -51,6 +55,13 @@ namespace UnityEngine
 			Application.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reset();
+			EventSystem.ResetAll();
+		}
+
+		/// <summary>The text and text colour of each IMGUI control the last frame's OnGUI calls showed.</summary>
+		public static IReadOnlyList<(string Text, Color Color)> GUIShown
+		{
+			get { return GUI.s_Shown; }
 		}
 
 		#endregion
@@ -87,6 +98,31 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches)
 		{
 			Input.SetPendingTouches(touches);
+		}
+
+		#endregion
+
+		#region UI
+
+		/// <summary>
+		/// A finger presses the UI at a screen position, over <paramref name="over"/> (the object a raycast would hit);
+		/// the current event system hands it on in its next Update.
+		/// </summary>
+		public static void UIPointerDown(GameObject over, Vector2 position)
+		{
+			EventSystem.QueuePointer(over, position, true);
+		}
+
+		/// <summary>The finger lifts at a screen position, over <paramref name="over"/> (null: over no UI).</summary>
+		public static void UIPointerUp(GameObject over, Vector2 position)
+		{
+			EventSystem.QueuePointer(over, position, false);
+		}
+
+		/// <summary>The color a UI graphic shows now: its color times its cross-fade tint.</summary>
+		public static Color ShownColor(Graphic graphic)
+		{
+			return graphic.ShownColor;
 		}
 
 		#endregion

@@ -25,13 +25,13 @@ namespace Game.Tests
 		private static AudioManager CreateAudioManager()
 		{
 			AudioManager audioManager = new GameObject("AudioManager").AddComponent<AudioManager>();
-			Serialized.Set(audioManager, "m_Clips", new List<AudioClip>
+			audioManager.Set("m_Clips", new List<AudioClip>
 			{
 				AudioClip.Create(MUSIC, 441000, 1, 44100, false),
 				AudioClip.Create(EFFECT, 44100, 1, 44100, false),
 				AudioClip.Create(LOOP, 44100, 1, 44100, false),
 			});
-			Serialized.Set(audioManager, "m_LoopingSFX", new List<string> { LOOP });
+			audioManager.Set("m_LoopingSFX", new List<string> { LOOP });
 			return audioManager;
 		}
 
@@ -103,9 +103,9 @@ namespace Game.Tests
 		public void AVoiceLinePlaysAfterItsDelayAndReportsItsEnd()
 		{
 			VoiceoverResource line = ScriptableObject.CreateInstance<VoiceoverResource>();
-			Serialized.Set(line, "m_AudioClip", AudioClip.Create("VO_HELLO", 88200, 1, 44100, false));
-			Serialized.Set(line, "m_DelayDuration", 0.5f);
-			Serialized.Set(line, "m_PostPlaybackDelayDuration", 0.5f);
+			line.Set("m_AudioClip", AudioClip.Create("VO_HELLO", 88200, 1, 44100, false));
+			line.Set("m_DelayDuration", 0.5f);
+			line.Set("m_PostPlaybackDelayDuration", 0.5f);
 			bool ended = false;
 
 			SingletonComponent<VoiceoverManager>.Instance.Play(line, () => ended = true);

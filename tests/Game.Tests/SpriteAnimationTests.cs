@@ -29,7 +29,7 @@ namespace Game.Tests
 			{
 				sprites.Add(new LandanoSpriteAtlasData.SpriteData { name = name });
 			}
-			Serialized.Set(atlas, "m_SpriteDataList", sprites);
+			atlas.Set("m_SpriteDataList", sprites);
 
 			LandanoSpriteAnimationClip clip = new LandanoSpriteAnimationClip { ClipName = "Clip", FPS = FPS, WrapMode = wrapMode };
 			for(int i = 0; i < sprites.Count; i++)

@@ -25,7 +25,7 @@ namespace Game.Tests
 		public void TheEventTrackCallsItsMethodAtItsClipsTime()
 		{
 			AudioManager audioManager = new GameObject("AudioManager").AddComponent<AudioManager>();
-			Serialized.Set(audioManager, "m_Clips", new List<AudioClip> { AudioClip.Create("CYLAVEL_GlRps_Move", 44100, 1, 44100, false) });
+			audioManager.Set("m_Clips", new List<AudioClip> { AudioClip.Create("CYLAVEL_GlRps_Move", 44100, 1, 44100, false) });
 			GameObject sfx = new GameObject("SFX");
 			sfx.AddComponent<TimelineSFX>();
 			TimelineAsset timeline = ScriptableObject.CreateInstance<TimelineAsset>();
@@ -34,8 +34,8 @@ namespace Game.Tests
 			clip.start = 0.5;
 			clip.duration = 0.1;
 			TimelineEventBehaviour call = ((TimelineEventClip)clip.asset).template;
-			Serialized.Set(call, "m_MethodKey", "TimelineSFX.PlaySoundEffectFromName");
-			Serialized.Set(call, "m_StringArgument", "CYLAVEL_GlRps_Move");
+			call.Set("m_MethodKey", "TimelineSFX.PlaySoundEffectFromName");
+			call.Set("m_StringArgument", "CYLAVEL_GlRps_Move");
 			PlayableDirector director = CreateDirector(timeline);
 			director.SetGenericBinding(track, sfx);
 
@@ -51,7 +51,7 @@ namespace Game.Tests
 		{
 			TimelineAsset timeline = ScriptableObject.CreateInstance<TimelineAsset>();
 			TimelineEventTrack track = timeline.CreateTrack<TimelineEventTrack>(null, "Events");
-			Serialized.Set(((TimelineEventClip)track.CreateClip<TimelineEventClip>().asset).template, "m_MethodKey", "TimelineSFX.Missing");
+			((TimelineEventClip)track.CreateClip<TimelineEventClip>().asset).template.Set("m_MethodKey", "TimelineSFX.Missing");
 			PlayableDirector director = CreateDirector(timeline);
 			director.SetGenericBinding(track, new GameObject("Target"));
 
@@ -68,9 +68,9 @@ namespace Game.Tests
 			GameObject gameObject = new GameObject(name);
 			gameObject.transform.parent = visual.transform;
 			T helper = gameObject.AddComponent<T>();
-			Serialized.Set(helper, "m_LandanoSprites", new List<LandanoSprite> { sprite }.Where(x => x != null).ToList());
-			Serialized.Set(helper, "m_AdditionnalRenderers", new List<Renderer>());
-			Serialized.Set(helper, "m_TextMeshes", new List<TextMesh> { text }.Where(x => x != null).ToList());
+			helper.Set("m_LandanoSprites", new List<LandanoSprite> { sprite }.Where(x => x != null).ToList());
+			helper.Set("m_AdditionnalRenderers", new List<Renderer>());
+			helper.Set("m_TextMeshes", new List<TextMesh> { text }.Where(x => x != null).ToList());
 			return helper;
 		}
 
