@@ -16,8 +16,6 @@ namespace Game.Tests
 	/// </summary>
 	public class ConfigurationTests : GameTest
 	{
-		private static readonly string s_ServedFolder = Path.Combine(AppContext.BaseDirectory, "Resources", "Swrve");
-
 		/// <summary>
 		/// A memory configuration whose file is missing.
 		/// </summary>
@@ -134,21 +132,6 @@ namespace Game.Tests
 		{
 			Serve("ValidatedTime", null);
 			File.Delete(JSONFile.DefaultPathWithKey("ValidatedTime", true));
-		}
-
-		/// <summary>
-		/// Makes the remote-configuration stand-in serve the text for the key, or nothing for null.
-		/// </summary>
-		private static void Serve(string key, string json)
-		{
-			string path = Path.Combine(s_ServedFolder, key + ".json");
-			Directory.CreateDirectory(s_ServedFolder);
-			if(json == null)
-			{
-				File.Delete(path);
-				return;
-			}
-			File.WriteAllText(path, json);
 		}
 	}
 }

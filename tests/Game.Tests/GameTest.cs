@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using TelraTia.Initialization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,6 +24,11 @@ namespace Game.Tests
 		/// What each scene holds once loaded, by scene name: the test does the scene's part.
 		/// </summary>
 		protected readonly Dictionary<string, Action<Scene>> SceneContents = new Dictionary<string, Action<Scene>>();
+
+		/// <summary>
+		/// Where the remote-configuration stand-in finds the files it serves.
+		/// </summary>
+		protected static readonly string ServedFolder = Path.Combine(AppContext.BaseDirectory, "Resources", "Swrve");
 
 		/// <summary>
 		/// The test's own folder, holding the device's data (Application.persistentDataPath) and the cloud save.
@@ -59,6 +67,52 @@ namespace Game.Tests
 			new GameObject("Initialization").AddComponent<InitializationRunner>();
 			new GameObject("SaveManager").AddComponent<SaveManager>();
 			UnityHost.Step(frames);
+		}
+
+		/// <summary>
+		/// The game is sent to the background and ends, then starts again: a new SaveManager loads what was saved.
+		/// </summary>
+		protected static SaveManager Restart()
+		{
+			UnityHost.SendApplicationPause(true);
+			UnityHost.SendApplicationQuit();
+			UnityHost.Reset();
+			SaveManager.m_Loaded = false;
+			return SaveManager.Instance;
+		}
+
+		/// <summary>
+		/// Gives a class's static state as a fresh process has it, once its static constructor has run: each
+		/// collection new and empty, each other field its default. (A static constructor runs once a process.)
+		/// </summary>
+		protected static void FreshStatics(Type type)
+		{
+			RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+			foreach(FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if(field.IsLiteral || field.IsInitOnly)
+				{
+					continue;
+				}
+				Type fieldType = field.FieldType;
+				bool isCollection = typeof(ICollection).IsAssignableFrom(fieldType) || fieldType.Name.StartsWith("Stack") || fieldType.Name.StartsWith("HashSet");
+				field.SetValue(null, isCollection ? Activator.CreateInstance(fieldType) : fieldType.IsValueType ? Activator.CreateInstance(fieldType) : null);
+			}
+		}
+
+		/// <summary>
+		/// Makes the remote-configuration stand-in serve the text for the key, or nothing for null.
+		/// </summary>
+		protected static void Serve(string key, string json)
+		{
+			string path = Path.Combine(ServedFolder, key + ".json");
+			Directory.CreateDirectory(ServedFolder);
+			if(json == null)
+			{
+				File.Delete(path);
+				return;
+			}
+			File.WriteAllText(path, json);
 		}
 
 		/// <summary>

@@ -16,18 +16,6 @@ namespace Game.Tests
 	{
 		private static string SignedFilePath => Path.Combine(AndroidFileStorage.InternalFilesPath, "SaveManager", "appSaveFile.ssf");
 
-		/// <summary>
-		/// The game is sent to the background and ends, then starts again: a new SaveManager loads what was saved.
-		/// </summary>
-		private static SaveManager Restart()
-		{
-			UnityHost.SendApplicationPause(true);
-			UnityHost.SendApplicationQuit();
-			UnityHost.Reset();
-			SaveManager.m_Loaded = false;
-			return SaveManager.Instance;
-		}
-
 		[Fact]
 		public void ValuesSurviveARestart()
 		{
