@@ -2,8 +2,9 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// Position, size, anchor and pivot of a rectangle. anchoredPosition is the pivot's position
-	/// relative to the anchor reference point inside the parent's rect (stored as localPosition).
+	/// Size, anchors, pivot and anchored position of a rectangle (the layout values a scene sets); the game reads
+	/// its rect and its world corners. anchoredPosition is the pivot's position relative to the anchor reference
+	/// point inside the parent's rect (stored as localPosition).
 	/// </summary>
 	public sealed class RectTransform : Transform
 	{
@@ -71,22 +72,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>3D position of the pivot relative to the anchor reference point.</summary>
-		public Vector3 anchoredPosition3D
-		{
-			get
-			{
-				Vector2 anchored = anchoredPosition;
-				return new Vector3(anchored.x, anchored.y, localPosition.z);
-			}
-			set
-			{
-				anchoredPosition = new Vector2(value.x, value.y);
-				Vector3 local = localPosition;
-				localPosition = new Vector3(local.x, local.y, value.z);
-			}
-		}
-
 		/// <summary>The rectangle in local space (relative to the pivot).</summary>
 		public Rect rect
 		{
@@ -97,54 +82,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Offset of the lower-left corner from the lower-left anchor.</summary>
-		public Vector2 offsetMin
-		{
-			get
-			{
-				Vector2 anchored = anchoredPosition;
-				return new Vector2(anchored.x - m_SizeDelta.x * m_Pivot.x, anchored.y - m_SizeDelta.y * m_Pivot.y);
-			}
-			set
-			{
-				Vector2 current = offsetMin;
-				Vector2 offset = new Vector2(value.x - current.x, value.y - current.y);
-				m_SizeDelta = new Vector2(m_SizeDelta.x - offset.x, m_SizeDelta.y - offset.y);
-				Vector2 anchored = anchoredPosition;
-				anchoredPosition = new Vector2(anchored.x + offset.x * (1f - m_Pivot.x), anchored.y + offset.y * (1f - m_Pivot.y));
-			}
-		}
-
-		/// <summary>Offset of the upper-right corner from the upper-right anchor.</summary>
-		public Vector2 offsetMax
-		{
-			get
-			{
-				Vector2 anchored = anchoredPosition;
-				return new Vector2(anchored.x + m_SizeDelta.x * (1f - m_Pivot.x), anchored.y + m_SizeDelta.y * (1f - m_Pivot.y));
-			}
-			set
-			{
-				Vector2 current = offsetMax;
-				Vector2 offset = new Vector2(value.x - current.x, value.y - current.y);
-				m_SizeDelta = new Vector2(m_SizeDelta.x + offset.x, m_SizeDelta.y + offset.y);
-				Vector2 anchored = anchoredPosition;
-				anchoredPosition = new Vector2(anchored.x + offset.x * m_Pivot.x, anchored.y + offset.y * m_Pivot.y);
-			}
-		}
-
 		#endregion
 
 		#region Corners
 
 		/// <summary>Fills the four corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
-		public void GetLocalCorners(Vector3[] fourCornersArray)
+		private void GetLocalCorners(Vector3[] fourCornersArray)
 		{
-			if (fourCornersArray == null || fourCornersArray.Length < 4)
-			{
-				Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements.");
-				return;
-			}
 			Rect r = rect;
 			fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
 			fourCornersArray[1] = new Vector3(r.x, r.y + r.height, 0f);
