@@ -18,6 +18,9 @@ namespace UnityEngine
 		/// <summary>Half the height of the view, in world units.</summary>
 		public float orthographicSize { get; set; } = 5f;
 
+		/// <summary>The texture the camera renders into instead of the screen; null for the screen.</summary>
+		public RenderTexture targetTexture { get; set; }
+
 		/// <summary>Width over height of the view: the screen's unless set.</summary>
 		public float aspect
 		{

@@ -16,6 +16,9 @@ namespace UnityEngine
 		private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		private readonly Dictionary<string, Vector2> m_TextureScales = new Dictionary<string, Vector2>();
 		private readonly Dictionary<string, Vector2> m_TextureOffsets = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+
+		private const string MAIN_TEXTURE = "_MainTex";
 
 		#endregion
 
@@ -36,6 +39,7 @@ namespace UnityEngine
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_TextureScales = new Dictionary<string, Vector2>(source.m_TextureScales);
 			m_TextureOffsets = new Dictionary<string, Vector2>(source.m_TextureOffsets);
+			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 		}
 
 		#endregion
@@ -56,6 +60,13 @@ namespace UnityEngine
 		/// <summary>The shader used.</summary>
 		public Shader shader { get; set; }
 
+		/// <summary>The main texture (_MainTex).</summary>
+		public Texture mainTexture
+		{
+			get { return GetTexture(MAIN_TEXTURE); }
+			set { SetTexture(MAIN_TEXTURE, value); }
+		}
+
 		#endregion
 
 		#region Public API
@@ -63,7 +74,7 @@ namespace UnityEngine
 		/// <summary>Does the material have the property?</summary>
 		public bool HasProperty(string name)
 		{
-			return m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_TextureScales.ContainsKey(name) || m_TextureOffsets.ContainsKey(name);
+			return m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_TextureScales.ContainsKey(name) || m_TextureOffsets.ContainsKey(name) || m_Textures.ContainsKey(name);
 		}
 
 		/// <summary>The float value of the property (0 until set).</summary>
@@ -80,6 +91,19 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sets the tiling of the texture property.</summary>
+		/// <summary>The texture set under the name, or null.</summary>
+		public Texture GetTexture(string name)
+		{
+			Texture value;
+			return m_Textures.TryGetValue(name, out value) ? value : null;
+		}
+
+		/// <summary>Sets the texture under the name.</summary>
+		public void SetTexture(string name, Texture value)
+		{
+			m_Textures[name] = value;
+		}
+
 		public void SetTextureScale(string name, Vector2 value)
 		{
 			m_TextureScales[name] = value;

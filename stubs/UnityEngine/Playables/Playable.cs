@@ -9,6 +9,7 @@ namespace UnityEngine.Playables
 		#region Fields
 
 		private readonly PlayableBehaviour m_Behaviour;
+		private readonly PlayableDirector m_Director;
 
 		#endregion
 
@@ -18,6 +19,27 @@ namespace UnityEngine.Playables
 		internal Playable(PlayableBehaviour behaviour)
 		{
 			m_Behaviour = behaviour;
+			m_Director = null;
+		}
+
+		/// <summary>The root node of a director's graph.</summary>
+		internal Playable(PlayableDirector director)
+		{
+			m_Behaviour = null;
+			m_Director = director;
+		}
+
+		#endregion
+
+		#region Public API
+
+		/// <summary>Sets the speed the root node's director plays at (negative plays backwards); other nodes ignore it.</summary>
+		public void SetSpeed(double value)
+		{
+			if (m_Director != null)
+			{
+				m_Director.Speed = value;
+			}
 		}
 
 		#endregion

@@ -18,6 +18,7 @@ namespace UnityEngine.Playables
 		private double m_Time;
 		private double m_InitialTime;
 		private bool m_IsPlaying;
+		private double m_Speed = 1d;
 		private readonly Dictionary<Object, Object> m_Bindings = new Dictionary<Object, Object>();
 		private readonly List<TimelineClip> m_Clips = new List<TimelineClip>();
 		private readonly List<Playable> m_ClipPlayables = new List<Playable>();
@@ -61,6 +62,12 @@ namespace UnityEngine.Playables
 			get { return m_PlayableAsset != null ? m_PlayableAsset.duration : 0d; }
 		}
 
+		/// <summary>The graph built by Play, through which the speed is set.</summary>
+		public PlayableGraph playableGraph
+		{
+			get { return new PlayableGraph(this); }
+		}
+
 		#endregion
 
 		#region Public API
@@ -74,11 +81,19 @@ namespace UnityEngine.Playables
 			}
 			BuildGraph();
 			m_Time = m_InitialTime;
+			m_Speed = 1d;
 			m_IsPlaying = true;
 			Process(m_Time, m_Time);
 		}
 
 		/// <summary>Stops playing, drops the playables, goes back to the initial time and raises <see cref="stopped"/>.</summary>
+		/// <summary>Plays the given asset.</summary>
+		public void Play(PlayableAsset asset)
+		{
+			m_PlayableAsset = asset;
+			Play();
+		}
+
 		public void Stop()
 		{
 			if (!m_IsPlaying)
@@ -116,6 +131,13 @@ namespace UnityEngine.Playables
 
 		#region Engine
 
+		/// <summary>The speed the time advances at, set through the root playable; 1 on each Play.</summary>
+		internal double Speed
+		{
+			get { return m_Speed; }
+			set { m_Speed = value; }
+		}
+
 		/// <summary>The engine steps it each frame.</summary>
 		internal override bool Ticks
 		{
@@ -131,9 +153,9 @@ namespace UnityEngine.Playables
 			}
 			double previous = m_Time;
 			double end = duration;
-			m_Time = Math.Min(m_Time + Time.deltaTime, end);
+			m_Time = Math.Max(0d, Math.Min(m_Time + Time.deltaTime * m_Speed, end));
 			Process(previous, m_Time);
-			if (m_Time >= end)
+			if (m_Speed >= 0d ? m_Time >= end : m_Time <= 0d)
 			{
 				Stop();
 			}

@@ -20,6 +20,7 @@ namespace Landano.CYLAVEL.Common
 		private TapToJumpConfig m_TapToJumpConfig;
 		private ArrowSwipeMicroGameConfiguration m_ArrowSwipeConfiguration;
 		private PuzzleMicroGameConfiguration m_PuzzleConfiguration;
+		private GameRunConfig m_GameRunConfig;
 		#endregion
 
 		#region Constructor
@@ -36,6 +37,7 @@ namespace Landano.CYLAVEL.Common
 			m_TapToJumpConfig = CreateAndLoad<TapToJumpConfig>();
 			m_ArrowSwipeConfiguration = CreateAndLoad<ArrowSwipeMicroGameConfiguration>();
 			m_PuzzleConfiguration = CreateAndLoad<PuzzleMicroGameConfiguration>();
+			m_GameRunConfig = CreateAndLoad<GameRunConfig>();
 		}
 		#endregion
 
@@ -125,6 +127,17 @@ namespace Landano.CYLAVEL.Common
 			get
 			{
 				return m_PuzzleConfiguration;
+			}
+		}
+
+		/// <summary>
+		/// The tuning of a game run: lives, difficulty steps, stars and micro game selection.
+		/// </summary>
+		public GameRunConfig GameRunConfig
+		{
+			get
+			{
+				return m_GameRunConfig;
 			}
 		}
 		#endregion

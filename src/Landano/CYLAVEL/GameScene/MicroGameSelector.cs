@@ -320,7 +320,7 @@ namespace Landano.CYLAVEL.GameScene
                 unlockedMicroGames.RemoveAt(0);
 
                 // Make sure that we skip mechanic already in the bag.
-                if (gameData.MechanicType != eMechanicType.None &&
+                if (gameData.MechanicType != eMechanicType.NONE &&
                     gameMechanicCounters[gameData.MechanicType] >= m_Configs.MaxGamePerMechanicsInBag)
                 {
                     continue;

@@ -1,0 +1,39 @@
+using UnityEngine.Playables;
+
+namespace Landano.CYLAVEL.Common
+{
+	/// <summary>
+	/// Helpers shared by the game's parts.
+	/// </summary>
+	public static class DCUtilities
+	{
+		#region Public Methods
+		/// <summary>
+		/// Plays the timeline on the director so that it lasts the given duration, from its end back to its start when
+		/// played backwards. With no duration the timeline is set at once at the end it would reach.
+		/// </summary>
+		public static void PlayTimeline(PlayableDirector director, PlayableAsset timeline, float duration, bool playBackwards)
+		{
+			director.Stop();
+			director.playableAsset = timeline;
+			if (timeline == null)
+			{
+				return;
+			}
+
+			double start = playBackwards ? timeline.duration : 0d;
+			if (duration <= 0f)
+			{
+				director.time = playBackwards ? 0d : timeline.duration;
+				director.Evaluate();
+				return;
+			}
+
+			director.initialTime = start;
+			director.Play();
+			double speed = timeline.duration / duration;
+			director.playableGraph.GetRootPlayable(0).SetSpeed(playBackwards ? -speed : speed);
+		}
+		#endregion
+	}
+}
