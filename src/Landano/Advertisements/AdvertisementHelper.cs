@@ -433,7 +433,7 @@ namespace Landano.Advertisements
         public static bool IsUnderage()
         {
             int currentYear = DateTime.Now.Year;
-            int birthYear = SaveManager.Instance.Load<int>("BIRTHYEAR", currentYear);
+            int birthYear = SaveManager.Instance.Load("BIRTHYEAR", currentYear);
             // Only years are compared. A missing BIRTHYEAR defaults to the current year, giving an
             // age of 0, which counts as underage whenever AdulthoodAge is above 0.
             return (currentYear - birthYear) < AdulthoodAge();

@@ -86,8 +86,8 @@ namespace TelraTia.MoreApps
         //=================================================================
         private void Awake()
         {
-            m_MoreAppsButtonTappedCount = SaveManager.Instance.Load<int>(MORE_APPS_BUTTON_PRESSED_SAVE_KEY, 0);
-            m_DownloadButtonTappedCount = SaveManager.Instance.Load<int>(MORE_APPS_DOWNLOAD_PRESSED_SAVE_KEY, 0);
+            m_MoreAppsButtonTappedCount = SaveManager.Instance.Load(MORE_APPS_BUTTON_PRESSED_SAVE_KEY, 0);
+            m_DownloadButtonTappedCount = SaveManager.Instance.Load(MORE_APPS_DOWNLOAD_PRESSED_SAVE_KEY, 0);
 
             m_InternetReachabilityCallback = InternetStatusChange;
             LandanoInternetReachability.Instance.RegisterCallback(m_InternetReachabilityCallback);
@@ -116,7 +116,7 @@ namespace TelraTia.MoreApps
                 Debug.LogError("Overlay prefab is null");
             }
 
-            m_FirstAppDLDataSent = SaveManager.Instance.Load<bool>(TELEMETRY_MORE_APPS_FIRST_APP_DOWNALODED, false);
+            m_FirstAppDLDataSent = SaveManager.Instance.Load(TELEMETRY_MORE_APPS_FIRST_APP_DOWNALODED, false);
         } // Awake
         
         //=================================================================
@@ -445,7 +445,7 @@ namespace TelraTia.MoreApps
             }
             if(SingletonComponent<FlowManager>.Instance.LastActiveViewKey == VIEW_MORE_APPS_CONTENT_VERIFICATION)
             {
-                if(result == AgeGates.AgeGate.eResult.PASS)
+                if(result == AgeGates.AgeGate.eResult.SUCCESS)
                 {
                     switch(m_PostContentAgeGateAction)
                     {
