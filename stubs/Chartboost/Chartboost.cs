@@ -14,8 +14,8 @@ namespace ChartboostSDK
 	public static class Chartboost
 	{
 		#region Vars
-		private static readonly List<string> s_Sent = new List<string>();
-		private static readonly HashSet<string> s_Cached = new HashSet<string>();
+		private static List<string> s_Sent = new List<string>();
+		private static HashSet<string> s_Cached = new HashSet<string>();
 		private static bool s_Fills;
 		private static string s_ShownLocation;
 		private static bool s_ShownIsRewarded;

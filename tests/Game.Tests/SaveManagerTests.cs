@@ -1,5 +1,6 @@
 using System.IO;
 using CloudSave;
+using SwrveUnity;
 using TelraTia.BelnoTra.Views.Dialogs;
 using TelraTia.CloudStorage;
 using TelraTia.SaveManagerModule.FileStorage.Android;
@@ -75,12 +76,14 @@ namespace Game.Tests
 			File.WriteAllText(SignedFilePath, "not a signed file");
 			SaveManager.Instance.AddEncryptedKey("COINS");
 			SaveManager.Instance.Save("COINS", 42);
+			SwrveSDK.Sent.Clear();
 
 			SaveManager saveManager = Restart();
 			saveManager.AddEncryptedKey("COINS");
 
 			Assert.False(PlayerPrefs.HasKey("COINS"));
 			Assert.Equal(42, saveManager.Load("COINS", 0));
+			Assert.Contains("NamedEvent(DEBUG, {TAG=SignedSaveFile, DATA=No valid signature in " + SignedFilePath + ", TYPE=InvalidSignatureException})", SwrveSDK.Sent);
 		}
 
 		[Fact]

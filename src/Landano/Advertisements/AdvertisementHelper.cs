@@ -806,6 +806,7 @@ namespace Landano.Advertisements
             if (m_CurrentProcessingAdService == null)
             {
                 m_LocationBeingCached = ad.Location;
+                m_LocationPrefix = ad.LocationPrefix;
                 if (IsAdvertisementEnabled)
                 {
                     m_ListOfAdServices.Clear();

@@ -1,11 +1,12 @@
 using System;
-using UnityEngine;
+using System.Collections.Generic;
+using TelraTia.Telemetry;
 
 namespace TelraTia.SaveManagerModule.Telemetry
 {
 	/// <summary>
-	/// Reports what happens to the save files: events and exceptions, under the tag of the part that sends them. They
-	/// go to the log until the telemetry facade takes them.
+	/// Reports what happens to the save files, events and exceptions, to telemetry as debug events: the event (or the
+	/// exception's type) with the TAG of the part that sends it and what goes with it as DATA.
 	/// </summary>
 	public static class SaveManagerTelemetry
 	{
@@ -31,7 +32,7 @@ namespace TelraTia.SaveManagerModule.Telemetry
 		/// <param name="data">What goes with it, or null</param>
 		public static void SendEvent(string tag, eEventType type, object data)
 		{
-			Debug.Log(string.Format("[{0}] {1} {2}", tag, type, data));
+			Send(tag, type.ToString(), data);
 		}
 
 		/// <summary>
@@ -41,7 +42,7 @@ namespace TelraTia.SaveManagerModule.Telemetry
 		/// <param name="e">The exception</param>
 		public static void SendException(string tag, Exception e)
 		{
-			Debug.LogWarning(string.Format("[{0}] {1}: {2}", tag, e.GetType().Name, e.Message));
+			Send(tag, e.GetType().Name, e.Message);
 		}
 
 		/// <summary>
@@ -52,7 +53,19 @@ namespace TelraTia.SaveManagerModule.Telemetry
 		/// <param name="e">The exception</param>
 		public static void SendException(string tag, eEventType type, Exception e)
 		{
-			Debug.LogWarning(string.Format("[{0}] {1} {2}: {3}", tag, type, e.GetType().Name, e.Message));
+			Send(tag, type.ToString(), e.GetType().Name + ": " + e.Message);
+		}
+		#endregion
+
+		#region Private Methods
+		private static void Send(string tag, string typeName, object data)
+		{
+			Dictionary<string, string> parameters = new Dictionary<string, string> { { "TAG", tag } };
+			if (data != null)
+			{
+				parameters.Add("DATA", data.ToString());
+			}
+			LandanoTelemetry.LogDebug(typeName, parameters);
 		}
 		#endregion
 	}
