@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using TelraTia.Configurations;
 using TelraTia.JsonUtilities;
@@ -7,7 +6,7 @@ namespace TelraTia.AgeGates.Configurations
 {
 	/// <summary>
 	/// The remote configuration of the age gates, from the "AgeGate" remote configuration: the challenge they ask
-	/// ("ChallengeType", a name of <see cref="AgeGate.eChallengeType"/>), another one for some locations
+	/// ("ChallengeType", a name <see cref="AgeGate.GetChallengeType"/> knows), another one for some locations
 	/// ("LocationOverrides": {"location": "type"}), the ages a player can give, and whether a touch beside the gate
 	/// closes it. A key the file lacks keeps the value it had.
 	/// </summary>
@@ -99,7 +98,7 @@ namespace TelraTia.AgeGates.Configurations
 			AgeGate.eChallengeType type = m_AgeGateChallengeType;
 			if(location != null && m_LocationOverrides.ContainsKey(location))
 			{
-				Enum.TryParse(m_LocationOverrides[location] as string, out type);
+				type = AgeGate.GetChallengeType(m_LocationOverrides[location] as string);
 			}
 			return type;
 		}
@@ -114,7 +113,11 @@ namespace TelraTia.AgeGates.Configurations
 			}
 
 			Hashtable values = jsonFile.Values;
-			Enum.TryParse(values.GetValue(Keys.CHALLENGE_TYPE, m_AgeGateChallengeType.ToString()), out m_AgeGateChallengeType);
+			string challengeType = values.GetValue<string>(Keys.CHALLENGE_TYPE, null);
+			if(challengeType != null)
+			{
+				m_AgeGateChallengeType = AgeGate.GetChallengeType(challengeType);
+			}
 			m_LocationOverrides = values.GetValue(Keys.LOCATION_OVERRIDES, m_LocationOverrides);
 			m_MinimumAge = values.GetValue(Keys.MINIMUM_AGE, m_MinimumAge);
 			m_MaximumAge = values.GetValue(Keys.MAXIMUM_AGE, m_MaximumAge);
