@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,6 +34,13 @@ public class TouchManager : SingletonComponent<TouchManager>
 	/// The touches under way, by finger id.
 	/// </summary>
 	private readonly Dictionary<int, TouchEvent> m_Touches = new Dictionary<int, TouchEvent>();
+	#endregion
+
+	#region Events
+	/// <summary>
+	/// Raised for each touch that begins while touches are handed on, before any handler is offered it.
+	/// </summary>
+	public event Action<TouchEvent> OnTouchRegistered;
 	#endregion
 
 	#region Public properties
@@ -146,6 +154,10 @@ public class TouchManager : SingletonComponent<TouchManager>
 					Drop(fingerId, evt);
 					evt = new TouchEvent(position);
 					m_Touches[fingerId] = evt;
+					if(OnTouchRegistered != null)
+					{
+						OnTouchRegistered(evt);
+					}
 					foreach(TouchHandler handler in m_TouchHandlers.ToArray())
 					{
 						if(IsAllowed(handler) && handler.TouchBegan(evt) && handler.m_swallowsTouches)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Landano.CYLAVEL.Common.TouchInputs;
+using Landano.CYLAVEL.MainMenu;
 using UnityEngine;
 using Xunit;
 
@@ -211,6 +212,54 @@ namespace Game.Tests
 			Feed(TouchPhase.Ended, CENTRE_X, CENTRE_Y + 520f);
 			UnityHost.Step(60);
 			Assert.Equal(300f, content.transform.position.y, 3);
+		}
+
+		[Fact]
+		public void SimpleScrollerScrollsWithADragAndEasesToRestWithinItsAnchors()
+		{
+			GameObject scrollerObject = new GameObject("Scroller");
+			scrollerObject.SetActive(false);
+			Transform container = new GameObject("Container").transform;
+			container.parent = scrollerObject.transform;
+			List<Transform> rooms = new List<Transform>();
+			for(int i = 0; i < 3; i++)
+			{
+				Transform room = new GameObject("Room" + i).transform;
+				room.parent = container;
+				room.localPosition = new Vector3(600f * i, 0f, 0f);
+				rooms.Add(room);
+			}
+			SimpleScroller scroller = scrollerObject.AddComponent<SimpleScroller>();
+			scroller.Set("m_ScrollingContainer", container).Set("m_ScrollingAnchors", rooms);
+			int scrolled = 0;
+			List<int> done = new List<int>();
+			scroller.OnScrollerScrolled += () => scrolled++;
+			scroller.OnScrollDone += done.Add;
+			scrollerObject.SetActive(true);
+			UnityHost.Step();
+
+			// The container follows the finger, then carries on and eases to rest with the last room in the centre.
+			Feed(TouchPhase.Began, CENTRE_X, CENTRE_Y);
+			Feed(TouchPhase.Moved, CENTRE_X - 200f, CENTRE_Y);
+			Feed(TouchPhase.Moved, CENTRE_X - 400f, CENTRE_Y);
+			Assert.Equal(-400f, container.localPosition.x, 3);
+			Assert.Equal(2, scrolled);
+			Feed(TouchPhase.Ended, CENTRE_X - 400f, CENTRE_Y);
+			UnityHost.Step(5);
+			Assert.InRange(container.localPosition.x, -1199f, -401f);
+			Assert.Empty(done);
+			UnityHost.Step(30);
+			Assert.Equal(-1200f, container.localPosition.x, 3);
+			Assert.Equal(new[] { 2 }, done);
+
+			// Dragged slowly past the first room, it eases back to it.
+			Feed(TouchPhase.Began, CENTRE_X, CENTRE_Y);
+			Feed(TouchPhase.Moved, CENTRE_X + 1300f, CENTRE_Y);
+			Feed(TouchPhase.Moved, CENTRE_X + 1301f, CENTRE_Y);
+			Feed(TouchPhase.Ended, CENTRE_X + 1301f, CENTRE_Y);
+			UnityHost.Step(35);
+			Assert.Equal(0f, container.localPosition.x, 3);
+			Assert.Equal(new[] { 2, 0 }, done);
 		}
 
 		[Fact]
