@@ -46,7 +46,7 @@ namespace Game.Tests
 			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
 
-		public void Dispose()
+		public virtual void Dispose()
 		{
 			Application.logMessageReceived -= OnLog;
 			SceneManager.sceneLoaded -= OnSceneLoaded;
