@@ -25,6 +25,11 @@ public class UIButton : BaseTouchable
 	/// Whether the button takes presses.
 	/// </summary>
 	public bool m_IsEnabled = true;
+
+	/// <summary>
+	/// The button's picture.
+	/// </summary>
+	public LandanoSprite m_Sprite;
 	#endregion
 
 	#region Vars

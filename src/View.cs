@@ -4,6 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A screen of the flow, held by the scene of the same name. The flow manager opens, closes, focuses and unfocuses
 /// it; each of these runs a sequence that a subclass may lengthen, and its end is reported to the flow manager once.
+/// Its load, focus and close are relayed to the <see cref="ViewComponent"/>s under it.
 /// </summary>
 public class View : MonoBehaviour
 {
@@ -67,6 +68,10 @@ public class View : MonoBehaviour
 	/// <param name="parameters">The view's parameters</param>
 	public virtual void OnViewLoaded(Dictionary<string, object> parameters)
 	{
+		foreach(ViewComponent component in GetComponentsInChildren<ViewComponent>(true))
+		{
+			component.OnViewLoaded(parameters);
+		}
 	}
 
 	/// <summary>
@@ -96,6 +101,10 @@ public class View : MonoBehaviour
 	public void GainFocus(Dictionary<string, object> parameters)
 	{
 		m_Parameters = parameters;
+		foreach(ViewComponent component in GetComponentsInChildren<ViewComponent>(true))
+		{
+			component.GainFocus(parameters);
+		}
 		StartFocusGainingSequence();
 	}
 
@@ -165,6 +174,10 @@ public class View : MonoBehaviour
 	/// </summary>
 	protected virtual void OnViewClosed()
 	{
+		foreach(ViewComponent component in GetComponentsInChildren<ViewComponent>(true))
+		{
+			component.OnViewClosed();
+		}
 		SingletonComponent<FlowManager>.Instance.OnViewClosedOrFocusLost(m_Parameters);
 	}
 
@@ -173,6 +186,10 @@ public class View : MonoBehaviour
 	/// </summary>
 	protected virtual void OnFocusGain()
 	{
+		foreach(ViewComponent component in GetComponentsInChildren<ViewComponent>(true))
+		{
+			component.OnFocusGain();
+		}
 		SingletonComponent<FlowManager>.Instance.OnViewOpenedOrFocusGained();
 	}
 

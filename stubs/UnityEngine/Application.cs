@@ -87,6 +87,12 @@ namespace UnityEngine
 
 		#region Public API
 
+		/// <summary>Opens the address in the device's browser or store app: there is none, so it is only logged.</summary>
+		public static void OpenURL(string url)
+		{
+			Debug.Log("Application.OpenURL: " + url);
+		}
+
 		/// <summary>Asks the host to quit (see UnityHost.QuitRequested).</summary>
 		public static void Quit()
 		{

@@ -28,6 +28,11 @@ namespace Landano.CYLAVEL
 		private bool m_IsOn;
 
 		/// <summary>
+		/// While set, the hint pulses on whatever the input.
+		/// </summary>
+		private bool m_IsForcedLoop;
+
+		/// <summary>
 		/// Seconds since the pulse started; negative while waiting.
 		/// </summary>
 		private float m_PulseTime;
@@ -50,6 +55,30 @@ namespace Landano.CYLAVEL
 		{
 			m_IsOn = false;
 			transform.localScale = m_BaseScale;
+		}
+
+		/// <summary>
+		/// Forced, the hint pulses from now on and input does not stop it; unforced, input makes it wait again.
+		/// </summary>
+		public void ForceLoop(bool forceLoop)
+		{
+			m_IsForcedLoop = forceLoop;
+			if (forceLoop)
+			{
+				TurnOn(true);
+			}
+		}
+
+		/// <summary>
+		/// There was input: a hint that is on, unless forced, stops pulsing and waits the inactivity delay again.
+		/// </summary>
+		public void RefreshInactivity()
+		{
+			if (m_IsOn && !m_IsForcedLoop)
+			{
+				m_PulseTime = -m_InactivityDelay;
+				transform.localScale = m_BaseScale;
+			}
 		}
 		#endregion
 

@@ -4,8 +4,8 @@ using Landano.CYLAVEL.MicroGames;
 namespace Landano.CYLAVEL.Common
 {
 	/// <summary>
-	/// The game's own saved values that belong to no other part: per micro game win and loss totals, and the
-	/// characters the player has.
+	/// The game's own saved values that belong to no other part: per micro game win and loss totals, the characters
+	/// the player has, and the main menu's first-run steps.
 	/// </summary>
 	public static class CYLAVELSaveDataHandler
 	{
@@ -17,6 +17,9 @@ namespace Landano.CYLAVEL.Common
 
 		private const string TOTAL_WINS_KEY_FORMAT = "TOTAL_WINS_{0}";
 		private const string TOTAL_LOST_KEY_FORMAT = "TOTAL_LOST_{0}";
+		private const string HAS_SEEN_START_GAME_ANNOUNCEMENT_KEY = "HasSeenStartGameAnnouncement";
+		private const string HAS_OPENED_FIRST_CRATE_KEY = "HasOpenedFirstCrate";
+		private const string AFFORDABLE_CRATE_PROMPT_NUM_LOOPS_KEY = "AffordableCratePromptNumLoops";
 		#endregion
 
 		#region Public properties
@@ -37,6 +40,33 @@ namespace Landano.CYLAVEL.Common
 				}
 				return count;
 			}
+		}
+
+		/// <summary>
+		/// Whether the first-run announcement was heard to its end: the main menu's onboarding is done.
+		/// </summary>
+		public static bool HasSeenStartGameAnnouncement
+		{
+			get { return SaveManager.Instance.Load(HAS_SEEN_START_GAME_ANNOUNCEMENT_KEY, false); }
+			set { SaveManager.Instance.Save(HAS_SEEN_START_GAME_ANNOUNCEMENT_KEY, value); }
+		}
+
+		/// <summary>
+		/// Whether the player has tapped a crate open once.
+		/// </summary>
+		public static bool HasOpenedFirstCrate
+		{
+			get { return SaveManager.Instance.Load(HAS_OPENED_FIRST_CRATE_KEY, false); }
+			set { SaveManager.Instance.Save(HAS_OPENED_FIRST_CRATE_KEY, value); }
+		}
+
+		/// <summary>
+		/// The main menu visits counted since the affordable crate was last pointed out.
+		/// </summary>
+		public static int AffordableCratePromptNumLoops
+		{
+			get { return SaveManager.Instance.Load(AFFORDABLE_CRATE_PROMPT_NUM_LOOPS_KEY, 0); }
+			set { SaveManager.Instance.Save(AFFORDABLE_CRATE_PROMPT_NUM_LOOPS_KEY, value); }
 		}
 		#endregion
 

@@ -1,5 +1,6 @@
 using Landano.CYLAVEL.ComicBookSystem;
 using Landano.CYLAVEL.Configurations;
+using Landano.CYLAVEL.MainMenu;
 using Landano.CYLAVEL.MicroGames;
 
 using TelraTia.Configurations;
@@ -21,6 +22,7 @@ namespace Landano.CYLAVEL.Common
 		private ArrowSwipeMicroGameConfiguration m_ArrowSwipeConfiguration;
 		private PuzzleMicroGameConfiguration m_PuzzleConfiguration;
 		private GameRunConfig m_GameRunConfig;
+		private RoomUpgradesConfig m_RoomUpgradesConfig;
 		#endregion
 
 		#region Constructor
@@ -38,6 +40,7 @@ namespace Landano.CYLAVEL.Common
 			m_ArrowSwipeConfiguration = CreateAndLoad<ArrowSwipeMicroGameConfiguration>();
 			m_PuzzleConfiguration = CreateAndLoad<PuzzleMicroGameConfiguration>();
 			m_GameRunConfig = CreateAndLoad<GameRunConfig>();
+			m_RoomUpgradesConfig = CreateAndLoad<RoomUpgradesConfig>();
 		}
 		#endregion
 
@@ -138,6 +141,17 @@ namespace Landano.CYLAVEL.Common
 			get
 			{
 				return m_GameRunConfig;
+			}
+		}
+
+		/// <summary>
+		/// The upgrades each character's crates reveal, and their costs.
+		/// </summary>
+		public RoomUpgradesConfig RoomUpgradesConfig
+		{
+			get
+			{
+				return m_RoomUpgradesConfig;
 			}
 		}
 		#endregion

@@ -33,12 +33,17 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 
 		#region Properties
 		/// <summary>
+		/// The flow action that shows the dialog: the plain dialog's unless a dialog of its own is wanted.
+		/// </summary>
+		public string FlowAction { get; set; } = FLOW_ACTION;
+		/// <summary>
 		/// Whether the texts are localization keys rather than the text shown.
 		/// </summary>
 		public bool IsLocalized { get; set; }
 		public string CancelButtonText { get; set; }
 		public string ConfirmButtonText { get; set; }
 		public string MessageText { get; set; }
+		public string TitleText { get; set; }
 		#endregion
 
 		#region Public Methods
@@ -47,7 +52,7 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 		/// </summary>
 		public void ShowDialog()
 		{
-			SingletonComponent<FlowManager>.Instance.TriggerAction(FLOW_ACTION, new Dictionary<string, object> { { PARAMETER_KEY, this } });
+			SingletonComponent<FlowManager>.Instance.TriggerAction(FlowAction, new Dictionary<string, object> { { PARAMETER_KEY, this } });
 		}
 		#endregion
 
