@@ -1,6 +1,6 @@
-// Stand-in for iTween, the tweening library: ValueTo, Stop(GameObject) and the ease types. A tween is a component on
-// its GameObject that advances each frame in scaled time and sends its value to the "onupdate" method by name; the
-// eases are the real curves.
+// Stand-in for iTween, the tweening library: ValueTo, ScaleTo, Hash, Stop and the ease and loop types. A tween is a
+// component on its GameObject that advances each frame in scaled time and sends its value to the "onupdate" method by
+// name, or scales its GameObject; the eases are the real curves.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -51,6 +51,16 @@ public class iTween : MonoBehaviour
 		easeInOutElastic,
 		punch
 	}
+
+	/// <summary>
+	/// What a tween does at its end: stops, starts again, or runs back and forth.
+	/// </summary>
+	public enum LoopType
+	{
+		none,
+		loop,
+		pingPong
+	}
 	#endregion
 
 	#region Constants
@@ -68,6 +78,11 @@ public class iTween : MonoBehaviour
 	private string m_OnUpdate;
 	private GameObject m_OnUpdateTarget;
 	private bool m_IsStopped;
+	private bool m_IsScale;
+	private Vector3 m_FromScale;
+	private Vector3 m_ToScale;
+	private LoopType m_LoopType;
+	private bool m_IsBackward;
 	#endregion
 
 	#region Public Methods
@@ -87,14 +102,56 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Scales the GameObject to "x", "y" and "z" (each missing axis keeps its scale) over "time" seconds, or at "speed"
+	/// units a second, with "easetype" (easeOutExpo by default) and "looptype" (none by default).
+	/// </summary>
+	public static void ScaleTo(GameObject target, Hashtable args)
+	{
+		iTween tween = target.AddComponent<iTween>();
+		Vector3 from = target.transform.localScale;
+		Vector3 to = new Vector3(args.ContainsKey("x") ? Convert.ToSingle(args["x"]) : from.x,
+			args.ContainsKey("y") ? Convert.ToSingle(args["y"]) : from.y, args.ContainsKey("z") ? Convert.ToSingle(args["z"]) : from.z);
+		tween.m_IsScale = true;
+		tween.m_FromScale = from;
+		tween.m_ToScale = to;
+		tween.m_Time = args.ContainsKey("speed") ? Vector3.Distance(from, to) / Convert.ToSingle(args["speed"]) :
+			args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : DEFAULT_TIME;
+		tween.m_EaseType = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : DEFAULT_EASE;
+		tween.m_LoopType = args.ContainsKey("looptype") ? (LoopType)args["looptype"] : LoopType.none;
+	}
+
+	/// <summary>
+	/// The arguments of a tween from name and value pairs. Names are taken in lower case, as the tweens read them.
+	/// </summary>
+	public static Hashtable Hash(params object[] args)
+	{
+		Hashtable hashtable = new Hashtable(args.Length / 2);
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			hashtable[args[i].ToString().ToLowerInvariant()] = args[i + 1];
+		}
+		return hashtable;
+	}
+
+	/// <summary>
 	/// Stops every tween running on the GameObject.
 	/// </summary>
 	public static void Stop(GameObject target)
 	{
 		foreach (iTween tween in target.GetComponents<iTween>())
 		{
-			tween.m_IsStopped = true;
-			Destroy(tween);
+			tween.StopTween();
+		}
+	}
+
+	/// <summary>
+	/// Stops every tween running.
+	/// </summary>
+	public static void Stop()
+	{
+		foreach (iTween tween in FindObjectsOfType<iTween>())
+		{
+			tween.StopTween();
 		}
 	}
 	#endregion
@@ -108,16 +165,36 @@ public class iTween : MonoBehaviour
 		}
 		m_Elapsed += Time.deltaTime;
 		float ratio = m_Time > 0f ? Mathf.Clamp01(m_Elapsed / m_Time) : 1f;
-		SendValue(m_From + (m_To - m_From) * Ease(m_EaseType, ratio));
-		if (ratio >= 1f)
+		float eased = Ease(m_EaseType, m_IsBackward ? 1f - ratio : ratio);
+		if (m_IsScale)
 		{
-			m_IsStopped = true;
-			Destroy(this);
+			transform.localScale = m_FromScale + (m_ToScale - m_FromScale) * eased;
 		}
+		else
+		{
+			SendValue(m_From + (m_To - m_From) * eased);
+		}
+		if (ratio < 1f)
+		{
+			return;
+		}
+		if (m_LoopType == LoopType.none)
+		{
+			StopTween();
+			return;
+		}
+		m_Elapsed = 0f;
+		m_IsBackward = m_LoopType == LoopType.pingPong && !m_IsBackward;
 	}
 	#endregion
 
 	#region Private Methods
+	private void StopTween()
+	{
+		m_IsStopped = true;
+		Destroy(this);
+	}
+
 	private void SendValue(float value)
 	{
 		if (string.IsNullOrEmpty(m_OnUpdate) || m_OnUpdateTarget == null)

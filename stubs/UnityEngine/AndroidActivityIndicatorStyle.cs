@@ -1,0 +1,13 @@
+// Part of the stand-in for the Unity engine: the looks of the Android activity indicator.
+namespace UnityEngine
+{
+	/// <summary>The looks of the activity indicator on Android.</summary>
+	public enum AndroidActivityIndicatorStyle
+	{
+		DontShow = -1,
+		Large = 0,
+		InversedLarge = 1,
+		Small = 2,
+		InversedSmall = 3
+	}
+}
