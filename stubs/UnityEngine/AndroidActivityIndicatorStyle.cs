@@ -4,10 +4,6 @@ namespace UnityEngine
 	/// <summary>The looks of the activity indicator on Android.</summary>
 	public enum AndroidActivityIndicatorStyle
 	{
-		DontShow = -1,
-		Large = 0,
-		InversedLarge = 1,
-		Small = 2,
-		InversedSmall = 3
+		Small = 2
 	}
 }

@@ -53,12 +53,11 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// What a tween does at its end: stops, starts again, or runs back and forth.
+	/// What a tween does at its end: stops, or runs back and forth.
 	/// </summary>
 	public enum LoopType
 	{
 		none,
-		loop,
 		pingPong
 	}
 	#endregion
@@ -184,7 +183,7 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		m_Elapsed = 0f;
-		m_IsBackward = m_LoopType == LoopType.pingPong && !m_IsBackward;
+		m_IsBackward = !m_IsBackward;
 	}
 	#endregion
 
