@@ -6,7 +6,6 @@ using DataServerStandIn;
 using Landano.Advertisements;
 using Landano.Chartboost;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -76,8 +75,8 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("ModeSelection/QA", "QAPanel", "DevPanel")]
-		[InlineData("ModeSelection/Developer", "DevPanel", "QAPanel")]
+		[InlineData("ModeSelection/m_QAMode", "QAPanel", "DevPanel")]
+		[InlineData("ModeSelection/m_DevMode", "DevPanel", "QAPanel")]
 		public void ChosenModeOpensItsPanelOnceTheAdsAreReady(string mode, string opened, string closed)
 		{
 			OpenDebugger();
@@ -95,17 +94,17 @@ namespace Game.Tests
 		public void AppListIsFetchedFromTheDataServerAndTheConfirmedAppStartsTheDataServerClientAndTheAds()
 		{
 			OpenDebugger();
-			Tap("ModeSelection/QA");
-			InputField search = Part("DataServerPanel/Search").GetComponent<InputField>();
+			Tap("ModeSelection/m_QAMode");
+			InputField search = Part("DataServerPanel/m_DataServerCLientName").GetComponent<InputField>();
 
-			Part("DataServerPanel/Environment").GetComponent<Dropdown>().value = 1;
+			Part("DataServerPanel/m_EnvironmentDropdown").GetComponent<Dropdown>().value = 1;
 			UnityHost.Step(2);
 			string[] listed = AppsShown();
 			string activeApp = search.text;
 			search.text = "puzzles";
 			string[] found = AppsShown();
 			search.text = "PUZZLES_GOOGLEPLAY";
-			Tap("DataServerPanel/Confirm");
+			Tap("DataServerPanel/m_DataServerConfirmButton");
 			UnityHost.Step(2);
 
 			Assert.Equal(new[] { "CYLAVEL_GOOGLEPLAY", "PUZZLES_GOOGLEPLAY" }, listed);
@@ -122,17 +121,17 @@ namespace Game.Tests
 		public void PlacementsOfTheServiceAreListedAndAnAdIsShownAndPreloadedAtTheChosenOne()
 		{
 			OpenDebugger();
-			Tap("ModeSelection/Developer");
+			Tap("ModeSelection/m_DevMode");
 			ConfirmApp("CYLAVEL_GOOGLEPLAY");
-			Dropdown locations = Part("DevPanel/Locations").GetComponent<Dropdown>();
+			Dropdown locations = Part("DevPanel/m_LocationsDropdown").GetComponent<Dropdown>();
 			Chartboost.Fills = true;
 
-			Part("DevPanel/DirectCalls").GetComponent<Toggle>().isOn = true;
-			Part("DevPanel/Services").GetComponent<Dropdown>().value = 1;
+			Part("DevPanel/m_UseDirectCalls").GetComponent<Toggle>().isOn = true;
+			Part("DevPanel/m_AdsServiceDropDown").GetComponent<Dropdown>().value = 1;
 			string[] listed = locations.options.Select(option => option.text).ToArray();
 			locations.value = 1;
-			Tap("DevPanel/Preload");
-			Tap("DevPanel/Show");
+			Tap("DevPanel/m_PreLoadButton");
+			Tap("DevPanel/m_ShowAdButtonFired");
 			UnityHost.Step();
 
 			Assert.Equal(new[] { "Launch", "Shop" }, listed);
@@ -153,16 +152,16 @@ namespace Game.Tests
 		/// </summary>
 		private void ConfirmApp(string app)
 		{
-			Part("DataServerPanel/Environment").GetComponent<Dropdown>().value = 1;
+			Part("DataServerPanel/m_EnvironmentDropdown").GetComponent<Dropdown>().value = 1;
 			UnityHost.Step(2);
-			Part("DataServerPanel/Search").GetComponent<InputField>().text = app;
-			Tap("DataServerPanel/Confirm");
+			Part("DataServerPanel/m_DataServerCLientName").GetComponent<InputField>().text = app;
+			Tap("DataServerPanel/m_DataServerConfirmButton");
 			UnityHost.Step(2);
 		}
 
 		private string[] AppsShown()
 		{
-			return Part("DataServerPanel/AppGrid").GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
+			return Part("DataServerPanel/m_GridParent").GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
 		}
 
 		private static GameObject Part(string path)
@@ -180,81 +179,52 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// What the prefab Prefabs/AdsDebugUI holds: the manager with its event system, spinner, quit and load-game
-		/// buttons; the mode selection; the data server panel (environments, search box, app grid and its item, confirm);
-		/// the QA and developer panels. It is kept under an inactive holder, as an asset is out of the scene.
+		/// What the prefab Prefabs/AdsDebugUI holds: the manager with its spinner, quit and load-game buttons; the mode
+		/// selection; the data server panel (environments, search box, app grid and its item, confirm); the QA and
+		/// developer panels. It is kept under an inactive holder, as an asset is out of the scene.
 		/// </summary>
 		private static GameObject BuildPrefab()
 		{
 			GameObject holder = new GameObject("Prefabs");
 			holder.SetActive(false);
 			Transform root = Child<Transform>(holder.transform, "AdsDebugUI");
-			ModeSelection modeSelection = Child<ModeSelection>(root, "ModeSelection");
-			Transform dataServerPanel = Child<Transform>(root, "DataServerPanel");
-			Transform appItem = Child<Transform>(dataServerPanel, "AppItem");
-			Child<Text>(appItem, "Name");
-			Child<LandanoS3Demo>(dataServerPanel, "Demo")
-				.Set("m_DataServerCLientName", Child<InputField>(dataServerPanel, "Search"))
-				.Set("m_GridTemplate", appItem.gameObject)
-				.Set("m_GridParent", Child<Transform>(dataServerPanel, "AppGrid").gameObject)
-				.Set("m_NoInternet", Child<Text>(dataServerPanel, "NoInternet"))
-				.Set("m_DataServerConfirmButton", Child<Button>(dataServerPanel, "Confirm"))
-				.Set("m_EnvironmentDropdown", Options(Child<Dropdown>(dataServerPanel, "Environment"), "Environment", "Production", "Development"));
-			BaseDebuggerUI qaPanel = Panel(Child<QAMainPanel>(root, "QAPanel"));
-			Transform devPanel = Panel(Child<AdsDebugUI>(root, "DevPanel")).transform;
-			devPanel.GetComponent<AdsDebugUI>()
-				.Set("m_UseDirectCalls", Child<Toggle>(devPanel, "DirectCalls"))
-				.Set("m_AdsServiceDropDown", Options(Child<Dropdown>(devPanel, "Services"), "Service", "CHARTBOOST"))
-				.Set("m_LocationPrefix", Child<InputField>(devPanel, "Prefix"))
-				.Set("m_LoadDefaultAdsConfigsButton", Child<Button>(devPanel, "LoadDefaults"))
-				.Set("m_AdTypeDropdown", Options(Child<Dropdown>(devPanel, "AdType"), "Interstitial", "Reward"));
-			modeSelection
-				.Set("m_QAMode", Child<Button>(modeSelection.transform, "QA"))
-				.Set("m_DevMode", Child<Button>(modeSelection.transform, "Developer"))
+			LandanoS3Demo dataServerPanel = Child<LandanoS3Demo>(root, "DataServerPanel").Fill();
+			new GameObject("Name").AddComponent<Text>().transform.parent = dataServerPanel.transform.Find("m_GridTemplate");
+			Options(dataServerPanel.transform, "m_EnvironmentDropdown", "Environment", "Production", "Development");
+			AdsDebugUI devPanel = Panel<AdsDebugUI>(root, "DevPanel");
+			Options(devPanel.transform, "m_AdsServiceDropDown", "Service", "CHARTBOOST");
+			Options(devPanel.transform, "m_AdTypeDropdown", "Interstitial", "Reward");
+			ModeSelection modeSelection = Child<ModeSelection>(root, "ModeSelection")
 				.Set("m_LoadGame", Child<Button>(root, "LoadGame"))
-				.Set("m_DataserverPanel", dataServerPanel.gameObject.AddComponent<Animation>());
+				.Set("m_DataserverPanel", dataServerPanel.gameObject.AddComponent<Animation>()).Fill();
 			root.gameObject.AddComponent<AdsDebugManager>()
-				.Set("m_QuitButton", Child<Button>(root, "Quit"))
-				.Set("m_EventSystem", root.gameObject.AddComponent<EventSystem>())
 				.Set("m_Spinner", Child<RectTransform>(root, "Spinner"))
-				.Set("m_LoadingText", Child<Text>(root, "Loading"))
-				.Set("m_AdsUI", qaPanel)
+				.Set("m_AdsUI", Panel<QAMainPanel>(root, "QAPanel"))
 				.Set("m_ModeSelection", modeSelection)
 				.Set("m_DevPanel", devPanel.gameObject.AddComponent<Animation>())
-				.Set("m_QAPanel", qaPanel.gameObject.AddComponent<Animation>())
-				.Set("m_DataserverPanel", dataServerPanel.GetComponent<Animation>());
+				.Set("m_QAPanel", root.Find("QAPanel").gameObject.AddComponent<Animation>())
+				.Set("m_DataserverPanel", dataServerPanel.GetComponent<Animation>()).Fill();
 			return root.gameObject;
 		}
 
 		/// <summary>
-		/// A mode's panel, hidden until the ads are ready, with its locations, custom location, preload, reward, show and
-		/// title controls.
+		/// A mode's panel, hidden until the ads are ready.
 		/// </summary>
-		private static BaseDebuggerUI Panel(BaseDebuggerUI panel)
+		private static T Panel<T>(Transform root, string name) where T : BaseDebuggerUI
 		{
-			Transform parent = panel.transform;
+			T panel = Child<T>(root, name).Fill();
 			panel.gameObject.SetActive(false);
-			return panel
-				.Set("m_LocationsDropdown", Options(Child<Dropdown>(parent, "Locations")))
-				.Set("m_CustomLocation", Child<InputField>(parent, "CustomLocation"))
-				.Set("m_CustomLocationTitle", Child<Text>(parent, "CustomLocationTitle").gameObject)
-				.Set("m_PreLoadButton", Child<Button>(parent, "Preload"))
-				.Set("m_IsRewardAd", Child<Toggle>(parent, "IsReward"))
-				.Set("m_ShowAdButtonFired", Child<Button>(parent, "Show"))
-				.Set("m_AppTile", Child<Text>(parent, "AppTitle"))
-				.Set("m_ConsoleTitle", Child<Text>(parent, "ConsoleTitle"))
-				.Set("m_BundleId", Child<Text>(parent, "BundleId"))
-				.Set("m_ServerMode", Child<Text>(parent, "ServerMode"));
+			return panel;
 		}
 
 		/// <summary>
-		/// A dropdown with its caption, showing the first of its options.
+		/// Gives the dropdown its options, the first one shown.
 		/// </summary>
-		private static Dropdown Options(Dropdown dropdown, params string[] options)
+		private static void Options(Transform parent, string dropdown, params string[] options)
 		{
-			Text caption = Child<Text>(dropdown.transform, "Label");
-			caption.text = options.FirstOrDefault() ?? string.Empty;
-			return dropdown.Set("m_CaptionText", caption).Set("m_Options", options.Select(option => new Dropdown.OptionData(option)).ToList());
+			Dropdown control = parent.Find(dropdown).GetComponent<Dropdown>();
+			control.options.AddRange(options.Select(option => new Dropdown.OptionData(option)));
+			control.captionText.text = options[0];
 		}
 
 		private static T Child<T>(Transform parent, string name) where T : Component
