@@ -42,6 +42,15 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
+		/// <summary>
+		/// Viewport point ((0, 0) at the bottom left of the view, (1, 1) at the top right; z is the distance in front
+		/// of the camera) to world space.
+		/// </summary>
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
+		}
+
 		/// <summary>The ray from the camera's plane through the screen point, along the camera's forward axis.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
 		{

@@ -1,9 +1,12 @@
-// Part of the stand-in for the Unity engine: a particle effect (it keeps its settings; no particle is simulated).
+// Part of the stand-in for the Unity engine: a particle effect (it keeps its settings and its particles; none moves by itself).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	/// <summary>
-	/// A particle effect: its emission and shape settings. No particle is simulated, so playing, stopping and emitting
-	/// change nothing the game reads.
+	/// A particle effect: its emission and shape settings, and the particles emitted. No particle moves or dies by
+	/// itself: a particle emitted stays where it was emitted (the system's position) until the game moves or drops it
+	/// through <see cref="SetParticles"/>, or clears the system.
 	/// </summary>
 	public class ParticleSystem : Component
 	{
@@ -14,6 +17,13 @@ namespace UnityEngine
 		{
 			/// <summary>The value.</summary>
 			public float constant { get; set; }
+		}
+
+		/// <summary>A particle.</summary>
+		public struct Particle
+		{
+			/// <summary>Where the particle is.</summary>
+			public Vector3 position { get; set; }
 		}
 
 		/// <summary>A burst of particles emitted at once.</summary>
@@ -80,6 +90,7 @@ namespace UnityEngine
 		private MinMaxCurve m_RateOverTime;
 		private Vector3 m_ShapeScale = Vector3.one;
 		private Burst[] m_Bursts = new Burst[] { new Burst() };
+		private readonly List<Particle> m_Particles = new List<Particle>();
 
 		#endregion
 
@@ -95,6 +106,12 @@ namespace UnityEngine
 		public ShapeModule shape
 		{
 			get { return new ShapeModule(this); }
+		}
+
+		/// <summary>The number of particles alive.</summary>
+		public int particleCount
+		{
+			get { return m_Particles.Count; }
 		}
 
 		#endregion
@@ -114,11 +131,34 @@ namespace UnityEngine
 		/// <summary>Removes the particles.</summary>
 		public void Clear()
 		{
+			m_Particles.Clear();
 		}
 
-		/// <summary>Emits <paramref name="count"/> particles at once.</summary>
+		/// <summary>Emits <paramref name="count"/> particles at once, at the system's position.</summary>
 		public void Emit(int count)
 		{
+			for (int i = 0; i < count; i++)
+			{
+				m_Particles.Add(new Particle { position = transform.position });
+			}
+		}
+
+		/// <summary>Copies the particles alive into the array, as many as fit; returns how many it copied.</summary>
+		public int GetParticles(Particle[] particles)
+		{
+			int count = Mathf.Min(particles.Length, m_Particles.Count);
+			m_Particles.CopyTo(0, particles, 0, count);
+			return count;
+		}
+
+		/// <summary>The first <paramref name="size"/> particles of the array become the particles alive.</summary>
+		public void SetParticles(Particle[] particles, int size)
+		{
+			m_Particles.Clear();
+			for (int i = 0; i < size; i++)
+			{
+				m_Particles.Add(particles[i]);
+			}
 		}
 
 		#endregion
