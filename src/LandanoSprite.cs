@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
@@ -107,6 +108,14 @@ public class LandanoSprite : MonoBehaviour
 			return;
 		}
 		SwitchCollectionAndSprite(m_AtlasData, spriteId);
+	}
+
+	/// <summary>
+	/// Fades the sprite's alpha to the given one over the duration.
+	/// </summary>
+	public Tweener DoFade(float alpha, float duration)
+	{
+		return DOTween.To(() => Alpha, value => Alpha = value, alpha, duration);
 	}
 
 	/// <summary>

@@ -6,5 +6,7 @@ namespace UnityEngine
 	/// </summary>
 	public class Animator : Behaviour
 	{
+		/// <summary>The controller of the animator's states.</summary>
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 	}
 }

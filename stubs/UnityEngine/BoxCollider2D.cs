@@ -12,6 +12,25 @@ namespace UnityEngine
 		/// <summary>Centre of the rectangle in local space.</summary>
 		public Vector2 offset { get; set; } = Vector2.zero;
 
+		/// <summary>The box around the rectangle's corners in the world; empty on an inactive object.</summary>
+		public override Bounds bounds
+		{
+			get
+			{
+				if (!gameObject.activeInHierarchy)
+				{
+					return new Bounds(Vector3.zero, Vector3.zero);
+				}
+				Bounds result = new Bounds(transform.TransformPoint(offset), Vector3.zero);
+				for (int i = 0; i < 4; i++)
+				{
+					Vector2 corner = offset + new Vector2(((i & 1) == 0 ? -0.5f : 0.5f) * size.x, ((i & 2) == 0 ? -0.5f : 0.5f) * size.y);
+					result.Encapsulate(new Bounds(transform.TransformPoint(corner), Vector3.zero));
+				}
+				return result;
+			}
+		}
+
 		#endregion
 
 		#region Hit tests

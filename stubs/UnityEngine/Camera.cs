@@ -51,10 +51,26 @@ namespace UnityEngine
 			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
 		}
 
+		/// <summary>World point to viewport space ((0, 0) at the bottom left of the view; z is the distance in front).</summary>
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3((local.x / (orthographicSize * aspect) + 1f) * 0.5f, (local.y / orthographicSize + 1f) * 0.5f, local.z);
+		}
+
 		/// <summary>The ray from the camera's plane through the screen point, along the camera's forward axis.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
+		}
+
+		#endregion
+
+		#region Rendering
+
+		/// <summary>Renders the view once into the target texture: nothing is drawn here.</summary>
+		public void Render()
+		{
 		}
 
 		#endregion

@@ -67,6 +67,28 @@ namespace UnityEngine
 			set { SetTexture(MAIN_TEXTURE, value); }
 		}
 
+		/// <summary>The tiling of the main texture (_MainTex), (1, 1) until set.</summary>
+		public Vector2 mainTextureScale
+		{
+			get
+			{
+				Vector2 value;
+				return m_TextureScales.TryGetValue(MAIN_TEXTURE, out value) ? value : Vector2.one;
+			}
+			set { SetTextureScale(MAIN_TEXTURE, value); }
+		}
+
+		/// <summary>The offset of the main texture (_MainTex), (0, 0) until set.</summary>
+		public Vector2 mainTextureOffset
+		{
+			get
+			{
+				Vector2 value;
+				return m_TextureOffsets.TryGetValue(MAIN_TEXTURE, out value) ? value : Vector2.zero;
+			}
+			set { SetTextureOffset(MAIN_TEXTURE, value); }
+		}
+
 		#endregion
 
 		#region Public API
@@ -96,6 +118,12 @@ namespace UnityEngine
 		{
 			Texture value;
 			return m_Textures.TryGetValue(name, out value) ? value : null;
+		}
+
+		/// <summary>Sets the color under the name.</summary>
+		public void SetColor(string name, Color value)
+		{
+			m_Colors[name] = value;
 		}
 
 		/// <summary>Sets the texture under the name.</summary>

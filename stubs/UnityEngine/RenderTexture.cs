@@ -15,6 +15,12 @@ namespace UnityEngine
 			return new RenderTexture();
 		}
 
+		/// <summary>A temporary texture of the default format.</summary>
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
+		{
+			return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
+		}
+
 		/// <summary>Hands a temporary texture back; it is no longer to be used.</summary>
 		public static void ReleaseTemporary(RenderTexture temp)
 		{

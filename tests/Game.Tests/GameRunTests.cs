@@ -348,7 +348,7 @@ namespace Game.Tests
 
 			m_Selector = new GameObject("MicroGameSelector").AddComponent<MicroGameSelector>();
 			Object.DontDestroyOnLoad(m_Selector.gameObject);
-			m_Transition = BuildTransition();
+			m_Transition = BuildTransition(out m_Hearts);
 			m_Selector.InitializeSelection(ComicBookDataManager.Instance.MicroGameProvider.GetUnlockedMicroGames());
 			m_Transition.ShowMenuToGameTransition(0.5f, m_Selector.NextMicroGameData, m_Selector.IsNextMicroGameNewlySelected);
 			RunFor(0.5f);
@@ -466,7 +466,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The main menu's full-screen transition prefab, with three hearts.
 		/// </summary>
-		private FullScreenTransition BuildTransition()
+		internal static FullScreenTransition BuildTransition(out PlayerLivesVisual hearts)
 		{
 			GameObject root = new GameObject("FullScreenTransition");
 			root.SetActive(false);
@@ -474,19 +474,19 @@ namespace Game.Tests
 
 			GameObject heartsObject = new GameObject("Hearts");
 			heartsObject.transform.parent = root.transform;
-			m_Hearts = heartsObject.AddComponent<PlayerLivesVisual>();
-			LandanoSprite[] hearts = new LandanoSprite[3];
-			for(int i = 0; i < hearts.Length; i++)
+			hearts = heartsObject.AddComponent<PlayerLivesVisual>();
+			LandanoSprite[] heartSprites = new LandanoSprite[3];
+			for(int i = 0; i < heartSprites.Length; i++)
 			{
 				GameObject heart = new GameObject("Heart" + i);
 				heart.transform.parent = heartsObject.transform;
-				hearts[i] = heart.AddComponent<LandanoSprite>();
+				heartSprites[i] = heart.AddComponent<LandanoSprite>();
 			}
-			m_Hearts.Set("m_Hearts", hearts).Fill();
+			hearts.Set("m_Hearts", heartSprites).Fill();
 
 			FullScreenTransition transition = root.AddComponent<FullScreenTransition>()
 				.Set("m_TransitionGradients", new List<Texture> { new Texture { name = "Circle" } })
-				.Set("m_PlayerLivesVisuals", m_Hearts)
+				.Set("m_PlayerLivesVisuals", hearts)
 				.Fill();
 			root.SetActive(true);
 			return transition;

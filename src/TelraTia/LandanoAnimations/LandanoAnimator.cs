@@ -92,6 +92,20 @@ namespace TelraTia.LandanoAnimations
 				ApplySpeed();
 			}
 		}
+
+		/// <summary>
+		/// The wrap mode of the clip playing: a looping clip set to play once ends at the end of its loop.
+		/// </summary>
+		public WrapMode CurrentWrapMode
+		{
+			set
+			{
+				if (m_Current != null)
+				{
+					m_Animation[m_Current.ClipName].wrapMode = value;
+				}
+			}
+		}
 		#endregion
 
 		#region Public Methods

@@ -62,6 +62,12 @@ namespace UnityEngine.Playables
 			get { return m_PlayableAsset != null ? m_PlayableAsset.duration : 0d; }
 		}
 
+		/// <summary>Playing from Play until it stops; paused otherwise.</summary>
+		public PlayState state
+		{
+			get { return m_IsPlaying ? PlayState.Playing : PlayState.Paused; }
+		}
+
 		/// <summary>The graph built by Play, through which the speed is set.</summary>
 		public PlayableGraph playableGraph
 		{

@@ -1,3 +1,7 @@
+using System;
+using System.Collections;
+using TelraTia.LandanoAnimations;
+using UnityEngine;
 using UnityEngine.Playables;
 
 namespace Landano.CYLAVEL.Common
@@ -7,7 +11,30 @@ namespace Landano.CYLAVEL.Common
 	/// </summary>
 	public static class DCUtilities
 	{
+		#region Public Vars
+		/// <summary>
+		/// The options of an animator's play that loop the clip.
+		/// </summary>
+		public static Hashtable ANIM_LOOP_ONLY_PARAMETER = new Hashtable
+		{
+			{ LandanoAnimator.eAnimationParameters.WRAP_MODE, WrapMode.Loop }
+		};
+		#endregion
+
 		#region Public Methods
+		/// <summary>
+		/// Calls the callback, if any, once: the field is cleared before the call.
+		/// </summary>
+		public static void FireCallback(ref Action callback)
+		{
+			Action fired = callback;
+			callback = null;
+			if (fired != null)
+			{
+				fired();
+			}
+		}
+
 		/// <summary>
 		/// Plays the timeline on the director so that it lasts the given duration, from its end back to its start when
 		/// played backwards. With no duration the timeline is set at once at the end it would reach.

@@ -25,6 +25,11 @@ namespace Landano.CYLAVEL.Common
 			SaveManager.Instance.Save(STARS_COUNT_KEY, StarsCount + stars);
 			GameEventDispatcher.DispatchEvent(new StarEvents { Key = StarEvents.STARS_CHANGED });
 		}
+
+		public void SpendStars(int stars)
+		{
+			AddStars(-stars);
+		}
 		#endregion
 	}
 }

@@ -29,6 +29,23 @@ namespace Landano.CYLAVEL.Common
 		}
 
 		/// <summary>
+		/// Shows the counter, at the player's stars.
+		/// </summary>
+		public void Show()
+		{
+			gameObject.SetActive(true);
+			Initialize(Singleton<ProgressionSaver>.Instance.StarsCount);
+		}
+
+		/// <summary>
+		/// Hides the counter.
+		/// </summary>
+		public void Hide()
+		{
+			gameObject.SetActive(false);
+		}
+
+		/// <summary>
 		/// Counts up by the amount over the duration.
 		/// </summary>
 		public void IncrementCounter(int amount, float duration)

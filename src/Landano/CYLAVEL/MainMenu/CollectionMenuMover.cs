@@ -95,7 +95,7 @@ namespace Landano.CYLAVEL.MainMenu
             HideHandHint(false);
         }
 
-        public void Show(bool immediate)
+        public void Show(bool immediate = false)
         {
             if (!m_IsShown)
             {
@@ -140,7 +140,7 @@ namespace Landano.CYLAVEL.MainMenu
             string entryPoint = TelemetrySharedData.m_CollectionEntryPoint;
             string inCollectionTime = ((int)(DateTime.Now - TelemetrySharedData.m_CollectionScreenEntryTime).TotalSeconds).ToString();
             string numberOfComicFlipped = TelemetrySharedData.m_TimesComicsPressed.ToString();
-            Telemetry.CloseCollectionScreen(entryPoint, inCollectionTime, numberOfComicFlipped);
+            global::Telemetry.CloseCollectionScreen(entryPoint, inCollectionTime, numberOfComicFlipped);
             TelemetrySharedData.ResetCollectionScreenTelemetrySharedData();
             if (stateToGo == null)
             {

@@ -212,7 +212,7 @@ namespace Landano.CYLAVEL.MainMenu
             PositionComicBookFromTransformData();
             InitializePanels();
 
-            m_AnimatedComicBookLockedSprite.SwitchSprite(ComicBookUtility.GetComicSpriteNameForCharacter(m_CharacterName, isLocked: true));
+            m_AnimatedComicBookLockedSprite.SwitchSprite(ComicBookUtility.GetComicSpriteNameForCharacter(m_CharacterName, isHighRes: true));
             m_AnimatedComicBookSprite.SwitchSprite(m_TargetComicBook.CurrentSprite);
    
             m_ComicScreenshotTextureHandle = SingletonComponent<AssetLoader>.Instance.LoadMenuAsset<Texture2D>(string.Format(GAME_SCREENSHOT_FORMAT, unlockingComicBook));

@@ -107,12 +107,12 @@ namespace Landano.CYLAVEL.MainMenu
                     m_MainMenuScroller.SetCallForActionActive(false);
                     TouchManager.Instance.IsHandlingTouches = false;
 
-                    m_RoomsToReveal[0].ScrollToTarget(OnScrolledToFirstOnboardingCrate, transitionToTargetingState: true, unslotCrateButton: true);
+                    m_RoomsToReveal[0].ScrollToTarget(OnScrolledToFirstOnboardingCrate, zoom: true, isOnboardingFirstCrate: true);
                 }
                 else if(canShowAnnouncement)
                 {
                     SortCharacterReveal();
-                    m_RoomsToReveal[0].ScrollToTarget(null, transitionToTargetingState: false, unslotCrateButton: false);
+                    m_RoomsToReveal[0].ScrollToTarget(null, zoom: false, isOnboardingFirstCrate: false);
                     // A single scroll to the cheapest crate is enough here, so the list is cleared
                     // and the state ends at once.
                     m_RoomsToReveal.Clear();

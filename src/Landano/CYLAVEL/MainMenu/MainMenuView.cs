@@ -121,7 +121,7 @@ namespace Landano.CYLAVEL.MainMenu
 			{
                 TelemetrySharedData.m_CollectionEntryPoint = "payoff";
 
-                m_CollectionMover.Show(velAsWidthPercentage: true);
+                m_CollectionMover.Show(immediate: true);
 
 				m_MainMenuContext.SetCurrentState(eMainMenuStateId.MAINMENU_COMIC_BOOK_REVEAL_STATE);
 

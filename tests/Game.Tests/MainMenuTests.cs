@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Landano.CYLAVEL;
+using Landano.CYLAVEL.AnouncementSystem;
+using Landano.CYLAVEL.AudioSystem;
+using Landano.CYLAVEL.ComicBookSystem;
+using Landano.CYLAVEL.Common;
+using Landano.CYLAVEL.GameEvents;
+using Landano.CYLAVEL.GameScene;
+using Landano.CYLAVEL.MainMenu;
+using Landano.CYLAVEL.MicroGames;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The main menu as the flow opens it: the start's intro view hands on to the main menu, whose scene the test builds
+	/// (MainMenuScene). The cameras are orthographic with half a screen height of 540, so a touch's world point is its
+	/// screen position less the screen's centre (960, 540) plus the camera's position.
+	/// </summary>
+	public class MainMenuTests : GameTest
+	{
+		private const float FRAME = 0.05f;
+		private const float CENTRE_X = 960f;
+		private const float CENTRE_Y = 540f;
+
+		private static FlowManager Flow => SingletonComponent<FlowManager>.Instance;
+
+		private readonly Camera m_MainCamera;
+		private readonly Camera m_GUICamera;
+		private readonly List<string> m_StatesBegun = new List<string>();
+		private readonly List<BaseGameEvent> m_Events = new List<BaseGameEvent>();
+		private readonly List<System.Action> m_StopListening = new List<System.Action>();
+		private MainMenuScene m_Scene;
+		private FullScreenTransition m_TransitionPrefab;
+		private MicroGameSelector m_SelectorPrefab;
+
+		public MainMenuTests()
+		{
+			FreshStatics(typeof(Singleton<CharacterPackManager>));
+			FreshStatics(typeof(CharacterUnlockingController));
+			FreshStatics(typeof(CostumeUILayout));
+			typeof(MainMenuChartboostsState).GetField("m_IsNewLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+			typeof(MainMenuOnboardingState).GetField("m_IsFromLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+			AddViewScenes("NativeMoviePlayer", "GameScene");
+			SceneContents["MainMenu"] = scene => BuildMainMenu();
+			m_MainCamera = CreateCamera("MainCamera");
+			m_GUICamera = CreateCamera("GUICamera");
+			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", m_MainCamera).Set("m_GUICamera", m_GUICamera);
+			m_MainCamera.gameObject.AddComponent<CameraZoomController>();
+			m_MainCamera.gameObject.AddComponent<CameraShakeController>();
+			Application.logMessageReceived += (c, st, t) => { if (c.Contains("Exception")) System.IO.File.AppendAllText("/tmp/menu_testlog.txt", c + "\n" + st + "\n"); };
+			Listen<BaseGameEvent>();
+			Listen<MusicAudioEvent>();
+			Listen<VOAudioEvent>();
+			Listen<SFXAudioEvent>();
+			Listen<AnouncementEvent>();
+			Listen<AnouncementSequenceEvent>();
+			Listen<AnouncementLinePlayedEvent>();
+		}
+
+		public override void Dispose()
+		{
+			System.IO.File.AppendAllLines("/tmp/menu_testlog.txt", new[] { "=== " + m_StatesBegun.Count }.Concat(Log));
+			m_StopListening.ForEach(stop => stop());
+			base.Dispose();
+		}
+
+		[Fact]
+		public void ViewOpensIntoTheInteractiveStateOnceOnboardedWithNothingToDropOrAfford()
+		{
+			OpenMainMenu(onboarded: true);
+
+			Assert.Equal(new[] { "MAINMENU_CHARTBOOSTS_STATE", "MAINMENU_RATE_THIS_APP_STATE", "MAINMENU_ADVERTISEMENTS_STATE", "MAINMENU_ONBOARDING_STATE", "MAINMENU_CRATE_DROP_STATE", "MAINMENU_CRATE_STATE", "MAINMENU_INTERACTIVE_STATE" }, m_StatesBegun);
+			Assert.Contains("MAIN_MENU_MUSIC", Keys<MusicAudioEvent>());
+			Assert.Contains("VO_LAUNCH_REMINDER", Keys<VOAudioEvent>());
+			Assert.False(m_Scene.Context.UIHidden);
+			Assert.True(m_Scene.PlayButton.m_IsEnabled);
+		}
+
+		[Fact]
+		public void FirstRunOpensIntoTheOnboardingAnnouncementWhichPlayEnds()
+		{
+			OpenMainMenu(onboarded: false);
+
+			Assert.Equal("MAINMENU_ONBOARDING_STATE", m_StatesBegun.Last());
+			Assert.Equal(new[] { "GameStart" }, Keys<AnouncementSequenceEvent>());
+			// The locked character and every crate are hidden, and the TV is off.
+			Assert.False(Character(eCharacterName.BUMBLEBEE).transform.parent.gameObject.activeSelf);
+			Assert.True(Character(eCharacterName.BAT_GIRL).transform.parent.gameObject.activeSelf);
+			Assert.All(m_Scene.Rooms, room => Assert.False(room.CrateButton.transform.parent.gameObject.activeSelf));
+			Assert.False(m_Scene.PlayButton.m_IsEnabled);
+
+			RunFor(6f);
+			Assert.Equal(new[] { "VO_BG_START01", "VO_BG_START02", "VO_BG_START4_ALT" }, Keys<AnouncementLinePlayedEvent>());
+			// The last line waits for Play, which the TV turns on for.
+			RunFor(5f);
+			Assert.Equal(3, Keys<AnouncementLinePlayedEvent>().Count);
+			Assert.True(m_Scene.PlayButton.m_IsEnabled);
+			Assert.False(CYLAVELSaveDataHandler.HasSeenStartGameAnnouncement);
+
+			TapGUI(new Vector3(0f, -400f, 0f));
+			Assert.True(CYLAVELSaveDataHandler.HasSeenStartGameAnnouncement);
+			Assert.Equal("MAINMENU_LEAVING_STATE", m_Scene.Context.CurrentState.StateId);
+		}
+
+		[Fact]
+		public void AQueuedCrateDropsInItsRoomThenTheAffordableOneIsPointedOut()
+		{
+			OpenMainMenu(onboarded: true, stars: 12, saves: save =>
+			{
+				save.Save("WONDER_WOMAN_NumUpgradesRevealed", 1);
+				save.Save("WONDER_WOMAN_HasCratesToDrop", true);
+			});
+			CharacterRoomController room = m_Scene.Room(eCharacterName.WONDER_WOMAN);
+
+			Assert.Equal("MAINMENU_CRATE_DROP_STATE", m_StatesBegun.Last());
+			Assert.False(RoomUpgradeLevels.HasCrateToDrop(eCharacterName.WONDER_WOMAN));
+			Assert.True(m_Scene.Context.UIHidden);
+			// The camera scrolls and zooms to the crate, which drops there.
+			RunFor(0.5f);
+			Assert.Equal(-1000f, m_Scene.Scroller.ScrollingAnchors.First().parent.localPosition.x, 1);
+			Assert.True(room.CrateButton.transform.parent.gameObject.activeSelf);
+			Assert.Equal(CrateVisual.eCrateVisualState.DROPPING_CRATE, room.GetComponentInChildren<CrateVisual>().CurrentCrateState);
+			RunFor(1.5f);
+
+			Assert.Equal(new[] { "MAINMENU_CRATE_DROP_STATE", "MAINMENU_CRATE_STATE", "MAINMENU_INTERACTIVE_STATE" }, m_StatesBegun.Skip(4));
+			Assert.Equal(CrateVisual.eCrateVisualState.IDLE_PURCHASEABLE, room.GetComponentInChildren<CrateVisual>().CurrentCrateState);
+			Assert.Contains("NewCrateAvailable", Keys<AnouncementEvent>());
+		}
+
+		#region The scenes' part
+		private CharacterAnimation Character(eCharacterName character)
+		{
+			return m_Scene.Room(character).GetComponentInChildren<CharacterAnimation>(true);
+		}
+
+		/// <summary>
+		/// Taps the point of the world the GUI camera shows.
+		/// </summary>
+		private void TapGUI(Vector3 worldPoint)
+		{
+			Tap(worldPoint - m_GUICamera.transform.position);
+		}
+
+		/// <summary>
+		/// Taps the point of the world the main camera shows.
+		/// </summary>
+		private void TapWorld(Vector3 worldPoint)
+		{
+			Tap(worldPoint - m_MainCamera.transform.position);
+		}
+
+		private static void Tap(Vector3 fromCentre)
+		{
+			Feed(TouchPhase.Began, fromCentre);
+			Feed(TouchPhase.Ended, fromCentre);
+		}
+
+		private static void Feed(TouchPhase phase, Vector3 fromCentre)
+		{
+			UnityHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2(CENTRE_X + fromCentre.x, CENTRE_Y + fromCentre.y) });
+			UnityHost.Step(FRAME);
+		}
+
+		/// <summary>
+		/// Records the events of the type.
+		/// </summary>
+		private void Listen<T>() where T : BaseGameEvent
+		{
+			System.Action<T> handler = m_Events.Add;
+			GameEventDispatcher.AddEventHandler(handler);
+			m_StopListening.Add(() => GameEventDispatcher.RemoveEventHandler(handler));
+		}
+
+		/// <summary>
+		/// The keys of the recorded events of the type.
+		/// </summary>
+		private List<string> Keys<T>() where T : BaseGameEvent
+		{
+			return m_Events.OfType<T>().Select(e => e.Key).ToList();
+		}
+
+		private void BuildMainMenu()
+		{
+			m_Scene = new MainMenuScene(m_TransitionPrefab, m_SelectorPrefab);
+			foreach(MainMenuState state in m_Scene.States.Values)
+			{
+				state.m_OnStateBegin += begun => m_StatesBegun.Add(begun.StateId);
+			}
+			m_Scene.Root.SetActive(true);
+		}
+
+		/// <summary>
+		/// Starts the game and opens the main menu from the intro, with the given save data.
+		/// </summary>
+		private void OpenMainMenu(bool onboarded, int stars = 0, System.Action<SaveManager> saves = null)
+		{
+			StartGame();
+			saves?.Invoke(SaveManager.Instance);
+			CYLAVELSaveDataHandler.HasSeenStartGameAnnouncement = onboarded;
+			SaveManager.Instance.Save("STARS_COUNT", stars);
+			m_TransitionPrefab = GameRunTests.BuildTransition(out PlayerLivesVisual hearts);
+			m_TransitionPrefab.gameObject.SetActive(false);
+			m_SelectorPrefab = new GameObject("MicroGameSelector").AddComponent<MicroGameSelector>();
+			m_SelectorPrefab.gameObject.SetActive(false);
+			Flow.TriggerAction("GO_TO_MAIN_MENU");
+			RunFor(1f);
+		}
+
+		private static void RunFor(float seconds)
+		{
+			UnityHost.Step(Mathf.RoundToInt(seconds / FRAME), FRAME);
+		}
+
+		private static Camera CreateCamera(string name)
+		{
+			Camera camera = new GameObject(name).AddComponent<Camera>();
+			camera.transform.position = new Vector3(0f, 0f, -10f);
+			camera.orthographicSize = CENTRE_Y;
+			return camera;
+		}
+		#endregion
+	}
+}
