@@ -19,6 +19,9 @@ namespace UnityEngine
 
 		#region Properties
 
+		/// <summary>The default clip, the one Play() plays.</summary>
+		public AnimationClip clip { get; set; }
+
 		/// <summary>The state of the clip of that name, or null.</summary>
 		public AnimationState this[string name]
 		{
@@ -55,6 +58,20 @@ namespace UnityEngine
 			state.time = 0f;
 			state.clip.SampleAnimation(gameObject, 0f);
 			return true;
+		}
+
+		/// <summary>Plays the default clip from its start; false without one.</summary>
+		public bool Play()
+		{
+			if (clip == null)
+			{
+				return false;
+			}
+			if (this[clip.name] == null)
+			{
+				AddClip(clip, clip.name);
+			}
+			return Play(clip.name);
 		}
 
 		/// <summary>Stops playing.</summary>

@@ -12,6 +12,16 @@ namespace UnityEngine
 		/// <summary>Centre of the rectangle in local space.</summary>
 		public Vector2 offset { get; set; } = Vector2.zero;
 
+		/// <summary>The world-space box the collider covers (rotation left out).</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)), new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f));
+			}
+		}
+
 		#endregion
 
 		#region Hit tests

@@ -20,6 +20,7 @@ namespace Landano.CYLAVEL.Common
 		private TapToJumpConfig m_TapToJumpConfig;
 		private ArrowSwipeMicroGameConfiguration m_ArrowSwipeConfiguration;
 		private PuzzleMicroGameConfiguration m_PuzzleConfiguration;
+		private DrawingGameConfig m_DrawingGameConfig;
 		private GameRunConfig m_GameRunConfig;
 		#endregion
 
@@ -37,6 +38,7 @@ namespace Landano.CYLAVEL.Common
 			m_TapToJumpConfig = CreateAndLoad<TapToJumpConfig>();
 			m_ArrowSwipeConfiguration = CreateAndLoad<ArrowSwipeMicroGameConfiguration>();
 			m_PuzzleConfiguration = CreateAndLoad<PuzzleMicroGameConfiguration>();
+			m_DrawingGameConfig = CreateAndLoad<DrawingGameConfig>();
 			m_GameRunConfig = CreateAndLoad<GameRunConfig>();
 		}
 		#endregion
@@ -127,6 +129,17 @@ namespace Landano.CYLAVEL.Common
 			get
 			{
 				return m_PuzzleConfiguration;
+			}
+		}
+
+		/// <summary>
+		/// The tuning of the drawing micro games, by micro game key.
+		/// </summary>
+		public DrawingGameConfig DrawingGameConfig
+		{
+			get
+			{
+				return m_DrawingGameConfig;
 			}
 		}
 
