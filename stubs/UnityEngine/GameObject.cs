@@ -437,6 +437,25 @@ namespace UnityEngine
 
 		#endregion
 
+		#region Messages
+
+		/// <summary>
+		/// Calls the method of that name, with the value, on each script of this GameObject that has one (a native
+		/// plugin's UnitySendMessage arrives this way).
+		/// </summary>
+		public void SendMessage(string methodName, object value)
+		{
+			foreach (Component component in m_Components.ToArray())
+			{
+				if (component is MonoBehaviour && !component.IsDestroyed)
+				{
+					MessageCache.Send(component, methodName, value);
+				}
+			}
+		}
+
+		#endregion
+
 		#region Internal
 
 		/// <summary>This GameObject and all its descendants, parent first (optionally only active ones).</summary>

@@ -35,6 +35,29 @@ namespace UnityEngine
 		/// <summary>Is the object drawn?</summary>
 		public bool enabled { get; set; } = true;
 
+		/// <summary>
+		/// The world-space box around the mesh of the object's MeshFilter; an empty box at the object's position when
+		/// there is no mesh.
+		/// </summary>
+		public Bounds bounds
+		{
+			get
+			{
+				MeshFilter filter = GetComponent<MeshFilter>();
+				Vector3[] vertices = filter != null && filter.mesh != null ? filter.mesh.vertices : null;
+				if (vertices == null || vertices.Length == 0)
+				{
+					return new Bounds(transform.position, Vector3.zero);
+				}
+				Bounds result = new Bounds(transform.TransformPoint(vertices[0]), Vector3.zero);
+				foreach (Vector3 vertex in vertices)
+				{
+					result.Encapsulate(new Bounds(transform.TransformPoint(vertex), Vector3.zero));
+				}
+				return result;
+			}
+		}
+
 		#endregion
 	}
 }

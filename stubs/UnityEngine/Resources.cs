@@ -16,6 +16,7 @@ namespace UnityEngine
 		#region Fields
 
 		private static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		private static readonly Dictionary<string, Object> s_Placed = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
 		#endregion
 
@@ -49,6 +50,11 @@ namespace UnityEngine
 			if (path == null || systemTypeInstance == null)
 			{
 				return null;
+			}
+			Object placed;
+			if (s_Placed.TryGetValue(path.Replace('\\', '/').Trim('/'), out placed) && systemTypeInstance.IsInstanceOfType(placed))
+			{
+				return placed;
 			}
 			string key = systemTypeInstance.FullName + "|" + path.Replace('\\', '/').Trim('/');
 			Object cached;
@@ -126,10 +132,17 @@ namespace UnityEngine
 
 		#region Internal
 
-		/// <summary>Forgets every cached asset.</summary>
+		/// <summary>Forgets every cached and placed asset.</summary>
 		internal static void Reset()
 		{
 			s_Cache.Clear();
+			s_Placed.Clear();
+		}
+
+		/// <summary>Makes the path load the given object (see UnityHost.PlaceResource).</summary>
+		internal static void Place(string path, Object asset)
+		{
+			s_Placed[path.Replace('\\', '/').Trim('/')] = asset;
 		}
 
 		private static Object LoadUncached(string path, Type type)

@@ -58,6 +58,16 @@ namespace UnityEngine
 			EventSystem.ResetAll();
 		}
 
+		/// <summary>
+		/// For tests: makes Resources.Load of the path (and the asset loads built on it) give the object, as an asset the
+		/// project would hold there does; prefabs are not written, so a test places the objects of the prefab it needs.
+		/// Reset forgets it.
+		/// </summary>
+		public static void PlaceResource(string path, Object asset)
+		{
+			Resources.Place(path, asset);
+		}
+
 		/// <summary>The text and text colour of each IMGUI control the last frame's OnGUI calls showed.</summary>
 		public static IReadOnlyList<(string Text, Color Color)> GUIShown
 		{

@@ -1,0 +1,10 @@
+namespace TelraTia.SaveGame
+{
+	/// <summary>
+	/// Saved games. The first commit's files import this namespace but use none of its types; this class keeps it
+	/// declared.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}

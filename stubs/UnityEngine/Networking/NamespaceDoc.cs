@@ -1,0 +1,11 @@
+// Part of the stand-in for the Unity engine: the networking namespace, which a game file imports without using any of
+// its types.
+namespace UnityEngine.Networking
+{
+	/// <summary>
+	/// Keeps the namespace declared.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}
