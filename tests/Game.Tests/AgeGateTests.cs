@@ -4,8 +4,6 @@ using System.Linq;
 using Landano.Advertisements;
 using TelraTia.AgeGates;
 using TelraTia.AgeGates.Initialization;
-using TelraTia.AgeGates.UI;
-using TelraTia.BelnoTra;
 using UnityEngine;
 using Xunit;
 
@@ -20,10 +18,7 @@ namespace Game.Tests
 		private static FlowManager Flow => SingletonComponent<FlowManager>.Instance;
 
 		private readonly List<string> m_Results = new List<string>();
-		private BUIButton[] m_NumberKeys;
-		private BUIButton m_OkKey;
-		private BUIText m_Prompt;
-		private BUIText m_Input;
+		private AgeGateScene m_Gate;
 
 		public AgeGateTests()
 		{
@@ -31,7 +26,7 @@ namespace Game.Tests
 			FreshStatics(typeof(AgeGateInitializer));
 			AdvertisementHelper.ResetAll();
 			AddViewScenes("NativeMoviePlayer", "Store");
-			SceneContents["AgeGate"] = scene => CreateGate();
+			SceneContents["AgeGate"] = scene => m_Gate = AgeGateScene.Create("AgeGate");
 		}
 
 		[Fact]
@@ -39,14 +34,14 @@ namespace Game.Tests
 		{
 			StartGame();
 			ShowAgeGate(AgeGate.eChallengeType.MULTIPLICATION);
-			string firstQuestion = m_Prompt.Value;
+			string firstQuestion = m_Gate.Prompt.Value;
 
-			Answer("1");
-			Assert.Equal("Please try again.", m_Input.Value);
+			m_Gate.Answer("1");
+			Assert.Equal("Please try again.", m_Gate.Input.Value);
 			UnityHost.Step(70);
-			Assert.Matches("^What is [2-9] x [2-9]\\?$", m_Prompt.Value);
+			Assert.Matches("^What is [2-9] x [2-9]\\?$", m_Gate.Prompt.Value);
 			Assert.Empty(m_Results);
-			Answer("1");
+			m_Gate.Answer("1");
 			UnityHost.Step(70);
 
 			Assert.Matches("^What is [2-9] x [2-9]\\?$", firstQuestion);
@@ -60,13 +55,9 @@ namespace Game.Tests
 			StartGame();
 			AgeGateBuilder builder = ShowAgeGate(AgeGate.eChallengeType.DEFAULT);
 			builder.Succeeded += () => Flow.TriggerAction("GO_TO_STORE");
-			string[] words = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
 
-			Assert.StartsWith("Tap the numbers: ", m_Prompt.Value);
-			foreach(string word in m_Prompt.Value.Substring("Tap the numbers: ".Length).Split(", "))
-			{
-				Tap(m_NumberKeys[Array.IndexOf(words, word)]);
-			}
+			Assert.StartsWith("Tap the numbers: ", m_Gate.Prompt.Value);
+			m_Gate.AnswerQuestion(true);
 			UnityHost.Step(90);
 
 			Assert.Equal(new[] { "Succeeded", "Closed SUCCESS" }, m_Results);
@@ -86,8 +77,8 @@ namespace Game.Tests
 			Serve("AdvertisementHelper", null);
 			Serve("AgeGate", null);
 
-			Assert.Equal("Enter your year of birth", m_Prompt.Value);
-			Answer((DateTime.Now.Year - age).ToString());
+			Assert.Equal("Enter your year of birth", m_Gate.Prompt.Value);
+			m_Gate.Answer((DateTime.Now.Year - age).ToString());
 			UnityHost.Step(70);
 
 			Assert.Equal(result, m_Results.FirstOrDefault() ?? string.Empty);
@@ -107,70 +98,6 @@ namespace Game.Tests
 			UnityHost.Step(10);
 			Assert.Equal("AGE_GATE", Flow.CurrentView.Key);
 			return builder;
-		}
-
-		/// <summary>
-		/// Types the digits and presses OK.
-		/// </summary>
-		private void Answer(string digits)
-		{
-			foreach(char digit in digits)
-			{
-				Tap(m_NumberKeys[digit - '0']);
-			}
-			Tap(m_OkKey);
-		}
-
-		private static void Tap(BUIButton key)
-		{
-			UnityHost.UIPointerDown(key.gameObject, Vector2.zero);
-			UnityHost.Step();
-			UnityHost.UIPointerUp(key.gameObject, Vector2.zero);
-			UnityHost.Step();
-		}
-
-		/// <summary>
-		/// What the gate's scene holds: the view object, with the gate, its view, its keypad (number keys, OK and clear)
-		/// and its labels (the question and the answer typed).
-		/// </summary>
-		private void CreateGate()
-		{
-			GameObject root = new GameObject("AgeGate");
-			root.SetActive(false);
-			AgeGateViewUI viewUI = root.AddComponent<AgeGateViewUI>();
-
-			GameObject keypad = Child(root, "Keypad");
-			m_NumberKeys = Enumerable.Range(0, 10).Select(digit => Key(keypad, digit.ToString())).ToArray();
-			m_OkKey = Key(keypad, "OK");
-			keypad.AddComponent<AgeGateKeypad>()
-				.Set("m_NumberButtons", m_NumberKeys)
-				.Set("m_OkButton", m_OkKey)
-				.Set("m_ResetInputButton", Key(keypad, "Clear"));
-
-			GameObject labels = Child(root, "Labels");
-			m_Prompt = Child(labels, "Prompt").AddComponent<BUIText>();
-			m_Input = Child(labels, "Input").AddComponent<BUIText>();
-			labels.AddComponent<AgeGateLabels>()
-				.Set("m_ChallengePromptText", m_Prompt)
-				.Set("m_UserInputText", m_Input);
-
-			root.AddComponent<AgeGate>().Set("m_AgeGateViewUI", viewUI);
-			root.AddComponent<AgeGateView>();
-			root.SetActive(true);
-		}
-
-		private static GameObject Child(GameObject parent, string name)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.parent = parent.transform;
-			return child;
-		}
-
-		private static BUIButton Key(GameObject keypad, string name)
-		{
-			GameObject key = Child(keypad, name);
-			key.AddComponent<SoundButtonEffect>();
-			return key.AddComponent<BUIButton>();
 		}
 	}
 }

@@ -118,6 +118,26 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The scene's CameraManager and its main and GUI cameras: each at the world's centre, 10 units in front of it,
+		/// seeing the screen's pixels one for one, so the world point of a touch is its screen position less the
+		/// screen's centre (960, 540).
+		/// </summary>
+		protected static void CreateCameras()
+		{
+			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", CreateCamera("MainCamera")).Set("m_GUICamera", CreateCamera("GUICamera"));
+		}
+
+		/// <summary>
+		/// Taps the screen at the position with the mouse's left button, as a finger would.
+		/// </summary>
+		protected static void TapScreen(float x, float y)
+		{
+			UnityHost.MouseDown(0, new Vector3(x, y));
+			UnityHost.MouseUp(0, new Vector3(x, y));
+			UnityHost.Step();
+		}
+
+		/// <summary>
 		/// Makes every scene of the given names hold a view object of that name.
 		/// </summary>
 		protected void AddViewScenes(params string[] sceneNames)
@@ -126,6 +146,14 @@ namespace Game.Tests
 			{
 				SceneContents[sceneName] = scene => new GameObject(sceneName).AddComponent<RecordingView>();
 			}
+		}
+
+		private static Camera CreateCamera(string name)
+		{
+			Camera camera = new GameObject(name).AddComponent<Camera>();
+			camera.transform.position = new Vector3(0f, 0f, -10f);
+			camera.orthographicSize = 540f;
+			return camera;
 		}
 
 		private void OnLog(string condition, string stackTrace, LogType type)

@@ -18,9 +18,7 @@ namespace Game.Tests
 
 		public TouchTests()
 		{
-			Camera mainCamera = CreateCamera("MainCamera");
-			Camera guiCamera = CreateCamera("GUICamera");
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", mainCamera).Set("m_GUICamera", guiCamera);
+			CreateCameras();
 		}
 
 		[Fact]
@@ -298,17 +296,6 @@ namespace Game.Tests
 			}
 			UnityHost.SetTouches(touches.ToArray());
 			UnityHost.Step();
-		}
-
-		/// <summary>
-		/// A camera at the world's centre, 10 units in front of it, seeing the screen's pixels one for one.
-		/// </summary>
-		private static Camera CreateCamera(string name)
-		{
-			Camera camera = new GameObject(name).AddComponent<Camera>();
-			camera.transform.position = new Vector3(0f, 0f, -10f);
-			camera.orthographicSize = CENTRE_Y;
-			return camera;
 		}
 
 		/// <summary>

@@ -460,7 +460,7 @@ namespace TelraTia.MoreApps
                             break;
                     }
                 }
-                if (result == AgeGates.AgeGate.eResult.FAILED)
+                else if (result == AgeGates.AgeGate.eResult.FAILED)
                 {
                     CloseMoreApps(true);
                 }
