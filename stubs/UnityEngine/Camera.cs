@@ -18,6 +18,9 @@ namespace UnityEngine
 		/// <summary>Half the height of the view, in world units.</summary>
 		public float orthographicSize { get; set; } = 5f;
 
+		/// <summary>The texture the camera renders into instead of the screen; null for the screen.</summary>
+		public RenderTexture targetTexture { get; set; }
+
 		/// <summary>Width over height of the view: the screen's unless set.</summary>
 		public float aspect
 		{
@@ -37,6 +40,15 @@ namespace UnityEngine
 			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * orthographicSize * aspect,
 				(position.y / Screen.height * 2f - 1f) * orthographicSize, position.z);
 			return transform.position + transform.rotation * local;
+		}
+
+		/// <summary>
+		/// Viewport point ((0, 0) at the bottom left of the view, (1, 1) at the top right; z is the distance in front
+		/// of the camera) to world space.
+		/// </summary>
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
 		}
 
 		/// <summary>The ray from the camera's plane through the screen point, along the camera's forward axis.</summary>
