@@ -33,9 +33,7 @@ namespace Game.Tests
 
 		protected DragGameTest()
 		{
-			Camera camera = new GameObject("Camera").AddComponent<Camera>();
-			camera.orthographicSize = Screen.height / 2f;
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", camera).Set("m_GUICamera", camera);
+			CreateCameras();
 
 			GameObject scene = new GameObject("GameScene");
 			scene.SetActive(false);
