@@ -201,6 +201,7 @@ namespace Game.Tests
 			room.transform.localPosition = new Vector3(x, 0f, 0f);
 
 			CrateVisual crate = Add<CrateVisual>("Crate", room.transform);
+			crate.Set("m_StateBubbleParent", Add<UIPanel>("StateBubble", Add<Transform>("StateBubbleAnchor", crate.transform)));
 			crate.Set("m_OpenButton", Button("OpenButton", crate.transform, Vector3.zero, false))
 				.Set("m_DropCrateTimeline", Director(crate, "Drop", 1.0, "CrateVisual.OnCrateLanded@0.5", "CrateVisual.OnCrateDropAnimationComplete"))
 				.Set("m_OpenCrateTimeline", Director(crate, "Open", 0.5, "CrateVisual.OnCrateOpenAnimationComplete"));

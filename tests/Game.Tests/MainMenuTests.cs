@@ -51,7 +51,6 @@ namespace Game.Tests
 			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", m_MainCamera).Set("m_GUICamera", m_GUICamera);
 			m_MainCamera.gameObject.AddComponent<CameraZoomController>();
 			m_MainCamera.gameObject.AddComponent<CameraShakeController>();
-			Application.logMessageReceived += (c, st, t) => { if (c.Contains("Exception")) System.IO.File.AppendAllText("/tmp/menu_testlog.txt", c + "\n" + st + "\n"); };
 			Listen<BaseGameEvent>();
 			Listen<MusicAudioEvent>();
 			Listen<VOAudioEvent>();
@@ -63,7 +62,6 @@ namespace Game.Tests
 
 		public override void Dispose()
 		{
-			System.IO.File.AppendAllLines("/tmp/menu_testlog.txt", new[] { "=== " + m_StatesBegun.Count }.Concat(Log));
 			m_StopListening.ForEach(stop => stop());
 			base.Dispose();
 		}
