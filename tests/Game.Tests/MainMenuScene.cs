@@ -19,10 +19,10 @@ namespace Game.Tests
 	/// The main menu scene's part in the tests: the objects the scene holds, with the names and references its code
 	/// looks up. Three rooms stand 1000 apart in the scroller: Bat Girl's (free) at 0, Wonder Woman's (free) at 1000 and
 	/// Bumblebee's (sold) at 2000; each crate's open button is 200 wide at its room's centre, the play button 200 wide at
-	/// (0, -400) of the GUI camera. The timelines call their signal methods through the Timeline event track: a crate's
-	/// drop lands at 0.5 s and ends at 1 s, its opening at 0.5 s, a reveal reaches the top anchor at 0.5 s and ends at 1 s,
-	/// the announcement outro at 0.5 s, the comic's intro starts its shake at 0.5 s, and its after-tap timeline sends
-	/// the panels back at 0.5 s.
+	/// (0, -400) of the GUI camera, and the HUD's star counter, which the stars fly from to a crate, at (-800, 450). The
+	/// timelines call their signal methods through the Timeline event track: a crate's drop lands at 0.5 s and ends at
+	/// 1 s, its opening at 0.5 s, a reveal reaches the top anchor at 0.5 s and ends at 1 s, the announcement outro at
+	/// 0.5 s, the comic's intro starts its shake at 0.5 s, and its after-tap timeline sends the panels back at 0.5 s.
 	/// </summary>
 	public class MainMenuScene
 	{
@@ -99,7 +99,8 @@ namespace Game.Tests
 			TV = Add<MainMenuTVController>("TV", Root.transform).Set("m_PlayButtons", new[] { PlayButton }).Set("m_PlayButton", PlayButton);
 			CollectionButton = Button("CollectionButton", Root.transform, new Vector3(700f, -400f, 0f), true);
 			StarCounter = Add<StarCounter>("StarCounter", Root.transform);
-			UIPanel starsPanel = Add<UIPanel>("SteeredStarsPanel", Root.transform);
+			StarCounter.transform.localPosition = new Vector3(-800f, 450f, 0f);
+			UIPanel starsPanel = Add<UIPanel>("SteeredStarsPanel", StarCounter.transform);
 			Add<SteeredParticles>("SteeredStars", starsPanel.transform);
 
 			Transform collectionAnchor = Add<Transform>("CollectionCenter", Root.transform);
@@ -209,7 +210,7 @@ namespace Game.Tests
 			Transform characterParent = Add<Transform>("CharacterParent", room.transform);
 			CharacterAnimation animation = Add<CharacterAnimation>("Character", characterParent).Set("m_Character", character);
 			animation.Set("m_CostumeUI", Add<CostumeUILayout>("CostumeUI", room.transform).Set("m_Character", character)
-				.Set("m_LeftCostumeKey", "Idle_Casual").Set("m_MidCostumeKey", "Idle_Costume").Set("m_RightCostumeKey", "Idle_Gala"));
+				.Set("m_FTUXFlashingBackground", Sprite("FTUXBackground", room.transform)).Set("m_LeftCostumeKey", "Idle_Casual").Set("m_MidCostumeKey", "Idle_Costume").Set("m_RightCostumeKey", "Idle_Gala"));
 			animation.Set("m_CostumeRevealer", Add<CharacterRevealer>("CostumeRevealer", room.transform))
 				.Set("m_PurchasedRevealer", Add<UpgradeRevealer>("PurchaseRevealer", room.transform));
 			LandanoAnimator body = Body("Body", room.transform);

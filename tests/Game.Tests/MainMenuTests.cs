@@ -46,9 +46,9 @@ namespace Game.Tests
 			typeof(MainMenuOnboardingState).GetField("m_IsFromLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 			AddViewScenes("NativeMoviePlayer", "GameScene");
 			SceneContents["MainMenu"] = scene => BuildMainMenu();
-			m_MainCamera = CreateCamera("MainCamera");
-			m_GUICamera = CreateCamera("GUICamera");
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", m_MainCamera).Set("m_GUICamera", m_GUICamera);
+			CreateCameras();
+			m_MainCamera = CameraManager.Instance.MainCamera;
+			m_GUICamera = CameraManager.Instance.GUICamera;
 			m_MainCamera.gameObject.AddComponent<CameraZoomController>();
 			m_MainCamera.gameObject.AddComponent<CameraShakeController>();
 			Listen<BaseGameEvent>();
@@ -60,10 +60,15 @@ namespace Game.Tests
 			Listen<AnouncementLinePlayedEvent>();
 		}
 
+		/// <summary>
+		/// No flow of the menu may end in an exception.
+		/// </summary>
 		public override void Dispose()
 		{
 			m_StopListening.ForEach(stop => stop());
+			string error = Log.FirstOrDefault(line => line.Contains("Exception"));
 			base.Dispose();
+			Assert.Null(error);
 		}
 
 		[Fact]
@@ -129,6 +134,42 @@ namespace Game.Tests
 			Assert.Contains("NewCrateAvailable", Keys<AnouncementEvent>());
 		}
 
+		[Fact]
+		public void TheFirstAffordableCrateIsTheOnlyThingToTapAndItsCostumeIsPutOn()
+		{
+			OpenMainMenu(onboarded: true, stars: 5);
+			CharacterRoomController room = m_Scene.Room(eCharacterName.BAT_GIRL);
+			RunFor(1f);
+
+			// The camera is on Bat Girl's crate; only the crate takes a touch.
+			Assert.Equal("MAINMENU_CRATE_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.Contains("NewCrateAvailable", Keys<AnouncementEvent>());
+			bool collectionTapped = false;
+			m_Scene.CollectionButton.ButtonFiredResponse += () => collectionTapped = true;
+			TapGUI(new Vector3(700f, -400f, 0f));
+			Assert.False(collectionTapped);
+			TapWorld(room.CratePosition);
+
+			// The stars fly to the crate, which opens on the costume: it is spent for, saved and put on.
+			Assert.Equal("MAINMENU_INTERACTIVE_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.True(CYLAVELSaveDataHandler.HasOpenedFirstCrate);
+			RunFor(3f);
+			Assert.Equal(0, Singleton<ProgressionSaver>.Instance.StarsCount);
+			Assert.Equal(1, SaveManager.Instance.Load("BAT_GIRL_NumUpgradesRevealed", 0));
+			Assert.True(RoomUpgradeLevels.HasCrateToDrop(eCharacterName.BAT_GIRL));
+			Assert.Equal("Idle_Casual", SaveManager.Instance.Load("BAT_GIRL_LastAnim", string.Empty));
+			Assert.Equal(new[] { "VO_BG_FIRST_OUTFIT" }, Keys<AnouncementLinePlayedEvent>().Where(key => key.Contains("OUTFIT")));
+
+			// The first outfit's announcement waits for the player to choose it in the costume panel.
+			CostumeUILayout costumes = room.GetComponentInChildren<CostumeUILayout>();
+			UIButton firstOutfit = costumes.GetFirstOutfitButton();
+			firstOutfit.GetComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
+			Assert.True(m_Scene.Context.UIHidden);
+			TapWorld(firstOutfit.transform.position);
+			RunFor(1.5f);
+			Assert.False(m_Scene.Context.UIHidden);
+		}
+
 		#region The scenes' part
 		private CharacterAnimation Character(eCharacterName character)
 		{
@@ -140,7 +181,7 @@ namespace Game.Tests
 		/// </summary>
 		private void TapGUI(Vector3 worldPoint)
 		{
-			Tap(worldPoint - m_GUICamera.transform.position);
+			Tap(m_GUICamera, worldPoint);
 		}
 
 		/// <summary>
@@ -148,13 +189,13 @@ namespace Game.Tests
 		/// </summary>
 		private void TapWorld(Vector3 worldPoint)
 		{
-			Tap(worldPoint - m_MainCamera.transform.position);
+			Tap(m_MainCamera, worldPoint);
 		}
 
-		private static void Tap(Vector3 fromCentre)
+		private static void Tap(Camera camera, Vector3 worldPoint)
 		{
-			Feed(TouchPhase.Began, fromCentre);
-			Feed(TouchPhase.Ended, fromCentre);
+			Vector3 viewport = camera.WorldToViewportPoint(worldPoint);
+			TapScreen(viewport.x * Screen.width, viewport.y * Screen.height);
 		}
 
 		private static void Feed(TouchPhase phase, Vector3 fromCentre)
@@ -211,14 +252,6 @@ namespace Game.Tests
 		private static void RunFor(float seconds)
 		{
 			UnityHost.Step(Mathf.RoundToInt(seconds / FRAME), FRAME);
-		}
-
-		private static Camera CreateCamera(string name)
-		{
-			Camera camera = new GameObject(name).AddComponent<Camera>();
-			camera.transform.position = new Vector3(0f, 0f, -10f);
-			camera.orthographicSize = CENTRE_Y;
-			return camera;
 		}
 		#endregion
 	}

@@ -255,6 +255,7 @@ namespace Landano.CYLAVEL.AnouncementSystem
 			{
 				// Setting the index past the end makes OnLinefinished go straight to the outro.
 				m_CurrentLineIndex = m_SequenceData.m_Lines.Count;
+				m_SequenceLineTimer = null;
 				OnLinefinished();
 			}
 
