@@ -25,7 +25,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The micro games unlocked on a first launch (the first two comics of the free characters).
 		/// </summary>
-		private static readonly string[] LaunchGames = { "BatGirlZipLine", "BurritoBucket", "CheetahAttack", "SchoolDance" };
+		internal static readonly string[] LaunchGames = { "BatGirlZipLine", "BurritoBucket", "CheetahAttack", "SchoolDance" };
 
 		private const float FRAME = 0.05f;
 
@@ -47,7 +47,7 @@ namespace Game.Tests
 			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", camera).Set("m_GUICamera", camera);
 			foreach(string id in LaunchGames)
 			{
-				PlaceMicroGame(id);
+				m_Prefabs.Add(PlaceMicroGame(id));
 			}
 			GameEventDispatcher.AddEventHandler<BaseGameEvent>(m_Events.Add);
 			GameEventDispatcher.AddEventHandler<StarEvents>(m_Events.Add);
@@ -296,7 +296,7 @@ namespace Game.Tests
 				MicroGameData data = ScriptableObject.CreateInstance<MicroGameData>();
 				data.name = "NoMechanic" + i;
 				data.ControllerPrefabPath = "Assets/Resources/MicroGames/NoMechanic" + i + ".prefab";
-				PlaceMicroGame(data.name);
+				m_Prefabs.Add(PlaceMicroGame(data.name));
 				games.Add(data);
 			}
 			MicroGameSaveDataHandler.IsFirstMicroGameSelection = false;
@@ -315,7 +315,7 @@ namespace Game.Tests
 			List<MicroGameData> games = ComicBookDataManager.Instance.MicroGameProvider.MicroGameList.MicroGames;
 			foreach(MicroGameData data in games.Where(data => !LaunchGames.Contains(data.MicroGameID)))
 			{
-				PlaceMicroGame(data.MicroGameID);
+				m_Prefabs.Add(PlaceMicroGame(data.MicroGameID));
 			}
 			return games;
 		}
@@ -441,7 +441,7 @@ namespace Game.Tests
 		/// Places a micro game's prefabs where its data names them: the controller, a context with a play, success and
 		/// fail state, won when its play timer runs out; and its visuals.
 		/// </summary>
-		private void PlaceMicroGame(string id)
+		internal static MicroGameContext PlaceMicroGame(string id)
 		{
 			GameObject controller = new GameObject(id);
 			controller.SetActive(false);
@@ -453,7 +453,7 @@ namespace Game.Tests
 				controller.AddComponent<MicroGameSuccessState>().Set("m_MicroGameStateId", "SUCCESS_STATE"),
 				controller.AddComponent<MicroGameFailState>().Set("m_MicroGameStateId", "FAIL_STATE"),
 			};
-			m_Prefabs.Add(controller.AddComponent<MicroGameContext>().Set("m_States", states).Set("m_SucceedOnTimerExpire", true));
+			MicroGameContext context = controller.AddComponent<MicroGameContext>().Set("m_States", states).Set("m_SucceedOnTimerExpire", true);
 			UnityHost.PlaceResource("MicroGames/" + id, controller);
 
 			GameObject visuals = new GameObject(id + "Visuals");
@@ -461,6 +461,7 @@ namespace Game.Tests
 			Object.DontDestroyOnLoad(visuals);
 			visuals.AddComponent<AssetVisual>();
 			UnityHost.PlaceResource(id + "Visuals", visuals);
+			return context;
 		}
 
 		/// <summary>

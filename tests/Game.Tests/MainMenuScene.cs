@@ -20,6 +20,8 @@ namespace Game.Tests
 	/// looks up. Three rooms stand 1000 apart in the scroller: Bat Girl's (free) at 0, Wonder Woman's (free) at 1000 and
 	/// Bumblebee's (sold) at 2000; each crate's open button is 200 wide at its room's centre, the play button 200 wide at
 	/// (0, -400) of the GUI camera, and the HUD's star counter, which the stars fly from to a crate, at (-800, 450). The
+	/// collection screen is centred at (0, 2000): its close button at (-800, 2400), the comic's open button at its centre,
+	/// the upsell's store button at (0, 1700) and its close button at (700, 2400). The
 	/// timelines call their signal methods through the Timeline event track: a crate's drop lands at 0.5 s and ends at
 	/// 1 s, its opening at 0.5 s, a reveal reaches the top anchor at 0.5 s and ends at 1 s, the announcement outro at
 	/// 0.5 s, the comic's intro starts its shake at 0.5 s, and its after-tap timeline sends the panels back at 0.5 s.
@@ -91,8 +93,8 @@ namespace Game.Tests
 				.Set("m_PurchasedParticles", Characters.Select(c => Add<ParticleSystem>("PurchasedParticles", Placement.transform)).ToList())
 				.Set("m_ExtraParticles", Characters.Select(c => Add<ParticleSystem>("ExtraParticles", Placement.transform)).ToList());
 			BoxCollider2D floor = Add<BoxCollider2D>("SafeZone", container);
-			floor.transform.localPosition = new Vector3(0f, -300f, 0f);
-			floor.size = new Vector2(1200f, 200f);
+			floor.transform.localPosition = new Vector3(1000f, -300f, 0f);
+			floor.size = new Vector2(3000f, 200f);
 			Stickers.Set("m_SafeZones", new List<Collider2D> { floor }).Set("m_ScalingCurve", Line(-10000f, 1f, 10000f, 1f)).Set("m_Stickers", stickers);
 
 			PlayButton = Button("PlayButton", Root.transform, new Vector3(0f, -400f, 0f), true);
@@ -116,8 +118,12 @@ namespace Game.Tests
 				Panels.Add(panel);
 			}
 			CollectionScroller.Set("m_ScrollingContainer", panels).Set("m_ScrollingAnchors", Panels.Select(p => p.transform).ToList());
-			CollectionMover = Add<CollectionMenuMover>("CollectionMenuMover", Root.transform).Set("m_Scroller", CollectionScroller).Set("m_CenterAnchor", collectionAnchor);
-			ComicReveal = Add<ComicBookRevealController>("ComicBookReveal", Root.transform).Set("m_Scroller", CollectionScroller);
+			CollectionMover = Add<CollectionMenuMover>("CollectionMenuMover", Root.transform).Set("m_Scroller", CollectionScroller).Set("m_CenterAnchor", collectionAnchor)
+				.Set("m_CloseButton", Button("CloseButton", collectionAnchor, new Vector3(-800f, 400f, 0f), true));
+			ComicReveal = Add<ComicBookRevealController>("ComicBookReveal", collectionAnchor).Set("m_Scroller", CollectionScroller)
+				.Set("m_OpenButton", Button("OpenComicButton", collectionAnchor, Vector3.zero, true))
+				.Set("m_UpsellStoreButton", Button("UpsellStoreButton", collectionAnchor, new Vector3(0f, -300f, 0f), true))
+				.Set("m_CloseUpsellButton", Button("CloseUpsellButton", collectionAnchor, new Vector3(700f, 400f, 0f), true));
 			ComicReveal.Set("m_IntroTimeline", Director(ComicReveal, "Intro", 0.5, "ComicBookRevealController.StartShakingComic"))
 				.Set("m_UpsellIntroTimeline", Director(ComicReveal, "UpsellIntro", 0.5, "ComicBookRevealController.StartShakingComic"))
 				.Set("m_AfterTapTimeline", Director(ComicReveal, "AfterTap", 0.5, "ComicBookRevealController.AnimatePanelsToOriginalPosition"))
@@ -140,10 +146,12 @@ namespace Game.Tests
 			Inspector.Wire(Root, typeof(MainMenuContext), typeof(MainMenuScroller), typeof(MainMenuTVController), typeof(CollectionMenuMover),
 				typeof(CollectionScroller), typeof(ComicBookRevealController), typeof(CharacterUnlockingController), typeof(CharacterPlacement),
 				typeof(MainMenuCrateDropState), typeof(AnouncementSequencePlayer), typeof(CharacterBuyButtonVisualManager), typeof(StarCounter), typeof(ScrollBar));
-			// The buttons the scene has not placed take no touch.
-			foreach(UIButton button in Root.GetComponentsInChildren<UIButton>(true).Where(button => button.GetComponent<Collider2D>() == null))
+			// The buttons the scene has not placed take no touch: their boxes lie far off the screen.
+			foreach(UIButton button in Root.GetComponentsInChildren<UIButton>(true).Where(button => button.GetComponent<BoxCollider>() == null))
 			{
-				button.gameObject.AddComponent<BoxCollider2D>().size = Vector2.zero;
+				BoxCollider box = button.gameObject.AddComponent<BoxCollider>();
+				box.size = Vector3.zero;
+				box.center = new Vector3(100000f, 100000f, 0f);
 			}
 		}
 
@@ -216,6 +224,7 @@ namespace Game.Tests
 			LandanoAnimator body = Body("Body", room.transform);
 			LandanoAnimator lockedBody = Body("LockedBody", room.transform);
 			UIButton characterButton = Button("CharacterButton", room.transform, new Vector3(0f, 200f, 0f), false);
+			animation.Set("m_Button", characterButton);
 			placements.Add(ToStruct(typeof(CharacterPlacement), "sCharacterAnchors", new Dictionary<string, object>
 			{
 				{ "Character", character },
@@ -306,13 +315,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A button 200 by 200 at the local position, seen through the GUI camera or the main camera.
+		/// A button 200 by 200 at the local position, seen through the GUI camera or the main camera. Its collider is a
+		/// box, so the stickers' 2D casts, which only the stickers' stage takes part in, pass it by.
 		/// </summary>
 		private static UIButton Button(string name, Transform parent, Vector3 localPosition, bool isInterface)
 		{
 			UIButton button = Add<UIButton>(name, parent).Set("m_IsInterface", isInterface);
 			button.transform.localPosition = localPosition;
-			button.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(200f, 200f);
+			button.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 200f, 1f);
 			return button;
 		}
 

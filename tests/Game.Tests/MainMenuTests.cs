@@ -36,6 +36,7 @@ namespace Game.Tests
 		private MainMenuScene m_Scene;
 		private FullScreenTransition m_TransitionPrefab;
 		private MicroGameSelector m_SelectorPrefab;
+		private ParametersView m_GameScene;
 
 		public MainMenuTests()
 		{
@@ -44,7 +45,8 @@ namespace Game.Tests
 			FreshStatics(typeof(CostumeUILayout));
 			typeof(MainMenuChartboostsState).GetField("m_IsNewLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 			typeof(MainMenuOnboardingState).GetField("m_IsFromLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-			AddViewScenes("NativeMoviePlayer", "GameScene");
+			AddViewScenes("NativeMoviePlayer");
+			SceneContents["GameScene"] = scene => m_GameScene = new GameObject("GameScene").AddComponent<ParametersView>();
 			SceneContents["MainMenu"] = scene => BuildMainMenu();
 			CreateCameras();
 			m_MainCamera = CameraManager.Instance.MainCamera;
@@ -163,14 +165,127 @@ namespace Game.Tests
 			// The first outfit's announcement waits for the player to choose it in the costume panel.
 			CostumeUILayout costumes = room.GetComponentInChildren<CostumeUILayout>();
 			UIButton firstOutfit = costumes.GetFirstOutfitButton();
-			firstOutfit.GetComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
+			firstOutfit.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+			firstOutfit.GetComponent<BoxCollider>().center = Vector3.zero;
 			Assert.True(m_Scene.Context.UIHidden);
 			TapWorld(firstOutfit.transform.position);
 			RunFor(1.5f);
 			Assert.False(m_Scene.Context.UIHidden);
 		}
 
+		[Fact]
+		public void PlayRunsTheTransitionIntoTheGameSceneWithTheSelectorAndTheTransition()
+		{
+			foreach(string id in GameRunTests.LaunchGames)
+			{
+				GameRunTests.PlaceMicroGame(id);
+			}
+			OpenMainMenu(onboarded: true);
+
+			TapGUI(new Vector3(0f, -400f, 0f));
+			Assert.Equal("MAINMENU_LEAVING_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.False(SingletonComponent<TouchManager>.Instance.IsHandlingTouches);
+			RunFor(3f);
+
+			Assert.Contains("STOP_MUSIC_EVENT", Keys<MusicAudioEvent>());
+			Assert.Equal("GAME_SCENE", Flow.CurrentView.Key);
+			MicroGameSelector selector = (MicroGameSelector)m_GameScene.Parameters["MICRO_GAME_SELECTOR"];
+			FullScreenTransition transition = (FullScreenTransition)m_GameScene.Parameters["FULL_SCREEN_TRANSITION"];
+			// The selector picked the run's bag from the unlocked micro games, and the transition shows its loading text.
+			Assert.Contains(selector.NextMicroGameData.MicroGameID, GameRunTests.LaunchGames);
+			Assert.Contains(transition.GetComponentsInChildren<LocalizedText>(true), text => text.GetComponent<TextMesh>().text == "Loading...");
+			Assert.Null(selector.transform.parent);
+			Assert.True(SingletonComponent<TouchManager>.Instance.IsHandlingTouches);
+		}
+
+		[Fact]
+		public void TappingAnAffordableCrateSpendsItsStarsAndRevealsTheNextRoomUpgrade()
+		{
+			OpenMainMenu(onboarded: true, stars: 12, saves: save => save.Save("BAT_GIRL_NumUpgradesRevealed", 1));
+			CharacterRoomController room = m_Scene.Room(eCharacterName.BAT_GIRL);
+			Renderer upgrade = room.transform.Find("RoomUpgrade1").GetComponentInChildren<Renderer>(true);
+			Material material = upgrade.sharedMaterial;
+			Assert.False(upgrade.gameObject.activeSelf);
+			// The crate is pointed out, and takes a tap once the announcement has let the menu's interface back.
+			RunFor(3.5f);
+			Assert.Equal("MAINMENU_INTERACTIVE_STATE", m_Scene.Context.CurrentState.StateId);
+
+			TapWorld(room.CratePosition);
+			RunFor(4f);
+
+			Assert.Equal(2, Singleton<ProgressionSaver>.Instance.StarsCount);
+			Assert.Equal(2, SaveManager.Instance.Load("BAT_GIRL_NumUpgradesRevealed", 0));
+			Assert.True(upgrade.gameObject.activeSelf);
+			Assert.Same(material, upgrade.sharedMaterial);
+			Assert.Equal(new[] { "STARS_TO_CRATE", "CRATE_OPEN" }, Keys<SFXAudioEvent>().Where(key => key.Contains("CRATE")));
+			Assert.True(SingletonComponent<TouchManager>.Instance.IsHandlingTouches);
+		}
+
+		[Fact]
+		public void ARevealedStickerIsPlacedOnTheStageByTheFingerAndItsAnnouncementEndsOnRelease()
+		{
+			OpenMainMenu(onboarded: true, stars: 15, saves: save => save.Save("BAT_GIRL_NumUpgradesRevealed", 2));
+			Sticker sticker = m_Scene.Stickers.GetComponentsInChildren<Sticker>(true).First(s => s.StickerID == "BG01");
+			Renderer asset = sticker.MainAssetTransform.GetComponentInChildren<Renderer>(true);
+			Material material = asset.sharedMaterial;
+			Assert.False(sticker.gameObject.activeSelf);
+			RunFor(3.5f);
+			TapWorld(m_Scene.Room(eCharacterName.BAT_GIRL).CratePosition);
+			RunFor(4f);
+			Assert.True(sticker.gameObject.activeSelf);
+			Assert.Same(material, asset.sharedMaterial);
+			Assert.Contains("VO_BG_FIRST_STICKER01", Keys<AnouncementLinePlayedEvent>());
+			Assert.True(m_Scene.Context.UIHidden);
+
+			// Dragged below the stage, the sticker's asset stays on it; dragged to the screen's edge, the menu scrolls.
+			Drag(sticker.transform.position, new Vector3(300f, -700f, 0f));
+			Assert.Equal(300f, sticker.transform.position.x, 1);
+			Assert.Equal(-700f, sticker.transform.position.y, 1);
+			Assert.Equal(-400f, sticker.MainAssetTransform.position.y, 1);
+			Drag(new Vector3(300f, -700f, 0f), new Vector3(900f, -300f, 0f), begin: false);
+			float scrolled = m_Scene.Scroller.ScrollingAnchors.First().parent.localPosition.x;
+			Assert.True(scrolled < 0f, "the menu scrolled to " + scrolled);
+			Feed(TouchPhase.Ended, new Vector3(900f, -300f, 0f) - m_MainCamera.transform.position);
+
+			// Released, it drops on the stage where its asset stands, and the announcement ends.
+			Assert.True(sticker.MainAssetTransform.localPosition.y > sticker.transform.localPosition.y);
+			RunFor(1f);
+			Assert.Equal(sticker.transform.localPosition, sticker.MainAssetTransform.localPosition);
+			Assert.False(m_Scene.Context.UIHidden);
+		}
+
 		#region The scenes' part
+		/// <summary>
+		/// Drags a finger over the main camera's view from one world point to another, the finger laid down first unless
+		/// it already is.
+		/// </summary>
+		private void Drag(Vector3 from, Vector3 to, bool begin = true)
+		{
+			Vector3 camera = m_MainCamera.transform.position;
+			if(begin)
+			{
+				Feed(TouchPhase.Began, from - camera);
+			}
+			for(int i = 1; i <= 5; i++)
+			{
+				Feed(TouchPhase.Moved, Vector3.Lerp(from, to, i / 5f) - camera);
+			}
+		}
+
+		/// <summary>
+		/// A view that keeps the parameters it was loaded with.
+		/// </summary>
+		private class ParametersView : View
+		{
+			public Dictionary<string, object> Parameters;
+
+			public override void OnViewLoaded(Dictionary<string, object> parameters)
+			{
+				Parameters = parameters;
+				base.OnViewLoaded(parameters);
+			}
+		}
+
 		private CharacterAnimation Character(eCharacterName character)
 		{
 			return m_Scene.Room(character).GetComponentInChildren<CharacterAnimation>(true);

@@ -181,7 +181,7 @@ namespace Landano.CYLAVEL.MainMenu
 		public void OnRevealComplete()
 		{
 			MeshRenderer[] renderers = m_MainAsset.GetComponentsInChildren<MeshRenderer>(true);
-			for(int i = 0; i < renderers.Length; i++)
+			for(int i = 0; m_OriginalMaterial != null && i < renderers.Length; i++)
 			{
 				// Shared materials are written back on every child renderer, including inactive
 				// ones.
