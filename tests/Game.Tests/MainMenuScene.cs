@@ -114,6 +114,9 @@ namespace Game.Tests
 			{
 				CollectionCharacterPanel panel = Add<CollectionCharacterPanel>(character + "Panel", panels).Set("m_Character", character);
 				panel.Set("m_Comics", Enumerable.Range(0, 4).Select(n => Sprite("Comic" + n, panel.transform)).ToArray());
+				UIButton storeButton = Button("StoreButton", panel.transform, new Vector3(0f, -200f, 0f), true);
+				Add<ScaleOnButtonPressed>("Picture", storeButton.transform).Set("m_ControllingButton", storeButton);
+				panel.Set("m_StoreButton", storeButton);
 				panel.transform.localPosition = new Vector3(0f, -600f * Panels.Count, 0f);
 				Panels.Add(panel);
 			}

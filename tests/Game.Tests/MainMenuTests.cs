@@ -10,6 +10,7 @@ using Landano.CYLAVEL.GameEvents;
 using Landano.CYLAVEL.GameScene;
 using Landano.CYLAVEL.MainMenu;
 using Landano.CYLAVEL.MicroGames;
+using Landano.Telemetry.Amplitude;
 using UnityEngine;
 using Xunit;
 
@@ -254,6 +255,72 @@ namespace Game.Tests
 			Assert.False(m_Scene.Context.UIHidden);
 		}
 
+		[Fact]
+		public void AComicWonInARunIsRevealedInTheCollectionWithItsMicroGameUnlocked()
+		{
+			OpenMainMenu(onboarded: true);
+			// What the run's end does: the comic it won is unlocked and awarded to the main menu.
+			string comic = ComicBookDataManager.Instance.GetNextGameToUnlock(false);
+			ComicBookDataManager.Instance.UnlockComicBook(comic);
+			ReturnFromARun(new Dictionary<string, object> { { "AWARDING_COMIC_BOOK", comic } });
+
+			Assert.Equal(new[] { "MAINMENU_COMIC_BOOK_REVEAL_STATE" }, m_StatesBegun);
+			Assert.Equal(2000f, m_GUICamera.transform.position.y);
+			Assert.Contains("NEW_COMIC_AUDIO_EVENT", Keys<MusicAudioEvent>());
+			// The comic shakes until opened.
+			TapGUI(new Vector3(0f, 2000f, 0f));
+			Assert.Contains("FirstComicWon", Keys<AnouncementEvent>());
+			RunFor(2.5f);
+
+			Assert.Equal("MAINMENU_COLLECTION_SCREEN_STATE", m_StatesBegun.Last());
+			Assert.True(ComicBookDataManager.Instance.IsComicBookUnlocked(comic));
+			Assert.Contains(comic, ComicBookDataManager.Instance.MicroGameProvider.GetUnlockedMicroGames().Select(game => game.MicroGameID));
+			CollectionCharacterPanel panel = m_Scene.Panels.First(p => p.AssignedCharacterName == ComicBookDataManager.Instance.GetCharacterForMiniGame(comic));
+			Assert.True(panel.GetComic(ComicBookDataManager.Instance.GetIndexForComicBook(comic)).gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void AComicOfACharacterNotBoughtIsOfferedAndClosedWithoutUnlocking()
+		{
+			OpenMainMenu(onboarded: true);
+			ComicBookDataManager.Instance.UnlockComicBook("BeeAssembly", isUpsell: true);
+			ReturnFromARun(new Dictionary<string, object> { { "AWARDING_COMIC_BOOK", "BeeAssembly" } });
+			UIButton storeButton = m_Scene.ComicReveal.transform.parent.Find("UpsellStoreButton").GetComponent<UIButton>();
+
+			Assert.True(storeButton.gameObject.activeSelf);
+			Assert.Contains("ComicBookUpsell_BUMBLEBEE", Keys<AnouncementEvent>());
+			TapGUI(new Vector3(700f, 2400f, 0f));
+			RunFor(2.5f);
+
+			Assert.False(storeButton.gameObject.activeSelf);
+			Assert.Equal("MAINMENU_COLLECTION_SCREEN_STATE", m_StatesBegun.Last());
+			Assert.False(ComicBookDataManager.Instance.IsComicBookUnlocked("BeeAssembly"));
+		}
+
+		[Fact]
+		public void TheCollectionScreenOpensOnItsCharactersInOrderAndClosesBackToTheMenu()
+		{
+			OpenMainMenu(onboarded: true);
+			RunFor(1f);
+
+			TapGUI(new Vector3(700f, -400f, 0f));
+			Assert.Equal("MAINMENU_COLLECTION_SCREEN_STATE", m_Scene.Context.CurrentState.StateId);
+			RunFor(1f);
+			Assert.Equal(2000f, m_GUICamera.transform.position.y, 1);
+			Assert.Equal(2000f, m_MainCamera.transform.position.y, 1);
+			// The free characters first, by name, then the others; only those are sold.
+			Assert.Equal(new[] { eCharacterName.BAT_GIRL, eCharacterName.WONDER_WOMAN, eCharacterName.BUMBLEBEE },
+				m_Scene.CollectionScroller.ScrollingAnchors.Select(anchor => anchor.GetComponent<CollectionCharacterPanel>().AssignedCharacterName));
+			Assert.Equal(new[] { 0f, -600f, -1200f }, m_Scene.CollectionScroller.ScrollingAnchors.Select(anchor => anchor.localPosition.y));
+			Assert.Equal(new[] { eCharacterName.BUMBLEBEE }, m_Scene.Panels.Where(panel => panel.StoreButton.gameObject.activeSelf).Select(panel => panel.AssignedCharacterName));
+
+			TapGUI(new Vector3(-800f, 2400f, 0f));
+			RunFor(1.5f);
+			Assert.Equal(0f, m_GUICamera.transform.position.y, 1);
+			Assert.Equal(new[] { "MAINMENU_CRATE_DROP_STATE", "MAINMENU_CRATE_STATE", "MAINMENU_INTERACTIVE_STATE" }, m_StatesBegun.Skip(m_StatesBegun.Count - 3));
+			Assert.Contains(Amplitude.Instance.Sent, sent => sent.StartsWith("logEvent(CloseCollectionScreen, {entryPoint=mainMenu"));
+		}
+
 		#region The scenes' part
 		/// <summary>
 		/// Drags a finger over the main camera's view from one world point to another, the finger laid down first unless
@@ -350,6 +417,19 @@ namespace Game.Tests
 		/// <summary>
 		/// Starts the game and opens the main menu from the intro, with the given save data.
 		/// </summary>
+		/// <summary>
+		/// From the main menu, the flow goes to the game scene and back, with the given parameters, as a run does.
+		/// </summary>
+		private void ReturnFromARun(Dictionary<string, object> parameters = null)
+		{
+			Flow.TriggerAction("PLAY");
+			RunFor(1f);
+			m_StatesBegun.Clear();
+			m_Events.Clear();
+			Flow.TriggerAction("GO_TO_MAIN_MENU", parameters);
+			RunFor(1.5f);
+		}
+
 		private void OpenMainMenu(bool onboarded, int stars = 0, System.Action<SaveManager> saves = null)
 		{
 			StartGame();

@@ -336,7 +336,7 @@ namespace Landano.CYLAVEL.MainMenu
                 m_UpsellStoreButton.m_Sprite = m_PanelToFocus.StoreButton.m_Sprite;
                 // The store button's press scaling is pointed at the upsell button so pressing it
                 // animates the panel's button. ClearUpsell points it back.
-                m_PanelToFocus.StoreButton.GetComponentInChildren<ScaleOnButtonPressed>().ControllingButton = m_UpsellStoreButton;
+                m_PanelToFocus.StoreButton.GetComponentInChildren<ScaleOnButtonPressed>(true).ControllingButton = m_UpsellStoreButton;
 
                 m_UpsellStoreButton.gameObject.SetActive(true);
                 m_CloseUpsellButton.SetActive(true);
