@@ -18,7 +18,9 @@ namespace Game.Tests
 	/// <summary>
 	/// The main menu scene's part in the tests: the objects the scene holds, with the names and references its code
 	/// looks up. Three rooms stand 1000 apart in the scroller: Bat Girl's (free) at 0, Wonder Woman's (free) at 1000 and
-	/// Bumblebee's (sold) at 2000; each crate's open button is 200 wide at its room's centre, the play button 200 wide at
+	/// Bumblebee's (sold) at 2000; each crate's open button is 200 wide at its room's centre, the character's button at
+	/// (0, 200) of its room, the costume panel's three outfits 100 wide at (-150, 400), (0, 400) and (150, 400), the
+	/// safe zone the stickers stand on 200 high under the rooms, centred at y -300; the play button 200 wide at
 	/// (0, -400) of the GUI camera, and the HUD's star counter, which the stars fly from to a crate, at (-800, 450). The
 	/// collection screen is centred at (0, 2000): its close button at (-800, 2400), the comic's open button at its centre,
 	/// the upsell's store button at (0, 1700) and its close button at (700, 2400). The
@@ -88,7 +90,8 @@ namespace Game.Tests
 				Rooms.Add(room);
 				anchors.Add(room.transform);
 			}
-			Scroller.Set("m_ScrollingContainer", container).Set("m_ScrollingAnchors", anchors).Set("m_CallForActionUI", Add<CallForActionUI>("CallForAction", Root.transform));
+			Scroller.Set("m_ScrollingContainer", container).Set("m_ScrollingAnchors", anchors)
+				.Set("m_CallForActionUI", Add<CallForActionUI>("CallForAction", Root.transform).Set("m_TargetTransform", Rooms[0].transform));
 			Placement.Set("m_CharacterAnchors", ToStructArray(typeof(CharacterPlacement), "sCharacterAnchors", placements))
 				.Set("m_PurchasedParticles", Characters.Select(c => Add<ParticleSystem>("PurchasedParticles", Placement.transform)).ToList())
 				.Set("m_ExtraParticles", Characters.Select(c => Add<ParticleSystem>("ExtraParticles", Placement.transform)).ToList());
@@ -140,6 +143,9 @@ namespace Game.Tests
 			BuyButtons.m_BuyVisuals = Characters.Select(c => new CharacterBuyButtonVisualManager.BuyButtonVisualData { m_CharacterName = c, m_BuySprite = BuyBadges[c] = Add<Transform>("Buy" + c, BuyButtons.transform).gameObject }).ToList();
 
 			States["MAINMENU_ONBOARDING_STATE"].Set("m_PlayButton", PlayButton).Set("m_CharacterRoomControllers", Rooms.ToArray());
+			TouchBlocker blocker = Add<TouchBlocker>("TouchBlocker", Root.transform).Set("m_TouchPriority", TouchHandler.Priority.Interface6);
+			blocker.gameObject.SetActive(false);
+			States["MAINMENU_LEAVING_STATE"].Set("m_TouchBlocker", blocker);
 			States["MAINMENU_CRATE_DROP_STATE"].Set("m_Rooms", Rooms);
 			States["MAINMENU_CRATE_STATE"].Set("m_Rooms", Rooms.ToArray());
 			View.Set("m_PlayButtons", new[] { PlayButton }).Set("m_CollectionScreenButton", CollectionButton)
@@ -220,7 +226,12 @@ namespace Game.Tests
 
 			Transform characterParent = Add<Transform>("CharacterParent", room.transform);
 			CharacterAnimation animation = Add<CharacterAnimation>("Character", characterParent).Set("m_Character", character);
-			animation.Set("m_CostumeUI", Add<CostumeUILayout>("CostumeUI", room.transform).Set("m_Character", character)
+			CostumeUILayout costumes = Add<CostumeUILayout>("CostumeUI", room.transform);
+			costumes.transform.localPosition = new Vector3(0f, 400f, 0f);
+			costumes.Set("m_LeftButton", Button("LeftOutfit", costumes.transform, new Vector3(-150f, 0f, 0f), false, 100f))
+				.Set("m_MidButton", Button("MidOutfit", costumes.transform, Vector3.zero, false, 100f))
+				.Set("m_RightButton", Button("RightOutfit", costumes.transform, new Vector3(150f, 0f, 0f), false, 100f));
+			animation.Set("m_CostumeUI", costumes.Set("m_Character", character)
 				.Set("m_FTUXFlashingBackground", Sprite("FTUXBackground", room.transform)).Set("m_LeftCostumeKey", "Idle_Casual").Set("m_MidCostumeKey", "Idle_Costume").Set("m_RightCostumeKey", "Idle_Gala"));
 			animation.Set("m_CostumeRevealer", Add<CharacterRevealer>("CostumeRevealer", room.transform))
 				.Set("m_PurchasedRevealer", Add<UpgradeRevealer>("PurchaseRevealer", room.transform));
@@ -318,14 +329,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A button 200 by 200 at the local position, seen through the GUI camera or the main camera. Its collider is a
+		/// A button 200 by 200 (or the size given) at the local position, seen through the GUI camera or the main camera. Its collider is a
 		/// box, so the stickers' 2D casts, which only the stickers' stage takes part in, pass it by.
 		/// </summary>
-		private static UIButton Button(string name, Transform parent, Vector3 localPosition, bool isInterface)
+		private static UIButton Button(string name, Transform parent, Vector3 localPosition, bool isInterface, float size = 200f)
 		{
 			UIButton button = Add<UIButton>(name, parent).Set("m_IsInterface", isInterface);
 			button.transform.localPosition = localPosition;
-			button.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 200f, 1f);
+			button.gameObject.AddComponent<BoxCollider>().size = new Vector3(size, size, 1f);
 			return button;
 		}
 

@@ -11,7 +11,10 @@ using Landano.CYLAVEL.GameScene;
 using Landano.CYLAVEL.MainMenu;
 using Landano.CYLAVEL.MicroGames;
 using Landano.Telemetry.Amplitude;
+using TelraTia.StoreFront.Configurations;
+using TelraTia.UnityIAP;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -166,8 +169,6 @@ namespace Game.Tests
 			// The first outfit's announcement waits for the player to choose it in the costume panel.
 			CostumeUILayout costumes = room.GetComponentInChildren<CostumeUILayout>();
 			UIButton firstOutfit = costumes.GetFirstOutfitButton();
-			firstOutfit.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
-			firstOutfit.GetComponent<BoxCollider>().center = Vector3.zero;
 			Assert.True(m_Scene.Context.UIHidden);
 			TapWorld(firstOutfit.transform.position);
 			RunFor(1.5f);
@@ -308,6 +309,8 @@ namespace Game.Tests
 			RunFor(1f);
 			Assert.Equal(2000f, m_GUICamera.transform.position.y, 1);
 			Assert.Equal(2000f, m_MainCamera.transform.position.y, 1);
+			// The TV is off, and Play with it.
+			Assert.False(m_Scene.PlayButton.m_IsEnabled);
 			// The free characters first, by name, then the others; only those are sold.
 			Assert.Equal(new[] { eCharacterName.BAT_GIRL, eCharacterName.WONDER_WOMAN, eCharacterName.BUMBLEBEE },
 				m_Scene.CollectionScroller.ScrollingAnchors.Select(anchor => anchor.GetComponent<CollectionCharacterPanel>().AssignedCharacterName));
@@ -319,6 +322,170 @@ namespace Game.Tests
 			Assert.Equal(0f, m_GUICamera.transform.position.y, 1);
 			Assert.Equal(new[] { "MAINMENU_CRATE_DROP_STATE", "MAINMENU_CRATE_STATE", "MAINMENU_INTERACTIVE_STATE" }, m_StatesBegun.Skip(m_StatesBegun.Count - 3));
 			Assert.Contains(Amplitude.Instance.Sent, sent => sent.StartsWith("logEvent(CloseCollectionScreen, {entryPoint=mainMenu"));
+			Assert.True(m_Scene.PlayButton.m_IsEnabled);
+		}
+
+		[Fact]
+		public void ACharacterBoughtInTheStoreIsRevealedItsCrateDroppedAndWelcomed()
+		{
+			// A new session on a new install: nothing paid, the store not started.
+			FreshStatics(typeof(FakeStore));
+			FreshStatics(typeof(Store));
+			typeof(StoreFrontConfiguration).GetMethod("OnApplicationLaunch", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+			UnityHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			AddViewScenes("Store", "PostPurchaseMessageBox");
+			CYLAVELStorePackController pack = null;
+			System.Action<UnityEngine.SceneManagement.Scene> store = SceneContents["Store"];
+			SceneContents["Store"] = scene =>
+			{
+				store(scene);
+				pack = new GameObject("BumblebeePack").AddComponent<CYLAVELStorePackController>().Set("m_ProductID", "com.studio.game.bumblebee");
+			};
+			OpenMainMenu(onboarded: true);
+			RunFor(1f);
+
+			// The store's answer to the purchase is paid: the store closes on the character's reveal.
+			Flow.TriggerAction("GO_TO_STORE");
+			RunFor(1f);
+			FakeStore.Pay("com.studio.game.bumblebee");
+			pack.Purchase();
+			UnityHost.Step(5);
+			Assert.True(Singleton<CharacterPackManager>.Instance.IsCharacterUnlocked(eCharacterName.BUMBLEBEE));
+			Flow.TriggerAction("CLOSE");
+			RunFor(1f);
+			Assert.Equal("POST_PURCHASE_MESSAGE_BOX", Flow.CurrentView.Key);
+			Assert.Equal("MAINMENU_COMIC_CHARACTER_REVEAL_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.True(m_Scene.Room(eCharacterName.BUMBLEBEE).transform.Find("BodyAnchor").gameObject.activeSelf);
+
+			// Once the message is closed, the character's crate drops, and the host welcomes the character.
+			Flow.TriggerAction("CLOSE");
+			RunFor(6f);
+			Assert.Contains("MAINMENU_CRATE_DROP_STATE", m_StatesBegun.Skip(7));
+			Assert.False(RoomUpgradeLevels.HasCrateToDrop(eCharacterName.BUMBLEBEE));
+			Assert.Equal("MAINMENU_BATGIRLANOUNCEMENT_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.Contains("CharacterUnlocked_BUMBLEBEE", Keys<AnouncementEvent>());
+			RunFor(3.5f);
+			Assert.Equal("MAINMENU_INTERACTIVE_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.True(SingletonComponent<TouchManager>.Instance.IsHandlingTouches);
+			Assert.Empty(Singleton<CharacterPackManager>.Instance.NewlyUnlockedCharacters);
+		}
+
+		[Fact]
+		public void BackFromTheFirstRunTheHostTellsOfTheCratesOnceAndTheMenuGoesOn()
+		{
+			OpenMainMenu(onboarded: true);
+			ReturnFromARun();
+
+			Assert.Equal("MAINMENU_INTERACTIVE_STATE", m_Scene.Context.CurrentState.StateId);
+			Assert.Equal(new[] { "FinishedGame" }, Keys<AnouncementEvent>());
+			Assert.True(m_Scene.Context.UIHidden);
+			Assert.False(m_Scene.BuyBadges[eCharacterName.BUMBLEBEE].activeSelf);
+			RunFor(4.5f);
+
+			// The line played, the outro gave the interface and the badges back, and the state began again without it.
+			Assert.Equal(new[] { "VO_BG_FINISHED_GAME" }, Keys<AnouncementLinePlayedEvent>());
+			Assert.False(m_Scene.Context.UIHidden);
+			Assert.Equal(2, m_StatesBegun.Count(state => state == "MAINMENU_INTERACTIVE_STATE"));
+			Assert.Single(Keys<AnouncementEvent>());
+			Assert.True(m_Scene.BuyBadges[eCharacterName.BUMBLEBEE].activeSelf);
+			Assert.Equal(Vector3.one, m_Scene.BuyBadges[eCharacterName.BUMBLEBEE].transform.localScale);
+		}
+
+		[Fact]
+		public void BuyBadgesShowOnTheCharactersNotBoughtOnceOnboarded()
+		{
+			OpenMainMenu(onboarded: false);
+			Assert.All(m_Scene.BuyBadges.Values, badge => Assert.False(badge.activeSelf));
+
+			CYLAVELSaveDataHandler.HasSeenStartGameAnnouncement = true;
+			ReturnFromARun();
+			RunFor(4.5f);
+
+			Assert.Equal(new[] { eCharacterName.BUMBLEBEE }, m_Scene.BuyBadges.Where(badge => badge.Value.activeSelf).Select(badge => badge.Key));
+		}
+
+		[Fact]
+		public void TheTVAlternatesPlayWithANewComicsIconAndHoldsPlayWhilePressed()
+		{
+			OpenMainMenu(onboarded: true, saves: save => ComicBookDataManager.Instance.UnlockComicBook("BatGirlWalkOnRoof"));
+			Transform comicIcon = m_Scene.TV.transform.Find("m_NewComicAnchor");
+			Transform playIcon = m_Scene.TV.transform.Find("m_PlayIconAnchor");
+			Assert.Equal(Vector3.one, comicIcon.localScale);
+			Assert.Equal(Vector3.zero, playIcon.localScale);
+
+			RunFor(5f);
+			Assert.Equal(Vector3.one, playIcon.localScale);
+			Assert.Equal(Vector3.zero, comicIcon.localScale);
+			RunFor(5.5f);
+			Assert.Equal(Vector3.one, comicIcon.localScale);
+
+			// Pressed, Play shows and stays until released.
+			Feed(TouchPhase.Began, new Vector3(0f, -400f, 0f));
+			Assert.Equal(Vector3.one, playIcon.localScale);
+			RunFor(6f);
+			Assert.Equal(Vector3.one, playIcon.localScale);
+			Assert.Equal(Vector3.zero, comicIcon.localScale);
+		}
+
+		[Fact]
+		public void LeftAloneTheMenuScrollsBackToItsCentreAndTheEdgeHintPointsThereMeanwhile()
+		{
+			OpenMainMenu(onboarded: true);
+			RunFor(1f);
+			Transform rooms = m_Scene.Scroller.ScrollingAnchors.First().parent;
+			Transform hint = m_Scene.Root.transform.Find("CallForAction/m_CallForActionParent");
+			Transform leftArrow = m_Scene.Root.transform.Find("CallForAction/m_LeftAnchor");
+
+			Drag(new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f));
+			Drag(new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f));
+			Feed(TouchPhase.Ended, new Vector3(-500f, 0f, 0f));
+			RunFor(1f);
+			Assert.Equal(-2000f, rooms.localPosition.x, 1);
+			Assert.True(hint.gameObject.activeSelf);
+			Assert.True(leftArrow.gameObject.activeSelf);
+
+			RunFor(15f);
+			Assert.Contains("ON_SCROLLER_RECENTER", Keys<BaseGameEvent>());
+			Assert.Equal(0f, rooms.localPosition.x, 1);
+			Assert.False(hint.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TheCharactersCostumePanelPutsOnAnOwnedCostumeAndSaysSoOfALockedOne()
+		{
+			OpenMainMenu(onboarded: true, saves: save =>
+			{
+				save.Save("BAT_GIRL_NumUpgradesRevealed", 1);
+				save.Save("BAT_GIRL_LastAnim", "Idle_Casual");
+			});
+			RunFor(1f);
+
+			TapWorld(new Vector3(0f, 200f, 0f));
+			RunFor(1f);
+			TapWorld(new Vector3(0f, 400f, 0f));
+			Assert.Equal("Idle_Casual", SaveManager.Instance.Load("BAT_GIRL_LastAnim", string.Empty));
+			RunFor(0.5f);
+			Assert.Equal("Idle_Costume", SaveManager.Instance.Load("BAT_GIRL_LastAnim", string.Empty));
+			Assert.Contains("OUTFIT_CHANGED", Keys<SFXAudioEvent>());
+
+			TapWorld(new Vector3(150f, 400f, 0f));
+			Assert.Contains("ON_LOCKED_COSTUME_TAPPED", Keys<VOAudioEvent>());
+			Assert.Equal("Idle_Costume", SaveManager.Instance.Load("BAT_GIRL_LastAnim", string.Empty));
+		}
+
+		[Fact]
+		public void TheThirdReturnFromARunAsksForARatingWhichOpensTheStorePage()
+		{
+			SceneContents["Dialog"] = scene => new GameObject("Dialog").AddComponent<TelraTia.BelnoTra.Views.Dialogs.DialogView>();
+			OpenMainMenu(onboarded: true);
+			ReturnFromARun();
+			ReturnFromARun();
+			Assert.Equal("MAIN_MENU", Flow.CurrentView.Key);
+
+			ReturnFromARun();
+			Assert.Equal("DIALOG", Flow.CurrentView.Key);
+			Object.FindObjectOfType<TelraTia.BelnoTra.Views.Dialogs.DialogView>().OnConfirmButtonPressed();
+			Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, Log);
 		}
 
 		#region The scenes' part

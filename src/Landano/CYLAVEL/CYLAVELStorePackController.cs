@@ -11,6 +11,7 @@ namespace Landano.CYLAVEL
 			// A single purchase and a restore both refresh character unlock status from the full
 			// purchase state, not from the product IDs passed in.
 			Singleton<CharacterPackManager>.Instance.SetCharacterStatusFromPurchases(true);
+			MainMenu.CharacterUnlockingController.PurchaseWhileSceneActive |= Singleton<CharacterPackManager>.Instance.NewlyUnlockedCharacters.Count > 0;
 		}
 
 		protected override void OnRestorePurchasesSucceeded(List<string> restoredProducts)
