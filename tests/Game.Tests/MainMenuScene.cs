@@ -103,6 +103,9 @@ namespace Game.Tests
 			PlayButton = Button("PlayButton", Root.transform, new Vector3(0f, -400f, 0f), true);
 			TV = Add<MainMenuTVController>("TV", Root.transform).Set("m_PlayButtons", new[] { PlayButton }).Set("m_PlayButton", PlayButton);
 			CollectionButton = Button("CollectionButton", Root.transform, new Vector3(700f, -400f, 0f), true);
+			CollectionButton.gameObject.AddComponent<CollectionScreenButton>();
+			MeshRenderer slice = Renderer(Add<Transform>("BackgroundSlices", Root.transform));
+			Scroller.Set("m_Background", Add<MainMenuBackground>("Background", Root.transform).Set("m_Slices", new List<MeshRenderer> { slice }));
 			StarCounter = Add<StarCounter>("StarCounter", Root.transform);
 			StarCounter.transform.localPosition = new Vector3(-800f, 450f, 0f);
 			UIPanel starsPanel = Add<UIPanel>("SteeredStarsPanel", StarCounter.transform);

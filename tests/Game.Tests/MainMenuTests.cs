@@ -127,6 +127,11 @@ namespace Game.Tests
 
 			Assert.Equal("MAINMENU_CRATE_DROP_STATE", m_StatesBegun.Last());
 			Assert.False(RoomUpgradeLevels.HasCrateToDrop(eCharacterName.WONDER_WOMAN));
+			// The background's slice has its texture from the menu's bundle, and mirrored strips above and below it while
+			// the camera zooms.
+			Transform slices = m_Scene.Root.transform.Find("BackgroundSlices");
+			Assert.Equal(3, slices.childCount);
+			Assert.All(slices.GetComponentsInChildren<MeshRenderer>(), slice => Assert.NotNull(slice.sharedMaterial.mainTexture));
 			Assert.True(m_Scene.Context.UIHidden);
 			// The camera scrolls and zooms to the crate, which drops there.
 			RunFor(0.5f);
@@ -136,6 +141,7 @@ namespace Game.Tests
 			RunFor(1.5f);
 
 			Assert.Equal(new[] { "MAINMENU_CRATE_DROP_STATE", "MAINMENU_CRATE_STATE", "MAINMENU_INTERACTIVE_STATE" }, m_StatesBegun.Skip(4));
+			Assert.Equal(1, slices.childCount);
 			Assert.Equal(CrateVisual.eCrateVisualState.IDLE_PURCHASEABLE, room.GetComponentInChildren<CrateVisual>().CurrentCrateState);
 			Assert.Contains("NewCrateAvailable", Keys<AnouncementEvent>());
 		}
@@ -304,6 +310,8 @@ namespace Game.Tests
 			OpenMainMenu(onboarded: true);
 			RunFor(1f);
 
+			// The collection's button counts the comics owned (the free characters' first two each) of all.
+			Assert.Equal(new[] { "4", "24" }, m_Scene.CollectionButton.GetComponentsInChildren<BoundedText>().Select(text => text.CurrentText));
 			TapGUI(new Vector3(700f, -400f, 0f));
 			Assert.Equal("MAINMENU_COLLECTION_SCREEN_STATE", m_Scene.Context.CurrentState.StateId);
 			RunFor(1f);
@@ -344,9 +352,16 @@ namespace Game.Tests
 			OpenMainMenu(onboarded: true);
 			RunFor(1f);
 
-			// The store's answer to the purchase is paid: the store closes on the character's reveal.
-			Flow.TriggerAction("GO_TO_STORE");
+			// The buy button in Bumblebee's room opens the store, whose answer to the purchase is paid: the store closes on
+			// the character's reveal.
+			Drag(new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f));
+			Drag(new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f));
+			Feed(TouchPhase.Ended, new Vector3(-500f, 0f, 0f));
 			RunFor(1f);
+			TapWorld(m_Scene.Room(eCharacterName.BUMBLEBEE).transform.position + new Vector3(0f, -200f, 0f));
+			RunFor(1f);
+			Assert.Equal("STORE", Flow.CurrentView.Key);
+			Assert.Equal("_BUMBLEBEE", TelemetrySharedData.m_StoreEntryPointDetail);
 			FakeStore.Pay("com.studio.game.bumblebee");
 			pack.Purchase();
 			UnityHost.Step(5);
@@ -354,6 +369,7 @@ namespace Game.Tests
 			Flow.TriggerAction("CLOSE");
 			RunFor(1f);
 			Assert.Equal("POST_PURCHASE_MESSAGE_BOX", Flow.CurrentView.Key);
+			Assert.False(m_Scene.BuyBadges[eCharacterName.BUMBLEBEE].activeSelf);
 			Assert.Equal("MAINMENU_COMIC_CHARACTER_REVEAL_STATE", m_Scene.Context.CurrentState.StateId);
 			Assert.True(m_Scene.Room(eCharacterName.BUMBLEBEE).transform.Find("BodyAnchor").gameObject.activeSelf);
 
