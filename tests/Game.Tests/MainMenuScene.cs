@@ -20,7 +20,8 @@ namespace Game.Tests
 	/// looks up. Three rooms stand 1000 apart in the scroller: Bat Girl's (free) at 0, Wonder Woman's (free) at 1000 and
 	/// Bumblebee's (sold) at 2000; each crate's open button is 200 wide at its room's centre, the character's button at
 	/// (0, 200) of its room, the costume panel's three outfits 100 wide at (-150, 400), (0, 400) and (150, 400), the
-	/// safe zone the stickers stand on 200 high under the rooms, centred at y -300; the play button 200 wide at
+	/// safe zone the stickers stand on 200 high under the rooms, centred at y -300, each room's sticker (100 wide) at its
+	/// middle under the room; the play button 200 wide at
 	/// (0, -400) of the GUI camera, and the HUD's star counter, which the stars fly from to a crate, at (-800, 450). The
 	/// collection screen is centred at (0, 2000): its close button at (-800, 2400), the comic's open button at its centre,
 	/// the upsell's store button at (0, 1700) and its close button at (700, 2400). The
@@ -121,7 +122,7 @@ namespace Game.Tests
 				CollectionCharacterPanel panel = Add<CollectionCharacterPanel>(character + "Panel", panels).Set("m_Character", character);
 				panel.Set("m_Comics", Enumerable.Range(0, 4).Select(n => Sprite("Comic" + n, panel.transform)).ToArray());
 				UIButton storeButton = Button("StoreButton", panel.transform, new Vector3(0f, -200f, 0f), true);
-				Add<ScaleOnButtonPressed>("Picture", storeButton.transform).Set("m_ControllingButton", storeButton);
+				Add<ScaleOnButtonPressed>("Picture", storeButton.transform).Set("m_ControllingButton", storeButton).Set("m_PressedScale", new Vector3(0.9f, 0.9f, 1f));
 				panel.Set("m_StoreButton", storeButton);
 				panel.transform.localPosition = new Vector3(0f, -600f * Panels.Count, 0f);
 				Panels.Add(panel);
@@ -258,6 +259,7 @@ namespace Game.Tests
 				.Set("m_UpgradeRevealTimeline", Director(room, "Reveal", 1.0, "CharacterRoomController.OnParticlesReachedTopAnchor@0.5", "CharacterRoomController.OnRevealSequenceComplete"));
 
 			Sticker sticker = Add<Sticker>(character + "Sticker", Stickers.transform);
+			sticker.transform.localPosition = new Vector3(x, -300f, 0f);
 			sticker.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
 			sticker.gameObject.SetActive(false);
 			BoxCollider2D mainAsset = Add<BoxCollider2D>("MainAsset", Stickers.transform);

@@ -209,8 +209,14 @@ namespace Game.Tests
 		[Fact]
 		public void TappingAnAffordableCrateSpendsItsStarsAndRevealsTheNextRoomUpgrade()
 		{
-			OpenMainMenu(onboarded: true, stars: 12, saves: save => save.Save("BAT_GIRL_NumUpgradesRevealed", 1));
+			OpenMainMenu(onboarded: true, stars: 12, saves: save =>
+			{
+				save.Save("BAT_GIRL_NumUpgradesRevealed", 1);
+				save.Save("WONDER_WOMAN_NumUpgradesRevealed", 3);
+			});
 			CharacterRoomController room = m_Scene.Room(eCharacterName.BAT_GIRL);
+			// The sticker Wonder Woman's crates revealed before stands on the stage.
+			Assert.Equal(new[] { "WW01" }, m_Scene.Stickers.GetComponentsInChildren<Sticker>().Select(sticker => sticker.StickerID));
 			Renderer upgrade = room.transform.Find("RoomUpgrade1").GetComponentInChildren<Renderer>(true);
 			Material material = upgrade.sharedMaterial;
 			Assert.False(upgrade.gameObject.activeSelf);
@@ -287,6 +293,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheLastComicOfTheCharactersOwnedEndsItsRevealOnTheHostPointingToTheOthers()
+		{
+			OpenMainMenu(onboarded: true);
+			foreach(string comic in new[] { "BatGirlWalkOnRoof", "StepsUp", "WonderWomanLassoSwing", "MakeASundae" })
+			{
+				ComicBookDataManager.Instance.UnlockComicBook(comic);
+			}
+			ReturnFromARun(new Dictionary<string, object> { { "AWARDING_COMIC_BOOK", "MakeASundae" } });
+			TapGUI(new Vector3(0f, 2000f, 0f));
+			RunFor(2.5f);
+
+			// The collection is back only once the host has said it.
+			Assert.Equal(new[] { "FirstComicWon", "OutOfComicBooksToUnlock" }, Keys<AnouncementEvent>());
+			Assert.Equal("MAINMENU_COMIC_BOOK_REVEAL_STATE", m_Scene.Context.CurrentState.StateId);
+			RunFor(3.5f);
+			Assert.Equal("MAINMENU_COLLECTION_SCREEN_STATE", m_Scene.Context.CurrentState.StateId);
+		}
+
+		[Fact]
 		public void AComicOfACharacterNotBoughtIsOfferedAndClosedWithoutUnlocking()
 		{
 			OpenMainMenu(onboarded: true);
@@ -296,6 +321,13 @@ namespace Game.Tests
 
 			Assert.True(storeButton.gameObject.activeSelf);
 			Assert.Contains("ComicBookUpsell_BUMBLEBEE", Keys<AnouncementEvent>());
+			// Pressing the offer presses the character's store button.
+			Transform picture = m_Scene.Panels.First(panel => panel.AssignedCharacterName == eCharacterName.BUMBLEBEE).StoreButton.transform.Find("Picture");
+			Feed(TouchPhase.Began, new Vector3(0f, -300f, 0f));
+			Assert.Equal(new Vector3(0.9f, 0.9f, 1f), picture.localScale);
+			Feed(TouchPhase.Moved, new Vector3(0f, 300f, 0f));
+			Feed(TouchPhase.Ended, new Vector3(0f, 300f, 0f));
+			Assert.Equal(Vector3.one, picture.localScale);
 			TapGUI(new Vector3(700f, 2400f, 0f));
 			RunFor(2.5f);
 
