@@ -67,12 +67,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// No flow of the menu may end in an exception.
+		/// No flow of the menu may end in an exception. What was bought is forgotten, as a new install would have it.
 		/// </summary>
 		public override void Dispose()
 		{
 			m_StopListening.ForEach(stop => stop());
 			string error = Log.FirstOrDefault(line => line.Contains("Exception"));
+			FreshStatics(typeof(FakeStore));
+			FreshStatics(typeof(Store));
+			FreshStatics(typeof(Singleton<CharacterPackManager>));
 			base.Dispose();
 			Assert.Null(error);
 		}
