@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.Playables;
 
 namespace Landano.CYLAVEL.Common
@@ -8,6 +9,15 @@ namespace Landano.CYLAVEL.Common
 	public static class DCUtilities
 	{
 		#region Public Methods
+		/// <summary>
+		/// The unit vector at the angle, in degrees counterclockwise from the right.
+		/// </summary>
+		public static Vector2 DegreeToVector2(float degree)
+		{
+			float radians = degree * Mathf.Deg2Rad;
+			return new Vector2(Mathf.Cos(radians), Mathf.Sin(radians));
+		}
+
 		/// <summary>
 		/// Plays the timeline on the director so that it lasts the given duration, from its end back to its start when
 		/// played backwards. With no duration the timeline is set at once at the end it would reach.

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Landano.CYLAVEL.Common;
 using UnityEngine;
 
-namespace Landano.CYLAVEL.Common
+namespace Landano.CYLAVEL.MicroGames
 {
 	/// <summary>
 	/// Links objects of a game's own prefab to the parts of its visuals prefab of the same role, by name: the visuals
