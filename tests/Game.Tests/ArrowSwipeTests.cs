@@ -12,7 +12,7 @@ namespace Game.Tests
 	/// The arrow-swipe micro games (CheetahAttack, GuitarStrumming, StepsUp): each arrow of the level is swiped in its
 	/// direction, in turn, before the time of the game's tuning at the difficulty runs out.
 	/// </summary>
-	public class ArrowSwipeTests : MicroGameTest
+	public class ArrowSwipeTests : MicroGamePlayTest
 	{
 		[Fact]
 		public void CheetahAttackIsWonBySwipingEachArrowInTurn()
@@ -56,6 +56,21 @@ namespace Game.Tests
 			Assert.Equal(new[] { true }, Results);
 			Assert.Equal(new Vector2(0f, 400f), (Vector2)character.position);
 			Assert.True(visuals.GetAsset<Transform>("2_Level-0_DiffusingAnchorLeft").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void StepsUpRunOutOfTimeBlowsTheBombUp()
+		{
+			ArrowMechanicContext game = StepsUp(out AssetVisual visuals);
+			Transform shaken = game.GetComponentInChildren<CameraShakeController>(true).transform;
+			Play(game, visuals);
+
+			// The intro's pan, then Time [5, ...].
+			RunFor(5.2f);
+
+			Assert.Equal(new[] { false }, Results);
+			Assert.True(visuals.GetAsset<LandanoSprite>("Explosion").gameObject.activeSelf);
+			Assert.NotEqual(Vector3.zero, shaken.localPosition);
 		}
 
 		[Fact]
@@ -113,9 +128,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// StepsUp: its context with an intro, play, success and fail state, its controller, level, camera and
-		/// background, and its visuals: the character, and the level of two arrows, two ladders, the first climbing
-		/// right and the second left, with its bomb.
+		/// StepsUp: its context with an intro, play, success and fail state, its controller, level, camera,
+		/// background and explosion, and its visuals: the character, and the level of two arrows, two ladders, the first
+		/// climbing right and the second left, with its bomb.
 		/// </summary>
 		private static ArrowMechanicContext StepsUp(out AssetVisual visuals)
 		{
@@ -124,10 +139,10 @@ namespace Game.Tests
 			StepsUpIntroState intro = State<StepsUpIntroState>(root, "INTRO_STATE").Set("m_CameraController", camera);
 			ArrowMechanicPlayState play = State<ArrowMechanicPlayState>(root, "PLAY_STATE");
 			StepsUpSuccessState success = State<StepsUpSuccessState>(root, "SUCCESS_STATE");
-			MicroGameFailState fail = State<MicroGameFailState>(root, "FAIL_STATE");
 			StepsUpGameController controller = Part<StepsUpGameController>(root, "Controller").Set("m_LevelController", Part<StepsUpLevelController>(root, "Level"))
-				.Set("m_CameraController", camera).Set("m_PlayState", play).Fill();
+				.Set("m_CameraController", camera).Set("m_PlayState", play).Set("m_ExplosionSequencers", new[] { Part<LandanoSpriteSequencer>(root, "Explosion") }).Fill();
 			success.Set("m_GameController", controller);
+			StepsUpFailState fail = State<StepsUpFailState>(root, "FAIL_STATE").Set("m_GameController", controller).Fill();
 
 			visuals = Visuals("StepsUp");
 			Part<LandanoSprite>(Part<Transform>(visuals.gameObject, "Character").gameObject, "CharacterVisual");
@@ -145,6 +160,9 @@ namespace Game.Tests
 			Part<Transform>(Part<Transform>(visuals.gameObject, "2_Level-0_ArmedVisuals").gameObject, "Glow");
 			Part<LandanoSprite>(Part<Transform>(visuals.gameObject, "2_Level-0_DiffusingAnchorLeft").gameObject, "Batgirl");
 			Part<LandanoSprite>(Part<Transform>(visuals.gameObject, "2_Level-0_DiffusingAnchorRight").gameObject, "Batgirl");
+			Part<Transform>(visuals.gameObject, "Explosions");
+			Part<ParticleSystem>(visuals.gameObject, "Boucane");
+			Part<LandanoSprite>(visuals.gameObject, "Explosion");
 
 			ArrowMechanicContext game = Context(root, controller, intro, play, success, fail);
 			controller.Set("m_GameContext", game);

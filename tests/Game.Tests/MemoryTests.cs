@@ -17,7 +17,7 @@ namespace Game.Tests
 	/// its items are picked from the tray, in any order. With sequence (OpenLocker, RockPaperScissors): the sequence
 	/// shown is learnt, then repeated on the buttons, in order. The player reads the sprites the game shows.
 	/// </summary>
-	public class MemoryTests : MicroGameTest
+	public class MemoryTests : MicroGamePlayTest
 	{
 		[Fact]
 		public void BurritoBucketIsWonByPickingTheRequestFromTheTray()

@@ -7,12 +7,12 @@ using UnityEngine;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Base of the micro games' tests: the game scene's part (the camera, and the run's context with its micro game
+	/// Base of the arrow-swipe and memory micro games' tests: the game scene's part (the camera, and the run's context with its micro game
 	/// state, progression, timer, win/fail visual and hand hint), and a micro game played as the run plays it: handed
 	/// its context through MicroGameContext.Initialize, then started by the run's micro game state. Touches are fed in
 	/// screen pixels; the camera sees the world one unit a pixel, the world's origin at the screen's centre.
 	/// </summary>
-	public abstract class MicroGameTest : GameTest
+	public abstract class MicroGamePlayTest : GameTest
 	{
 		protected const float FRAME = 0.05f;
 
@@ -26,12 +26,9 @@ namespace Game.Tests
 		protected readonly List<bool> Results = new List<bool>();
 		protected readonly List<bool> Completions = new List<bool>();
 
-		protected MicroGameTest()
+		protected MicroGamePlayTest()
 		{
-			Camera camera = new GameObject("Camera").AddComponent<Camera>();
-			camera.transform.position = new Vector3(0f, 0f, -10f);
-			camera.orthographicSize = CENTRE.y;
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", camera).Set("m_GUICamera", camera);
+			CreateCameras();
 
 			GameObject scene = Prefab("GameRunContext");
 			DifficultyCurve curve = ScriptableObject.CreateInstance<DifficultyCurve>();
