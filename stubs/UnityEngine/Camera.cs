@@ -18,6 +18,9 @@ namespace UnityEngine
 		/// <summary>Half the height of the view, in world units.</summary>
 		public float orthographicSize { get; set; } = 5f;
 
+		/// <summary>What the camera clears before it draws.</summary>
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+
 		/// <summary>The texture the camera renders into instead of the screen; null for the screen.</summary>
 		public RenderTexture targetTexture { get; set; }
 

@@ -20,6 +20,21 @@ namespace UnityEngine
 		/// <summary>Does the shape contain the point, given in the object's local space?</summary>
 		protected abstract bool ContainsLocalPoint(Vector2 point);
 
+		/// <summary>Do the two shapes overlap (edges included)? A disabled or inactive collider touches nothing.</summary>
+		public bool IsTouching(Collider2D collider)
+		{
+			return IsLive && collider.IsLive && Physics2D.Overlap(this, collider);
+		}
+
+		/// <summary>The world-space box around the shape.</summary>
+		public abstract Bounds bounds { get; }
+
+		/// <summary>Is the collider enabled on an active object, so that tests and queries see it?</summary>
+		internal bool IsLive
+		{
+			get { return enabled && gameObject.activeInHierarchy; }
+		}
+
 		#endregion
 	}
 }

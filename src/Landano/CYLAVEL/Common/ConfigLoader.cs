@@ -21,6 +21,7 @@ namespace Landano.CYLAVEL.Common
 		private ArrowSwipeMicroGameConfiguration m_ArrowSwipeConfiguration;
 		private PuzzleMicroGameConfiguration m_PuzzleConfiguration;
 		private GameRunConfig m_GameRunConfig;
+		private AimAndShootConfig m_AimAndShootConfig;
 		#endregion
 
 		#region Constructor
@@ -38,6 +39,7 @@ namespace Landano.CYLAVEL.Common
 			m_ArrowSwipeConfiguration = CreateAndLoad<ArrowSwipeMicroGameConfiguration>();
 			m_PuzzleConfiguration = CreateAndLoad<PuzzleMicroGameConfiguration>();
 			m_GameRunConfig = CreateAndLoad<GameRunConfig>();
+			m_AimAndShootConfig = CreateAndLoad<AimAndShootConfig>();
 		}
 		#endregion
 
@@ -138,6 +140,17 @@ namespace Landano.CYLAVEL.Common
 			get
 			{
 				return m_GameRunConfig;
+			}
+		}
+
+		/// <summary>
+		/// The tuning of the aim-and-shoot micro games, by config name.
+		/// </summary>
+		public AimAndShootConfig AimAndShootConfig
+		{
+			get
+			{
+				return m_AimAndShootConfig;
 			}
 		}
 		#endregion

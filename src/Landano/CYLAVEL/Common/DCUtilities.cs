@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.Playables;
 
 namespace Landano.CYLAVEL.Common
@@ -33,6 +34,25 @@ namespace Landano.CYLAVEL.Common
 			director.Play();
 			double speed = timeline.duration / duration;
 			director.playableGraph.GetRootPlayable(0).SetSpeed(playBackwards ? -speed : speed);
+		}
+
+		/// <summary>
+		/// Where the line through the first two points crosses the line through the last two, in the x-y plane (z 0);
+		/// the first point when the lines are parallel.
+		/// </summary>
+		public static Vector3 Intersection(Vector3 lineAStart, Vector3 lineAEnd, Vector3 lineBStart, Vector3 lineBEnd)
+		{
+			Vector2 a = lineAEnd - lineAStart;
+			Vector2 b = lineBEnd - lineBStart;
+			float cross = a.x * b.y - a.y * b.x;
+			if (cross == 0f)
+			{
+				return lineAStart;
+			}
+
+			Vector2 startToStart = lineBStart - lineAStart;
+			float along = (startToStart.x * b.y - startToStart.y * b.x) / cross;
+			return (Vector2)lineAStart + a * along;
 		}
 		#endregion
 	}

@@ -56,14 +56,14 @@ namespace Landano.CYLAVEL.MicroGames
         /// </summary>
         public void InitializeLaser( bool success )
         {
-            m_LaserStartPosition = m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_PIVOT ).position;
-            m_LaserEndPosition = m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_LOCATION ).position;
+            m_LaserStartPosition = m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_PIVOT_NAME ).position;
+            m_LaserEndPosition = m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_LOCATION_NAME ).position;
             
             if ( success )
             {
                 // On success only x moves to the target's center. y stays at the aim location's
                 // height.
-                m_LaserEndPosition.x = m_MicroGameVisual.GetAsset<BoxCollider2D>( AimAndShootController.VisualNames.TARGET ).bounds.center.x;
+                m_LaserEndPosition.x = m_MicroGameVisual.GetAsset<BoxCollider2D>( AimAndShootController.VisualNames.TARGET_NAME ).bounds.center.x;
             }
 
             m_LaserParticles.gameObject.SetActive( true );
@@ -103,8 +103,8 @@ namespace Landano.CYLAVEL.MicroGames
             // m_CurrentState is still the previous state here. Leaving play hides the aim visuals.
             if ( m_CurrentState != null && m_CurrentState.StateId == eMicroGameStateId.PLAY_STATE )
             {
-                m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_PIVOT ).gameObject.SetActive( false );
-                m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_LOCATION ).gameObject.SetActive( false );
+                m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_PIVOT_NAME ).gameObject.SetActive( false );
+                m_MicroGameVisual.GetAsset<Transform>( AimAndShootController.VisualNames.AIM_LOCATION_NAME ).gameObject.SetActive( false );
             }
 
             base.SetCurrentState( stateId );

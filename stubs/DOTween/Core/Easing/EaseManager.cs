@@ -15,6 +15,15 @@ namespace DG.Tweening.Core.Easing
 
 		#region Public Methods
 		/// <summary>
+		/// The ease as a function of time, duration, overshoot or amplitude, and period.
+		/// </summary>
+		/// <param name="ease">The ease</param>
+		public static EaseFunction ToEaseFunction(Ease ease)
+		{
+			return (time, duration, overshootOrAmplitude, period) => Evaluate(ease, null, time, duration, overshootOrAmplitude, period);
+		}
+
+		/// <summary>
 		/// The eased progress (0 at the start, 1 at the end; back and elastic eases pass beyond) at the given time of
 		/// the given duration.
 		/// </summary>

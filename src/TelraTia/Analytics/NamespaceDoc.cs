@@ -1,0 +1,9 @@
+namespace TelraTia.Analytics
+{
+	/// <summary>
+	/// Analytics. The first commit's files import this namespace but use none of its types; this class keeps it declared.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}
