@@ -126,8 +126,8 @@ namespace Landano.CYLAVEL.MicroGames
 
 		#region Public Methods
 		/// <summary>
-		/// Takes what the run hands the game, then resets the game and its states for a new play. The visual, random
-		/// and difficulty are set first, as the games' resets read them.
+		/// Takes what the run hands the game, then resets the game and its states for a new play and sets up its hand
+		/// hint. The visual, random and difficulty are set first, as the games' resets read them.
 		/// </summary>
 		public virtual void Initialize(string microGameID, int difficulty, float transitionDurationModifier, Action<bool> onMicroGameResult, Action<bool> onMicroGameComplete,
 			TelraTia.SeededRandom.Random random, TimerVisual timerVisual, GameObject microGameVisual, WinFailVisual winFailVisual, HandHintManager handHint, DebugDashboard inGameDashboard = null)
@@ -145,6 +145,10 @@ namespace Landano.CYLAVEL.MicroGames
 			m_InGameDashboard = inGameDashboard;
 
 			ResetMicroGame();
+			if(m_HandHintType != HandHintManager.eHandHintType.NONE)
+			{
+				SetUpHandHint();
+			}
 			ShowDebugConfig();
 		}
 
