@@ -12,6 +12,16 @@ namespace UnityEngine
 		/// <summary>Centre of the rectangle in local space.</summary>
 		public Vector2 offset { get; set; } = Vector2.zero;
 
+		/// <summary>The world-space box the collider covers (rotation left out).</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)), new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f));
+			}
+		}
+
 		#endregion
 
 		#region Hit tests
@@ -20,24 +30,6 @@ namespace UnityEngine
 		protected override bool ContainsLocalPoint(Vector2 point)
 		{
 			return Mathf.Abs(point.x - offset.x) <= size.x * 0.5f && Mathf.Abs(point.y - offset.y) <= size.y * 0.5f;
-		}
-
-		/// <summary>The world-space box around the rectangle's corners.</summary>
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector2[] corners = WorldCorners();
-				Vector3 min = corners[0];
-				Vector3 max = corners[0];
-				foreach (Vector2 corner in corners)
-				{
-					min = Vector3.Min(min, corner);
-					max = Vector3.Max(max, corner);
-				}
-				min.z = max.z = transform.position.z;
-				return new Bounds((min + max) * 0.5f, max - min);
-			}
 		}
 
 		/// <summary>The rectangle's corners in world space (x and y), in order around it.</summary>

@@ -12,17 +12,6 @@ namespace UnityEngine
 		/// <summary>Centre of the circle in local space.</summary>
 		public Vector2 offset { get; set; } = Vector2.zero;
 
-		/// <summary>The world-space box around the circle.</summary>
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 center = WorldCenter;
-				center.z = transform.position.z;
-				return new Bounds(center, new Vector3(WorldRadius * 2f, WorldRadius * 2f, 0f));
-			}
-		}
-
 		/// <summary>Centre in world space (x and y).</summary>
 		internal Vector2 WorldCenter
 		{

@@ -26,9 +26,6 @@ namespace UnityEngine
 			return IsLive && collider.IsLive && Physics2D.Overlap(this, collider);
 		}
 
-		/// <summary>The world-space box around the shape.</summary>
-		public abstract Bounds bounds { get; }
-
 		/// <summary>Is the collider enabled on an active object, so that tests and queries see it?</summary>
 		internal bool IsLive
 		{

@@ -12,7 +12,7 @@ namespace Game.Tests
 	/// lies on the target. BatGirlZipLine sweeps up and down through a target placed between its anchors;
 	/// KryptoniteContainment sweeps across a still target.
 	/// </summary>
-	public class AimAndShootTests : MicroGameTest
+	public class AimAndShootTests : AimAndProtectTest
 	{
 		private MicroGameContext m_Game;
 		private AimAndShootController m_Controller;

@@ -14,7 +14,7 @@ namespace Game.Tests
 	/// the ProtectConfig: 6 s, a throw every 1.5 s lasting 1.5 s at the first difficulty). Here every projectile lands
 	/// in one small box.
 	/// </summary>
-	public class ProtectTests : MicroGameTest
+	public class ProtectTests : AimAndProtectTest
 	{
 		private static readonly Vector2 LANDING = new Vector2(0f, -300f);
 

@@ -10,12 +10,12 @@ using UnityEngine;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Base of the micro games' tests. It does the game scene's part: the run's context (its micro game state shows
-	/// the instructions), the shared timer, win/fail visual and hand hint, and a main camera that sees the screen's
-	/// pixels one for one around the world's centre. A test builds a game's controller and visuals prefabs and plays
-	/// the game as the run does: both made active, then MicroGameContext.Initialize and StartMicroGame.
+	/// Base of the aim-and-shoot and protect games' tests. It does the game scene's part: the run's context (its micro
+	/// game state shows the instructions), the shared timer, win/fail visual and hand hint, and the cameras
+	/// (GameTest.CreateCameras). A test builds a game's controller and visuals prefabs and plays the game as the run
+	/// does: both made active, then MicroGameContext.Initialize and StartMicroGame.
 	/// </summary>
-	public abstract class MicroGameTest : GameTest
+	public abstract class AimAndProtectTest : GameTest
 	{
 		protected const float FRAME = 1f / 60f;
 
@@ -34,14 +34,12 @@ namespace Game.Tests
 		protected readonly HandHintManager HandHint;
 		private readonly GameRunContext m_Run;
 
-		protected MicroGameTest()
+		protected AimAndProtectTest()
 		{
 			FreshStatics(typeof(HandHintManager));
 			SceneServiceLocator.Release();
-			MainCamera = new GameObject("MainCamera").AddComponent<Camera>();
-			MainCamera.transform.position = new Vector3(0f, 0f, -10f);
-			MainCamera.orthographicSize = Screen.height / 2f;
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", MainCamera).Set("m_GUICamera", MainCamera);
+			CreateCameras();
+			MainCamera = CameraManager.Instance.MainCamera;
 
 			GameObject scene = new GameObject("GameScene");
 			scene.SetActive(false);
