@@ -178,7 +178,7 @@ namespace Game.Tests
 		/// the anchor the blocker follows, one start box above and one small end box at the landing), and the visuals
 		/// (the blocker aside, its collider, and four projectiles in their holder).
 		/// </summary>
-		private T BuildGame<T>(string microGameID, Vector2 landing, bool circleBlocker = false, bool trails = false) where T : ProtectController
+		private T BuildGame<T>(string microGameID, Vector2 landing, bool circleBlocker = false) where T : ProtectController
 		{
 			GameObject prefab = Prefab(microGameID);
 			m_Game = prefab.AddComponent<ProtectContext>();
@@ -215,24 +215,20 @@ namespace Game.Tests
 			{
 				LandanoSprite projectile = Part<LandanoSprite>(holder, "Projectile" + i);
 				projectile.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(50f, 50f);
-				if(trails)
-				{
-					Part<TrailRenderer>(projectile, "Trail");
-				}
 			}
 			return controller;
 		}
 
 		/// <summary>
-		/// FoodFight's prefabs: a protect game with hearts that leave trails, the thrower Carol, the splat of a heart
+		/// FoodFight's prefabs: a protect game with the thrower Carol, the splat of a heart
 		/// that gets through, the hearts behind, the flash of a block, and the shared background.
 		/// </summary>
 		private FoodFightController BuildFoodFight()
 		{
-			FoodFightController foodFight = BuildGame<FoodFightController>("HeartAttack", LANDING, trails: true);
+			FoodFightController foodFight = BuildGame<FoodFightController>("HeartAttack", LANDING);
 			foodFight.Set("m_Background", Part<InGameGenericBackground>(foodFight, "Background"))
 				.Set("m_SplatSequencer", Part<LandanoSpriteSequencer>(foodFight, "Splat")).Set("m_HeartBackgroundSequencer", Part<LandanoSpriteSequencer>(foodFight, "HeartBackground"));
-			foreach(string part in new[] { "Carol", "Splat", "HeartBackground" })
+			foreach(string part in new[] { "Carol", "Splat", "HeartBackground", "GenericBackground" })
 			{
 				Part<LandanoSprite>(m_Visuals, part);
 			}

@@ -4,30 +4,26 @@ using UnityEngine;
 namespace Landano.CYLAVEL.MicroGames
 {
 	/// <summary>
-	/// The background the micro games share: the visual's generic background shows the backdrop of the game's
-	/// character.
+	/// The background several micro games share: set for a game's character, it shows that character's background in
+	/// the game's visuals.
 	/// </summary>
 	public class InGameGenericBackground : MonoBehaviour
 	{
-		#region Constants
-		private const string GENERIC_BACKGROUND_KEY = "GenericBackground";
+		#region Vars
 		/// <summary>
-		/// The backdrop sprite of a character, by the character's name.
+		/// The name of the background's sprite in the visuals.
 		/// </summary>
-		private const string BACKGROUND_SPRITE_FORMAT = "Background_{0}";
+		[SerializeField]
+		private string m_BackgroundName = "GenericBackground";
 		#endregion
 
 		#region Public Methods
 		/// <summary>
-		/// Shows the character's backdrop on the visual's generic background, if the visual has one.
+		/// Switches the visuals' background sprite to the one named after the character.
 		/// </summary>
-		public void Set(eCharacterName character, AssetVisual visual)
+		public void Set(eCharacterName character, AssetVisual visuals)
 		{
-			LandanoSprite background = visual.GetAsset<LandanoSprite>(GENERIC_BACKGROUND_KEY);
-			if(background != null)
-			{
-				background.SwitchSprite(string.Format(BACKGROUND_SPRITE_FORMAT, character));
-			}
+			visuals.GetAsset<LandanoSprite>(m_BackgroundName).SwitchSprite(character.ToString());
 		}
 		#endregion
 	}

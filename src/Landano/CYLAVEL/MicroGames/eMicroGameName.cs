@@ -1,7 +1,7 @@
 namespace Landano.CYLAVEL.MicroGames
 {
 	/// <summary>
-	/// Names of the micro games whose tuning is looked up by the enum's name rather than by the micro game's ID.
+	/// The names of the micro games whose configurations are looked up by their name.
 	/// </summary>
 	public enum eMicroGameName
 	{
