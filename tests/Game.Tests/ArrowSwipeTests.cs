@@ -105,7 +105,7 @@ namespace Game.Tests
 		#region The prefabs' part
 		/// <summary>
 		/// A stack arrow game: its context with a play, success and fail state, its controller and level, and its
-		/// visuals with the arrow the stack is cloned from and the characters' animators.
+		/// visuals with the arrow the stack is cloned from, the generic background and the characters' animators.
 		/// </summary>
 		private static ArrowMechanicContext StackGame<TController, TLevel>(string id, out AssetVisual visuals, params string[] animators)
 			where TController : BaseArrowStackGameController where TLevel : ArrowMechanicLevel
@@ -120,6 +120,7 @@ namespace Game.Tests
 			visuals = Visuals(id);
 			GameObject arrow = Part<Transform>(visuals.gameObject, "CurrentArrowVisual").gameObject;
 			Part<Transform>(Part<LandanoSprite>(arrow, "CurrentArrowLandanoSprite").gameObject, "Glow");
+			Part<LandanoSprite>(visuals.gameObject, "GenericBackground");
 			foreach (string animator in animators)
 			{
 				Part<Animation>(visuals.gameObject, animator).gameObject.AddComponent<LandanoAnimator>();

@@ -244,7 +244,7 @@ namespace Game.Tests
 		/// <summary>
 		/// RockPaperScissors: its context, 1 s intro, play, success and fail states (with the timeline of no
 		/// response), its controller with the three buttons (rock, paper, scissors); its visuals with both selections,
-		/// the opponent and the flash.
+		/// the opponent, the flash and the generic background.
 		/// </summary>
 		private static MemorySequenceContext RockPaperScissors(out AssetVisual visuals, out List<UIButton> buttons)
 		{
@@ -263,7 +263,7 @@ namespace Game.Tests
 			MemorySequenceContext game = root.AddComponent<RockPaperScissorsContext>().Set("m_States", states).Set("m_Controller", controller);
 
 			visuals = Visuals("RockPaperScissors");
-			foreach (string sprite in new[] { "StarSaphire_Selection", "GreenLantern_Selection", "StarSaphire", "ColouredFlash" })
+			foreach (string sprite in new[] { "StarSaphire_Selection", "GreenLantern_Selection", "StarSaphire", "ColouredFlash", "GenericBackground" })
 			{
 				Sprite(visuals.gameObject, sprite, RpsChoices);
 			}

@@ -22,6 +22,7 @@ namespace Landano.CYLAVEL.Common
 		private PuzzleMicroGameConfiguration m_PuzzleConfiguration;
 		private DrawingGameConfig m_DrawingGameConfig;
 		private GameRunConfig m_GameRunConfig;
+		private AimAndShootConfig m_AimAndShootConfig;
 		#endregion
 
 		#region Constructor
@@ -40,6 +41,7 @@ namespace Landano.CYLAVEL.Common
 			m_PuzzleConfiguration = CreateAndLoad<PuzzleMicroGameConfiguration>();
 			m_DrawingGameConfig = CreateAndLoad<DrawingGameConfig>();
 			m_GameRunConfig = CreateAndLoad<GameRunConfig>();
+			m_AimAndShootConfig = CreateAndLoad<AimAndShootConfig>();
 		}
 		#endregion
 
@@ -151,6 +153,17 @@ namespace Landano.CYLAVEL.Common
 			get
 			{
 				return m_GameRunConfig;
+			}
+		}
+
+		/// <summary>
+		/// The tuning of the aim-and-shoot micro games, by config name.
+		/// </summary>
+		public AimAndShootConfig AimAndShootConfig
+		{
+			get
+			{
+				return m_AimAndShootConfig;
 			}
 		}
 		#endregion

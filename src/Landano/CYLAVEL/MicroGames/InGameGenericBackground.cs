@@ -1,38 +1,29 @@
 using Landano.CYLAVEL.Common;
-using TelraTia.Extensions;
 using UnityEngine;
 
 namespace Landano.CYLAVEL.MicroGames
 {
 	/// <summary>
-	/// The micro games' shared background, held by a game's visuals as "GenericBackground": set for the character
-	/// the game is about, it shows that character's background sprite.
+	/// The background several micro games share: set for a game's character, it shows that character's background in
+	/// the game's visuals.
 	/// </summary>
 	public class InGameGenericBackground : MonoBehaviour
 	{
-		#region Constants
+		#region Vars
 		/// <summary>
-		/// The name of the background sprite in a game's visuals.
+		/// The name of the background's sprite in the visuals.
 		/// </summary>
-		private const string BACKGROUND_ASSET_NAME = "GenericBackground";
-
-		/// <summary>
-		/// A character's background sprite, by the character's asset name: "Background_WonderWoman".
-		/// </summary>
-		private const string BACKGROUND_SPRITE_FORMAT = "Background_{0}";
+		[SerializeField]
+		private string m_BackgroundName = "GenericBackground";
 		#endregion
 
 		#region Public Methods
 		/// <summary>
-		/// Shows the character's background on the visuals' background sprite, if they hold one.
+		/// Switches the visuals' background sprite to the one named after the character.
 		/// </summary>
-		public void Set(eCharacterName character, AssetVisual visual)
+		public void Set(eCharacterName character, AssetVisual visuals)
 		{
-			LandanoSprite background = visual.GetAsset<LandanoSprite>(BACKGROUND_ASSET_NAME);
-			if (background != null)
-			{
-				background.SwitchSprite(string.Format(BACKGROUND_SPRITE_FORMAT, character.ToString().EnumToAssetName()));
-			}
+			visuals.GetAsset<LandanoSprite>(m_BackgroundName).SwitchSprite(character.ToString());
 		}
 		#endregion
 	}

@@ -116,12 +116,13 @@ namespace Landano.CYLAVEL.MicroGames
 		}
 
 		/// <summary>
-		/// The request is learnt: the tray opens, the hand hint shows on an item asked for, and the time to pick runs.
+		/// The request is learnt: the tray opens, the hand hint shows where the context placed it (on an item asked for),
+		/// and the time to pick runs.
 		/// </summary>
 		protected virtual void OnMemorizeComplete()
 		{
 			m_Controller.SetTrayEnabled(true);
-			m_MicroGameContext.StartHandHint(m_Controller.FindSafeHintLocation());
+			m_MicroGameContext.StartHandHint();
 			m_StateTimer.Start(m_Controller.TimeToEnter);
 		}
 		#endregion
