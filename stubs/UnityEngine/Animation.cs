@@ -25,6 +25,12 @@ namespace UnityEngine
 			get { return m_States.Find(x => x.name == name); }
 		}
 
+		/// <summary>The state of the clip playing, or null.</summary>
+		internal AnimationState Playing
+		{
+			get { return m_Playing; }
+		}
+
 		#endregion
 
 		#region Public API

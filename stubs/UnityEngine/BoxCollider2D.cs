@@ -22,6 +22,13 @@ namespace UnityEngine
 			return Mathf.Abs(point.x - offset.x) <= size.x * 0.5f && Mathf.Abs(point.y - offset.y) <= size.y * 0.5f;
 		}
 
+		/// <summary>The rectangle itself.</summary>
+		protected override void GetLocalRect(out Vector2 min, out Vector2 max)
+		{
+			min = offset - size * 0.5f;
+			max = offset + size * 0.5f;
+		}
+
 		#endregion
 	}
 }

@@ -18,6 +18,9 @@ namespace UnityEngine
 		/// <summary>Half the height of the view, in world units.</summary>
 		public float orthographicSize { get; set; } = 5f;
 
+		/// <summary>The colour the camera clears the screen to.</summary>
+		public Color backgroundColor { get; set; }
+
 		/// <summary>The texture the camera renders into instead of the screen; null for the screen.</summary>
 		public RenderTexture targetTexture { get; set; }
 

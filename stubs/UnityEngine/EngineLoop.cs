@@ -145,6 +145,7 @@ namespace UnityEngine
 		private static void RunFixedUpdatePass()
 		{
 			RunBehaviourPass("FixedUpdate");
+			Rigidbody2D.Simulate();
 		}
 
 		private static void RunCoroutinePass()

@@ -67,6 +67,17 @@ namespace UnityEngine
 			set { SetTexture(MAIN_TEXTURE, value); }
 		}
 
+		/// <summary>The offset of the main texture (_MainTex), zero until set.</summary>
+		public Vector2 mainTextureOffset
+		{
+			get
+			{
+				Vector2 value;
+				return m_TextureOffsets.TryGetValue(MAIN_TEXTURE, out value) ? value : Vector2.zero;
+			}
+			set { SetTextureOffset(MAIN_TEXTURE, value); }
+		}
+
 		#endregion
 
 		#region Public API

@@ -123,6 +123,11 @@ namespace UnityEngine
 		{
 		}
 
+		/// <summary>Holds the particles where they are.</summary>
+		public void Pause()
+		{
+		}
+
 		/// <summary>Stops emitting.</summary>
 		public void Stop()
 		{

@@ -23,7 +23,7 @@ namespace Game.Tests
 			}
 		}
 
-		private static AnimationClip Clip(float length)
+		internal static AnimationClip Clip(float length)
 		{
 			AnimationCurve curve = new AnimationCurve();
 			curve.AddKey(0f, 0f);

@@ -1,3 +1,6 @@
+using System.Collections;
+using TelraTia.LandanoAnimations;
+using UnityEngine;
 using UnityEngine.Playables;
 
 namespace Landano.CYLAVEL.Common
@@ -7,6 +10,13 @@ namespace Landano.CYLAVEL.Common
 	/// </summary>
 	public static class DCUtilities
 	{
+		#region Public fields
+		/// <summary>
+		/// The options of a LandanoAnimator play that loops the clip and asks nothing else.
+		/// </summary>
+		public static readonly Hashtable ANIM_LOOP_ONLY_PARAMETER = new Hashtable { { LandanoAnimator.eAnimationParameters.WRAP_MODE, WrapMode.Loop } };
+		#endregion
+
 		#region Public Methods
 		/// <summary>
 		/// Plays the timeline on the director so that it lasts the given duration, from its end back to its start when

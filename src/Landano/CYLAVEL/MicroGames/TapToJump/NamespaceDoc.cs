@@ -1,0 +1,9 @@
+namespace Landano.CYLAVEL.MicroGames.TapToJump
+{
+	/// <summary>
+	/// The tap-to-jump games' parts. The first commit's files import this namespace but use none of its types; this class keeps it declared.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}
