@@ -7,6 +7,9 @@ namespace UnityEngine
 	{
 		#region Properties
 
+		/// <summary>Is the shape a trigger, whose contacts are told as triggers rather than collisions?</summary>
+		public bool isTrigger { get; set; }
+
 		/// <summary>The world-space box around the shape, at the object's depth.</summary>
 		public Bounds bounds
 		{

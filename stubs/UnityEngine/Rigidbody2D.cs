@@ -7,8 +7,9 @@ namespace UnityEngine
 	/// <summary>
 	/// A 2D body. Each fixed step, after FixedUpdate, it takes the position asked for by <see cref="MovePosition"/>,
 	/// then its colliders (on its object and under it) are tested against every other 2D collider by their boxes:
-	/// a contact that begins sends OnCollisionEnter2D, and one that ends sends OnCollisionExit2D, to the scripts of
-	/// the body's object and of the other collider's object.
+	/// a contact that begins sends OnCollisionEnter2D (OnTriggerEnter2D when either collider is a trigger), and one
+	/// that ends sends OnCollisionExit2D (OnTriggerExit2D), to the scripts of the body's object and of the other
+	/// collider's object.
 	/// </summary>
 	public class Rigidbody2D : Component
 	{
@@ -93,14 +94,14 @@ namespace UnityEngine
 			{
 				if (!contacts.Contains(contact) && contact.Own != null && contact.Other != null)
 				{
-					Tell(contact, "OnCollisionExit2D");
+					Tell(contact, "Exit2D");
 				}
 			}
 			foreach ((Collider2D Own, Collider2D Other) contact in contacts)
 			{
 				if (!previous.Contains(contact))
 				{
-					Tell(contact, "OnCollisionEnter2D");
+					Tell(contact, "Enter2D");
 				}
 			}
 		}
@@ -110,15 +111,18 @@ namespace UnityEngine
 			return collider.enabled && collider.gameObject.activeInHierarchy;
 		}
 
-		private void Tell((Collider2D Own, Collider2D Other) contact, string message)
+		/// <summary>Tells both objects of the contact's beginning ("Enter2D") or end ("Exit2D").</summary>
+		private void Tell((Collider2D Own, Collider2D Other) contact, string phase)
 		{
+			bool trigger = contact.Own.isTrigger || contact.Other.isTrigger;
+			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			foreach (MonoBehaviour script in gameObject.GetComponents<MonoBehaviour>())
 			{
-				MessageCache.Send(script, message, new Collision2D(contact.Other));
+				MessageCache.Send(script, message, trigger ? (object)contact.Other : new Collision2D(contact.Other));
 			}
 			foreach (MonoBehaviour script in contact.Other.gameObject.GetComponents<MonoBehaviour>())
 			{
-				MessageCache.Send(script, message, new Collision2D(contact.Own));
+				MessageCache.Send(script, message, trigger ? (object)contact.Own : new Collision2D(contact.Own));
 			}
 		}
 

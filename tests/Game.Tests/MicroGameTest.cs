@@ -11,8 +11,9 @@ namespace Game.Tests
 	/// <summary>
 	/// The scenes' part for playing one micro game as the game run does: the game scene's cameras and its run context
 	/// with the timer, win/fail visual and hand hint it hands each game, then MicroGameContext.Initialize with the run's
-	/// arguments and StartMicroGame. The main camera is orthographic, half a screen high (540) and centred on the
-	/// world's origin, so a world point (x, y) is under the screen point (960 + x, 540 + y).
+	/// arguments and StartMicroGame. The main and GUI cameras are orthographic, half a screen high (540) and centred
+	/// on the world's origin, so a world point (x, y) is under the screen point (960 + x, 540 + y) while the main
+	/// camera has not moved.
 	/// </summary>
 	public abstract class MicroGameTest : GameTest
 	{
@@ -31,10 +32,8 @@ namespace Game.Tests
 
 		protected MicroGameTest()
 		{
-			MainCamera = new GameObject("MainCamera").AddComponent<Camera>();
-			MainCamera.transform.position = new Vector3(0f, 0f, -10f);
-			MainCamera.orthographicSize = 540f;
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", MainCamera).Set("m_GUICamera", MainCamera);
+			MainCamera = Camera("MainCamera");
+			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", MainCamera).Set("m_GUICamera", Camera("GUICamera"));
 
 			GameObject scene = new GameObject("GameScene");
 			scene.SetActive(false);
@@ -91,6 +90,14 @@ namespace Game.Tests
 			UnityHost.Step(FRAME);
 		}
 
+		private static Camera Camera(string name)
+		{
+			Camera camera = new GameObject(name).AddComponent<Camera>();
+			camera.transform.position = new Vector3(0f, 0f, -10f);
+			camera.orthographicSize = 540f;
+			return camera;
+		}
+
 		/// <summary>
 		/// A component on a new object under the parent, named as given.
 		/// </summary>
@@ -102,12 +109,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A touch area of the size around the parent, as a prefab's input object with its collider.
+		/// A touch area over the whole screen, as a prefab's input object: its collider is a trigger, so the games'
+		/// bodies pass through it.
 		/// </summary>
-		protected static T Input<T>(Transform parent, string name, float size = 4000f) where T : Component
+		protected static T Input<T>(Transform parent, string name) where T : Component
 		{
 			T input = Part<T>(parent, name);
-			input.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+			BoxCollider2D area = input.gameObject.AddComponent<BoxCollider2D>();
+			area.size = new Vector2(4000f, 4000f);
+			area.isTrigger = true;
 			return input;
 		}
 

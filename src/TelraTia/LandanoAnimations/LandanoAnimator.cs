@@ -51,7 +51,7 @@ namespace TelraTia.LandanoAnimations
 		{
 			public string ClipName;
 			public WrapMode? WrapMode;
-			public float Speed = 1f;
+			public float? Speed;
 			public Action<string> OnEnded;
 		}
 		#endregion
@@ -81,7 +81,8 @@ namespace TelraTia.LandanoAnimations
 
 		#region Public properties
 		/// <summary>
-		/// The speed of every clip, times its own (0 freezes them).
+		/// The speed the clips play at (0 freezes them): set here, or by a play's SPEED option when its clip starts, and
+		/// kept for the plays after that give none.
 		/// </summary>
 		public float Speed
 		{
@@ -254,6 +255,10 @@ namespace TelraTia.LandanoAnimations
 			}
 			m_Current = request;
 			m_HasEnded = false;
+			if (request.Speed.HasValue)
+			{
+				m_Speed = request.Speed.Value;
+			}
 			m_Animation.Play(request.ClipName);
 			ApplySpeed();
 		}
@@ -263,7 +268,7 @@ namespace TelraTia.LandanoAnimations
 			AnimationState state = m_Current != null ? m_Animation[m_Current.ClipName] : null;
 			if (state != null)
 			{
-				state.speed = m_IsPaused ? 0f : m_Current.Speed * m_Speed;
+				state.speed = m_IsPaused ? 0f : m_Speed;
 			}
 		}
 		#endregion
