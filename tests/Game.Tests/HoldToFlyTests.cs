@@ -21,6 +21,11 @@ namespace Game.Tests
 			HoldToFlyContext game = HoldToFly<EscapeTheVentController>("EscapeTheVent", out AssetVisual visuals);
 			Part<LandanoSprite>(visuals.transform, "GenericBackground");
 			Part<ParticleSystem>(visuals.GetAsset<Transform>("MovingObject"), "SuccessParticles");
+			// A vent at x 600, low: its gate flies off as the bee nears it.
+			Transform vent = Part<Transform>(visuals.GetAsset<Transform>("Obstacles"), "Vent");
+			vent.position = new Vector3(600f, -400f, 0f);
+			Transform gate = Part<Transform>(vent, "Gate");
+			Part<LandanoSprite>(Part<Transform>(Part<Transform>(vent, "Anchor"), "PlantObject"), "Animator");
 			Play(game, visuals);
 
 			// The finger ahead of the bee, a little up.
@@ -30,6 +35,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { true }, Results);
 			Assert.Equal("SUCCESS_STATE", game.CurrentState.StateId);
 			Assert.InRange(visuals.GetAsset<Transform>("MovingObject").position.x, 900f, 1000f);
+			Assert.True(gate.localPosition.y > 100f, "the vent's gate flew off");
 		}
 
 		[Fact]
@@ -47,12 +53,13 @@ namespace Game.Tests
 		[Fact]
 		public void SleepFlyingLeftAloneRunsKaraIntoTheWireAndShocksHerOutOfTheGame()
 		{
-			HoldToFlyContext game = SleepFlying(out AssetVisual visuals);
-			Play(game, visuals);
+			HoldToFlyContext game = SleepFlying(out AssetVisual visuals, 6);
+			// Difficulty 6 flies at 550 a second: the wire is reached after about 1.2 s, and the shock lasts 1 s.
+			Play(game, visuals, 6);
 
-			RunFor(2.5f);
+			RunFor(2f);
 			Assert.Empty(Results);
-			PlayUntilResult(1.5f);
+			PlayUntilResult(0.5f);
 
 			Assert.Equal(new[] { false }, Results);
 			Assert.Equal("FAIL_STATE", game.CurrentState.StateId);
@@ -61,9 +68,9 @@ namespace Game.Tests
 		/// <summary>
 		/// SleepFlying's prefab and visuals, with a live wire across Kara's starting height at x 300.
 		/// </summary>
-		private HoldToFlyContext SleepFlying(out AssetVisual visuals)
+		private HoldToFlyContext SleepFlying(out AssetVisual visuals, int difficulty = 0)
 		{
-			HoldToFlyContext game = HoldToFly<SleepFlyingController>("SleepFlying", out visuals);
+			HoldToFlyContext game = HoldToFly<SleepFlyingController>("SleepFlying", out visuals, difficulty);
 			LandanoSprite kara = Part<LandanoSprite>(visuals.GetAsset<Transform>("MovingObject"), "Kara");
 			kara.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Sprite"));
 			Part<Transform>(visuals.transform, "MovingBackground");
@@ -77,9 +84,9 @@ namespace Game.Tests
 		/// <summary>
 		/// A hold-to-fly prefab: its context, a play, success and fail state (the game is lost when its timer runs
 		/// out), the controller with the flier's body and the GUI drag area the body follows; and its visuals: the
-		/// drawn flier and the difficulty's level, its start and its goal.
+		/// drawn flier and the level of the difficulty, its start and its goal.
 		/// </summary>
-		private HoldToFlyContext HoldToFly<T>(string name, out AssetVisual visuals) where T : HoldToFlyController
+		private HoldToFlyContext HoldToFly<T>(string name, out AssetVisual visuals, int difficulty = 0) where T : HoldToFlyController
 		{
 			GameObject root = new GameObject(name);
 			root.SetActive(false);
@@ -102,7 +109,7 @@ namespace Game.Tests
 
 			visuals = Visuals(name + "Visuals");
 			Part<Transform>(visuals.transform, "MovingObject");
-			Transform level = Part<Transform>(visuals.transform, "Level_0");
+			Transform level = Part<Transform>(visuals.transform, "Level_" + difficulty);
 			Part<Transform>(level, "StartPosition").position = new Vector3(-400f, 0f, 0f);
 			Part<Transform>(level, "Obstacles");
 			BoxCollider2D goal = Part<BoxCollider2D>(Part<Transform>(level, "Colliders"), "Goal");

@@ -32,6 +32,8 @@ namespace Game.Tests
 
 		protected MicroGameTest()
 		{
+			// The hints passed are kept for the process.
+			FreshStatics(typeof(HandHintManager));
 			MainCamera = Camera("MainCamera");
 			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", MainCamera).Set("m_GUICamera", Camera("GUICamera"));
 

@@ -20,6 +20,7 @@ namespace Game.Tests
 			Play(game, visuals);
 			RunFor(0.2f);
 			Assert.Equal("PLAY_STATE", game.CurrentState.StateId);
+			Assert.True(Hint.transform.Find("Hand").gameObject.activeSelf);
 
 			// Difficulty 0: 15 taps within 10 s.
 			for(int i = 0; i < 15; i++)
@@ -30,7 +31,9 @@ namespace Game.Tests
 
 			Assert.Equal(new[] { true }, Results);
 			Assert.Equal("SUCCESS_STATE", game.CurrentState.StateId);
-			Assert.Equal(490f, visuals.GetAsset<Transform>("SupergirlParent").position.x, 1);
+			Assert.False(Hint.transform.Find("Hand").gameObject.activeSelf);
+			// The right anchor is held at the screen's right edge, 960: Supergirl ends half her width inside it.
+			Assert.Equal(950f, visuals.GetAsset<Transform>("SupergirlParent").position.x, 1);
 		}
 
 		[Fact]
@@ -108,7 +111,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The RaceSuperman prefab and its visuals: Supergirl 20 wide between anchors at -500 and 500.
+		/// The RaceSuperman prefab and its visuals: Supergirl 20 wide between an anchor at -500 and one held at the
+		/// screen's right edge.
 		/// </summary>
 		private MicroGameContext RaceSuperman(out AssetVisual visuals)
 		{
@@ -118,7 +122,9 @@ namespace Game.Tests
 			RaceSupermanController controller = root.AddComponent<RaceSupermanController>();
 			controller.Set("m_TapInput", Input<TapTouchController>(root.transform, "TapInput")).Fill();
 			controller.Get<Transform>("m_SupergirlLeftAnchor").position = new Vector3(-500f, 0f, 0f);
-			controller.Get<Transform>("m_SupergirlRightAnchor").position = new Vector3(500f, 0f, 0f);
+			RepositionToResizeCam rightEdge = controller.Get<Transform>("m_SupergirlRightAnchor").gameObject.AddComponent<RepositionToResizeCam>()
+				.Set("m_ViewportPosition", new Vector2(1f, 0.5f)).Set("m_Axis", RepositionToResizeCam.eAxis.X);
+			controller.Set("m_Repositioners", new[] { rightEdge });
 			MicroGameContext game = States(root, controller,
 				root.AddComponent<RaceSupermanIntroState>().Set("m_Controller", controller),
 				root.AddComponent<RaceSupermanSuccessState>().Set("m_Controller", controller),

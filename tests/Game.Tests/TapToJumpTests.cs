@@ -26,12 +26,31 @@ namespace Game.Tests
 			PlayUntilPlayState(game);
 
 			// The gaps start at 1000 and 2900 (900 wide): the jump zones are the last 200 before them.
+			Assert.True(Hint.transform.Find("Hand").gameObject.activeSelf);
 			TapWhenAt(game, 950f);
+			// A jump made stops the hint, which is not shown again.
+			Assert.False(Hint.transform.Find("Hand").gameObject.activeSelf);
+			Assert.True(HandHintManager.HasPassedHintForID("BatGirlWalkOnRoof"));
 			TapWhenAt(game, 2850f);
 			PlayUntilResult(4f);
 
 			Assert.Equal(new[] { true }, Results);
 			Assert.Equal("SUCCESS_STATE", game.CurrentState.StateId);
+		}
+
+		[Fact]
+		public void BatGirlNeverTappingRunsOffTheFirstRooftopAndLoses()
+		{
+			TapToJumpContext game = BatGirlWalkOnRoof(out AssetVisual visuals);
+			Play(game, visuals);
+			PlayUntilPlayState(game);
+
+			// Her left edge passes the rooftop's end at 1000 when her right edge is at 1100, 1.22 s in.
+			RunFor(1.1f);
+			Assert.Empty(Results);
+			PlayUntilResult(0.3f);
+
+			Assert.Equal(new[] { false }, Results);
 		}
 
 		[Fact]
