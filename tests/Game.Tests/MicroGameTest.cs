@@ -24,7 +24,6 @@ namespace Game.Tests
 		/// </summary>
 		protected readonly List<bool> Results = new List<bool>();
 
-		protected readonly Camera MainCamera;
 		protected readonly GameRunContext Run;
 		protected readonly TimerVisual Timer;
 		protected readonly WinFailVisual WinFail;
@@ -34,8 +33,7 @@ namespace Game.Tests
 		{
 			// The hints passed are kept for the process.
 			FreshStatics(typeof(HandHintManager));
-			MainCamera = Camera("MainCamera");
-			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", MainCamera).Set("m_GUICamera", Camera("GUICamera"));
+			CreateCameras();
 
 			GameObject scene = new GameObject("GameScene");
 			scene.SetActive(false);
@@ -90,14 +88,6 @@ namespace Game.Tests
 		{
 			UnityHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2(960f + world.x, 540f + world.y) });
 			UnityHost.Step(FRAME);
-		}
-
-		private static Camera Camera(string name)
-		{
-			Camera camera = new GameObject(name).AddComponent<Camera>();
-			camera.transform.position = new Vector3(0f, 0f, -10f);
-			camera.orthographicSize = 540f;
-			return camera;
 		}
 
 		/// <summary>
