@@ -29,6 +29,19 @@ namespace UnityEngine
 			max = offset + size * 0.5f;
 		}
 
+		/// <summary>The rectangle's corners in world space (x and y), in order around it.</summary>
+		internal Vector2[] WorldCorners()
+		{
+			Vector2 half = size * 0.5f;
+			return new Vector2[]
+			{
+				transform.TransformPoint(offset + new Vector2(-half.x, -half.y)),
+				transform.TransformPoint(offset + new Vector2(half.x, -half.y)),
+				transform.TransformPoint(offset + new Vector2(half.x, half.y)),
+				transform.TransformPoint(offset + new Vector2(-half.x, half.y)),
+			};
+		}
+
 		#endregion
 	}
 }

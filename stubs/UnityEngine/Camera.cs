@@ -21,6 +21,9 @@ namespace UnityEngine
 		/// <summary>The colour the camera clears the screen to.</summary>
 		public Color backgroundColor { get; set; }
 
+		/// <summary>What the camera clears before it draws.</summary>
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+
 		/// <summary>The texture the camera renders into instead of the screen; null for the screen.</summary>
 		public RenderTexture targetTexture { get; set; }
 

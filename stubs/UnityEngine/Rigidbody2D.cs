@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// A 2D body. Each fixed step, after FixedUpdate, it takes the position asked for by <see cref="MovePosition"/>,
-	/// then its colliders (on its object and under it) are tested against every other 2D collider by their boxes:
+	/// then its colliders (on its object and under it) are tested against every other 2D collider by their shapes:
 	/// a contact that begins sends OnCollisionEnter2D (OnTriggerEnter2D when either collider is a trigger), and one
 	/// that ends sends OnCollisionExit2D (OnTriggerExit2D), to the scripts of the body's object and of the other
 	/// collider's object.
@@ -69,19 +69,9 @@ namespace UnityEngine
 			HashSet<(Collider2D Own, Collider2D Other)> contacts = new HashSet<(Collider2D Own, Collider2D Other)>();
 			foreach (Collider2D mine in own)
 			{
-				if (!IsLive(mine))
-				{
-					continue;
-				}
-				Bounds box = mine.bounds;
 				foreach (Collider2D other in colliders)
 				{
-					if (own.Contains(other) || !IsLive(other))
-					{
-						continue;
-					}
-					Bounds otherBox = other.bounds;
-					if (box.min.x < otherBox.max.x && otherBox.min.x < box.max.x && box.min.y < otherBox.max.y && otherBox.min.y < box.max.y)
+					if (!own.Contains(other) && mine.IsTouching(other))
 					{
 						contacts.Add((mine, other));
 					}
@@ -104,11 +94,6 @@ namespace UnityEngine
 					Tell(contact, "Enter2D");
 				}
 			}
-		}
-
-		private static bool IsLive(Collider2D collider)
-		{
-			return collider.enabled && collider.gameObject.activeInHierarchy;
 		}
 
 		/// <summary>Tells both objects of the contact's beginning ("Enter2D") or end ("Exit2D").</summary>
