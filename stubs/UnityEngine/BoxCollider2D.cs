@@ -12,16 +12,6 @@ namespace UnityEngine
 		/// <summary>Centre of the rectangle in local space.</summary>
 		public Vector2 offset { get; set; } = Vector2.zero;
 
-		/// <summary>The world-space box the collider covers (rotation left out).</summary>
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 scale = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)), new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f));
-			}
-		}
-
 		#endregion
 
 		#region Hit tests
@@ -30,6 +20,13 @@ namespace UnityEngine
 		protected override bool ContainsLocalPoint(Vector2 point)
 		{
 			return Mathf.Abs(point.x - offset.x) <= size.x * 0.5f && Mathf.Abs(point.y - offset.y) <= size.y * 0.5f;
+		}
+
+		/// <summary>The rectangle itself.</summary>
+		protected override void GetLocalRect(out Vector2 min, out Vector2 max)
+		{
+			min = offset - size * 0.5f;
+			max = offset + size * 0.5f;
 		}
 
 		/// <summary>The rectangle's corners in world space (x and y), in order around it.</summary>

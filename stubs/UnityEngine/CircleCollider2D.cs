@@ -38,6 +38,13 @@ namespace UnityEngine
 			return Vector2.Distance(transform.TransformPoint(point), WorldCenter) <= WorldRadius;
 		}
 
+		/// <summary>The square around the circle.</summary>
+		protected override void GetLocalRect(out Vector2 min, out Vector2 max)
+		{
+			min = offset - new Vector2(radius, radius);
+			max = offset + new Vector2(radius, radius);
+		}
+
 		#endregion
 	}
 }
