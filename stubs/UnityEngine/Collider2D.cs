@@ -1,5 +1,5 @@
-// Part of the stand-in for the Unity engine: the base of 2D colliders (shapes for hit tests and casts; no physics
-// simulation).
+// Part of the stand-in for the Unity engine: the base of 2D colliders (shapes for hit tests, casts and the contacts
+// Rigidbody2D reports; no physics response).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,15 +9,34 @@ namespace UnityEngine
 	{
 		#region Properties
 
-		/// <summary>The box around the shape in the world.</summary>
-		public abstract Bounds bounds { get; }
+		/// <summary>Is the shape a trigger, whose contacts are told as triggers rather than collisions?</summary>
+		public bool isTrigger { get; set; }
+
+		/// <summary>The world-space box around the shape, at the object's depth.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Vector2 min;
+				Vector2 max;
+				GetLocalRect(out min, out max);
+				Bounds result = new Bounds(transform.TransformPoint(new Vector3(min.x, min.y, 0f)), Vector3.zero);
+				result.Encapsulate(new Bounds(transform.TransformPoint(new Vector3(max.x, min.y, 0f)), Vector3.zero));
+				result.Encapsulate(new Bounds(transform.TransformPoint(new Vector3(min.x, max.y, 0f)), Vector3.zero));
+				result.Encapsulate(new Bounds(transform.TransformPoint(new Vector3(max.x, max.y, 0f)), Vector3.zero));
+				return result;
+			}
+		}
 
 		#endregion
 
 		#region Hit tests
 
+		/// <summary>The rectangle around the shape in the object's local space.</summary>
+		protected abstract void GetLocalRect(out Vector2 min, out Vector2 max);
+
 		/// <summary>
-		/// Moves the shape's box along the direction, up to the distance, and gives the other active colliders it meets,
+		/// Moves the shape's box along the direction, up to the distance, and gives the other live colliders it meets,
 		/// nearest first, with how far it went before meeting each (0 for those it overlaps from the start). The collider
 		/// itself is left out. Returns how many hits were written into results.
 		/// </summary>
@@ -25,10 +44,10 @@ namespace UnityEngine
 		{
 			Vector2 step = direction.normalized;
 			Bounds own = bounds;
-			List<float> hits = new List<float>();
+			List<RaycastHit2D> hits = new List<RaycastHit2D>();
 			foreach (Collider2D other in FindObjectsOfType<Collider2D>())
 			{
-				if (other == this || !other.enabled)
+				if (other == this || !other.IsLive)
 				{
 					continue;
 				}
@@ -38,15 +57,12 @@ namespace UnityEngine
 				if (SweepAxis(own.min.x, own.max.x, target.min.x, target.max.x, step.x, ref enter, ref exit)
 					&& SweepAxis(own.min.y, own.max.y, target.min.y, target.max.y, step.y, ref enter, ref exit))
 				{
-					hits.Add(enter);
+					hits.Add(new RaycastHit2D { collider = other, distance = enter });
 				}
 			}
-			hits.Sort();
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			int count = Mathf.Min(hits.Count, results.Length);
-			for (int i = 0; i < count; i++)
-			{
-				results[i] = new RaycastHit2D { distance = hits[i] };
-			}
+			hits.CopyTo(0, results, 0, count);
 			return count;
 		}
 
@@ -86,6 +102,18 @@ namespace UnityEngine
 
 		/// <summary>Does the shape contain the point, given in the object's local space?</summary>
 		protected abstract bool ContainsLocalPoint(Vector2 point);
+
+		/// <summary>Do the two shapes overlap (edges included)? A disabled or inactive collider touches nothing.</summary>
+		public bool IsTouching(Collider2D collider)
+		{
+			return IsLive && collider.IsLive && Physics2D.Overlap(this, collider);
+		}
+
+		/// <summary>Is the collider enabled on an active object, so that tests and queries see it?</summary>
+		internal bool IsLive
+		{
+			get { return enabled && gameObject.activeInHierarchy; }
+		}
 
 		#endregion
 	}

@@ -78,7 +78,7 @@ namespace UnityEngine
 			set { SetTextureScale(MAIN_TEXTURE, value); }
 		}
 
-		/// <summary>The offset of the main texture (_MainTex), (0, 0) until set.</summary>
+		/// <summary>The offset of the main texture (_MainTex), zero until set.</summary>
 		public Vector2 mainTextureOffset
 		{
 			get

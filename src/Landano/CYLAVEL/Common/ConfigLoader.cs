@@ -24,6 +24,7 @@ namespace Landano.CYLAVEL.Common
 		private DrawingGameConfig m_DrawingGameConfig;
 		private GameRunConfig m_GameRunConfig;
 		private RoomUpgradesConfig m_RoomUpgradesConfig;
+		private AimAndShootConfig m_AimAndShootConfig;
 		#endregion
 
 		#region Constructor
@@ -43,6 +44,7 @@ namespace Landano.CYLAVEL.Common
 			m_DrawingGameConfig = CreateAndLoad<DrawingGameConfig>();
 			m_GameRunConfig = CreateAndLoad<GameRunConfig>();
 			m_RoomUpgradesConfig = CreateAndLoad<RoomUpgradesConfig>();
+			m_AimAndShootConfig = CreateAndLoad<AimAndShootConfig>();
 		}
 		#endregion
 
@@ -165,6 +167,17 @@ namespace Landano.CYLAVEL.Common
 			get
 			{
 				return m_RoomUpgradesConfig;
+			}
+		}
+
+		/// <summary>
+		/// The tuning of the aim-and-shoot micro games, by config name.
+		/// </summary>
+		public AimAndShootConfig AimAndShootConfig
+		{
+			get
+			{
+				return m_AimAndShootConfig;
 			}
 		}
 		#endregion

@@ -11,14 +11,11 @@ namespace Landano.CYLAVEL.Common
 	/// </summary>
 	public static class DCUtilities
 	{
-		#region Public Vars
+		#region Public fields
 		/// <summary>
-		/// The options of an animator's play that loop the clip.
+		/// The options of a LandanoAnimator play that loops the clip and asks nothing else.
 		/// </summary>
-		public static Hashtable ANIM_LOOP_ONLY_PARAMETER = new Hashtable
-		{
-			{ LandanoAnimator.eAnimationParameters.WRAP_MODE, WrapMode.Loop }
-		};
+		public static readonly Hashtable ANIM_LOOP_ONLY_PARAMETER = new Hashtable { { LandanoAnimator.eAnimationParameters.WRAP_MODE, WrapMode.Loop } };
 		#endregion
 
 		#region Public Methods
@@ -33,6 +30,15 @@ namespace Landano.CYLAVEL.Common
 			{
 				fired();
 			}
+		}
+
+		/// <summary>
+		/// The unit vector at the angle, in degrees counterclockwise from the right.
+		/// </summary>
+		public static Vector2 DegreeToVector2(float degree)
+		{
+			float radians = degree * Mathf.Deg2Rad;
+			return new Vector2(Mathf.Cos(radians), Mathf.Sin(radians));
 		}
 
 		/// <summary>
@@ -60,6 +66,25 @@ namespace Landano.CYLAVEL.Common
 			director.Play();
 			double speed = timeline.duration / duration;
 			director.playableGraph.GetRootPlayable(0).SetSpeed(playBackwards ? -speed : speed);
+		}
+
+		/// <summary>
+		/// Where the line through the first two points crosses the line through the last two, in the x-y plane (z 0);
+		/// the first point when the lines are parallel.
+		/// </summary>
+		public static Vector3 Intersection(Vector3 lineAStart, Vector3 lineAEnd, Vector3 lineBStart, Vector3 lineBEnd)
+		{
+			Vector2 a = lineAEnd - lineAStart;
+			Vector2 b = lineBEnd - lineBStart;
+			float cross = a.x * b.y - a.y * b.x;
+			if (cross == 0f)
+			{
+				return lineAStart;
+			}
+
+			Vector2 startToStart = lineBStart - lineAStart;
+			float along = (startToStart.x * b.y - startToStart.y * b.x) / cross;
+			return (Vector2)lineAStart + a * along;
 		}
 		#endregion
 	}

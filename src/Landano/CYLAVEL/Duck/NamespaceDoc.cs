@@ -1,7 +1,7 @@
 namespace Landano.CYLAVEL.Duck
 {
 	/// <summary>
-	/// Imported by the hold-to-fly micro game, which uses none of its types; this class keeps the namespace declared.
+	/// The hold-to-fly games' parts. The first commit's files import this namespace but use none of its types; this class keeps it declared.
 	/// </summary>
 	internal static class NamespaceDoc
 	{
