@@ -41,27 +41,6 @@ namespace UnityEngine
 			get { return (Touch[])s_Touches.Clone(); }
 		}
 
-		/// <summary>Whether multiple touches are handled.</summary>
-		public static bool multiTouchEnabled { get; set; } = true;
-
-		/// <summary>Touch input is supported (mobile).</summary>
-		public static bool touchSupported
-		{
-			get { return true; }
-		}
-
-		/// <summary>Is any key or mouse button held?</summary>
-		public static bool anyKey
-		{
-			get { return s_Held.Count > 0; }
-		}
-
-		/// <summary>Was any key or mouse button pressed this frame?</summary>
-		public static bool anyKeyDown
-		{
-			get { return s_Down.Count > 0; }
-		}
-
 		#endregion
 
 		#region Queries
@@ -173,7 +152,6 @@ namespace UnityEngine
 			s_MousePosition = Vector3.zero;
 			s_Touches = new Touch[0];
 			s_PendingTouches = null;
-			multiTouchEnabled = true;
 		}
 
 		#endregion

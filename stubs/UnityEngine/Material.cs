@@ -114,7 +114,7 @@ namespace UnityEngine
 
 		/// <summary>Sets the tiling of the texture property.</summary>
 		/// <summary>The texture set under the name, or null.</summary>
-		public Texture GetTexture(string name)
+		private Texture GetTexture(string name)
 		{
 			Texture value;
 			return m_Textures.TryGetValue(name, out value) ? value : null;

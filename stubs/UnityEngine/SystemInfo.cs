@@ -30,24 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The device model.</summary>
-		public static string deviceModel
-		{
-			get { return "Stand-in Android Device"; }
-		}
-
-		/// <summary>The device name.</summary>
-		public static string deviceName
-		{
-			get { return "standin"; }
-		}
-
-		/// <summary>The operating system description.</summary>
-		public static string operatingSystem
-		{
-			get { return "Android OS 10 / API-29"; }
-		}
-
 		/// <summary>System memory in megabytes.</summary>
 		public static int systemMemorySize
 		{
