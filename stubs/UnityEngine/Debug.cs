@@ -34,20 +34,8 @@ namespace UnityEngine
 			Write(LogType.Log, message);
 		}
 
-		/// <summary>Logs a message.</summary>
-		public static void Log(object message, Object context)
-		{
-			Write(LogType.Log, message);
-		}
-
 		/// <summary>Logs a formatted message.</summary>
 		public static void LogFormat(string format, params object[] args)
-		{
-			Write(LogType.Log, Format(format, args));
-		}
-
-		/// <summary>Logs a formatted message.</summary>
-		public static void LogFormat(Object context, string format, params object[] args)
 		{
 			Write(LogType.Log, Format(format, args));
 		}
@@ -82,20 +70,8 @@ namespace UnityEngine
 			Write(LogType.Error, message);
 		}
 
-		/// <summary>Logs an error.</summary>
-		public static void LogError(object message, Object context)
-		{
-			Write(LogType.Error, message);
-		}
-
 		/// <summary>Logs a formatted error.</summary>
 		public static void LogErrorFormat(string format, params object[] args)
-		{
-			Write(LogType.Error, Format(format, args));
-		}
-
-		/// <summary>Logs a formatted error.</summary>
-		public static void LogErrorFormat(Object context, string format, params object[] args)
 		{
 			Write(LogType.Error, Format(format, args));
 		}
