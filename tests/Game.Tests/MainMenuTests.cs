@@ -104,6 +104,7 @@ namespace Game.Tests
 			Assert.True(Character(eCharacterName.BAT_GIRL).transform.parent.gameObject.activeSelf);
 			Assert.All(m_Scene.Rooms, room => Assert.False(room.CrateButton.transform.parent.gameObject.activeSelf));
 			Assert.False(m_Scene.PlayButton.m_IsEnabled);
+			Assert.Equal("Hi! Welcome to the clubhouse!", m_Scene.Anouncer.Get<TextMesh>("m_TextMesh").text);
 
 			RunFor(6f);
 			Assert.Equal(new[] { "VO_BG_START01", "VO_BG_START02", "VO_BG_START4_ALT" }, Keys<AnouncementLinePlayedEvent>());
