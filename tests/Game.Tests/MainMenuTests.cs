@@ -370,7 +370,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ACharacterBoughtInTheStoreIsRevealedItsCrateDroppedAndWelcomed()
+		public void ACharacterBoughtInTheStoreIsRevealedItsCrateDroppedAndWelcomedWithItsFreeComics()
 		{
 			// A new session on a new install: nothing paid, the store not started.
 			FreshStatics(typeof(FakeStore));
@@ -420,6 +420,11 @@ namespace Game.Tests
 			Assert.Equal("MAINMENU_INTERACTIVE_STATE", m_Scene.Context.CurrentState.StateId);
 			Assert.True(SingletonComponent<TouchManager>.Instance.IsHandlingTouches);
 			Assert.Empty(Singleton<CharacterPackManager>.Instance.NewlyUnlockedCharacters);
+
+			// The character came with its free comics, so the comic bar still counts toward the next one.
+			ComicBookDataManager comics = SingletonComponent<ComicBookDataManager>.Instance;
+			Assert.Equal(2, comics.GetUnlockedComicBookCountForCharacter(eCharacterName.BUMBLEBEE));
+			Assert.True(comics.CurrentProgressionRatio < 1f);
 		}
 
 		[Fact]

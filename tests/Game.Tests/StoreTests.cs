@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Landano.Advertisements;
 using Landano.CYLAVEL;
+using Landano.CYLAVEL.ComicBookSystem;
 using Landano.CYLAVEL.MicroGames;
 using TelraTia.AgeGates.Initialization;
 using TelraTia.StoreFront;
@@ -105,6 +106,7 @@ namespace Game.Tests
 
 			Assert.True(Characters.IsCharacterUnlocked(eCharacterName.BUMBLEBEE));
 			Assert.Empty(Characters.NewlyUnlockedCharacters);
+			Assert.Equal(2, SingletonComponent<ComicBookDataManager>.Instance.GetUnlockedComicBookCountForCharacter(eCharacterName.BUMBLEBEE));
 			Assert.True(Characters.IsCharacterUnlocked(eCharacterName.WONDER_WOMAN));
 			Assert.False(Characters.IsCharacterUnlocked(eCharacterName.SUPER_GIRL));
 			Assert.True(m_Checkmark.activeSelf);

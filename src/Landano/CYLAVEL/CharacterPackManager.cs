@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Landano.CYLAVEL.Common;
+using Landano.CYLAVEL.ComicBookSystem;
 using Landano.CYLAVEL.MicroGames;
 
 using Newtonsoft.Json;
@@ -34,16 +35,21 @@ namespace Landano.CYLAVEL
 		private readonly HashSet<eCharacterName> m_PurchasedCharacters = new HashSet<eCharacterName>();
 
 		private readonly List<eCharacterName> m_NewlyUnlockedCharacters = new List<eCharacterName>();
+
+		/// <summary>
+		/// Whether the store's purchases were read: the first read, on first use, finds what the player already had.
+		/// </summary>
+		private bool m_PurchasesRead;
 		#endregion
 
 		#region Constructors
 		/// <summary>
-		/// Reads the packs, and the purchases the store knows of now.
+		/// Reads the packs. The purchases are read on first use, once the instance exists: a character unlocked gets its
+		/// comics, and the comic books ask this instance back.
 		/// </summary>
 		public CharacterPackManager()
 		{
 			m_PackProductIDs = JsonConvert.DeserializeObject<Dictionary<eCharacterName, string>>(Resources.Load<TextAsset>(CHARACTER_PACKS_PATH).text);
-			SetCharacterStatusFromPurchases(false);
 		}
 		#endregion
 
@@ -68,21 +74,32 @@ namespace Landano.CYLAVEL
 
 		public bool IsCharacterUnlocked(eCharacterName character)
 		{
+			if(!m_PurchasesRead)
+			{
+				SetCharacterStatusFromPurchases(false);
+			}
 			return IsCharacterFree(character) || m_PurchasedCharacters.Contains(character);
 		}
 
 		/// <summary>
-		/// Unlocks each character whose pack the store says is bought, from all the store's purchases.
+		/// Unlocks each character whose pack the store says is bought, from all the store's purchases, and tops each
+		/// character bought up to the comics a character unlock gives.
 		/// </summary>
 		/// <param name="isNewPurchase">Whether the characters unlocked now are newly unlocked, to be shown so</param>
 		public void SetCharacterStatusFromPurchases(bool isNewPurchase)
 		{
+			isNewPurchase &= m_PurchasesRead;
+			m_PurchasesRead = true;
 			foreach(KeyValuePair<eCharacterName, string> pack in m_PackProductIDs)
 			{
 				if(!PackStoreUtility.IsPackPurchasable(pack.Value, false) && m_PurchasedCharacters.Add(pack.Key) && isNewPurchase)
 				{
 					m_NewlyUnlockedCharacters.Add(pack.Key);
 				}
+			}
+			foreach(eCharacterName character in m_PurchasedCharacters)
+			{
+				SingletonComponent<ComicBookDataManager>.Instance.UnlockFreeComicsForCharacter(character);
 			}
 		}
 		#endregion
