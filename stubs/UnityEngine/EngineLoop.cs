@@ -19,6 +19,7 @@ namespace UnityEngine
 		private static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
 		private static readonly List<KeyValuePair<Object, float>> s_PendingDestroys = new List<KeyValuePair<Object, float>>();
 		private static readonly List<AsyncOperation> s_PendingOperations = new List<AsyncOperation>();
+		private static readonly List<Action> s_PendingSceneLoads = new List<Action>();
 		private static readonly List<Component> s_Ticking = new List<Component>();
 		private static int s_StepIndex;
 		private static bool s_InStep;
@@ -54,6 +55,12 @@ namespace UnityEngine
 				Time.BeginFrame(deltaTime);
 				Input.BeginFrame();
 
+				Action[] sceneLoads = s_PendingSceneLoads.ToArray();
+				s_PendingSceneLoads.Clear();
+				foreach (Action sceneLoad in sceneLoads)
+				{
+					sceneLoad();
+				}
 				RunStartPass();
 				while (Time.BeginFixedStep())
 				{
@@ -483,6 +490,12 @@ namespace UnityEngine
 
 		#region Operations
 
+		/// <summary>Queues a scene load to run at the start of the next frame step, before its Start and Update.</summary>
+		public static void QueueSceneLoad(Action load)
+		{
+			s_PendingSceneLoads.Add(load);
+		}
+
 		/// <summary>Queues an operation to complete at the end of the next frame step.</summary>
 		public static void QueueOperation(AsyncOperation operation)
 		{
@@ -547,6 +560,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_PendingDestroys.Clear();
 			s_PendingOperations.Clear();
+			s_PendingSceneLoads.Clear();
 			s_Ticking.Clear();
 			s_StepIndex = 0;
 			s_EndOfFramePassed = false;

@@ -42,7 +42,11 @@ namespace Game.Tests
 		public GameRunTests()
 		{
 			AddViewScenes("NativeMoviePlayer", "MainMenu");
-			SceneContents["GameScene"] = scene => BuildGameScene();
+			SceneContents["GameScene"] = scene =>
+			{
+				m_Run = BuildGameScene(m_OnDashboard);
+				m_Dashboard = m_Run.GetComponentInChildren<DebugDashboard>(true);
+			};
 			Camera camera = new GameObject("Camera").AddComponent<Camera>();
 			new GameObject("CameraManager").AddComponent<CameraManager>().Set("m_MainCamera", camera).Set("m_GUICamera", camera);
 			foreach(string id in LaunchGames)
@@ -406,7 +410,7 @@ namespace Game.Tests
 			UnityHost.Step(Mathf.RoundToInt(seconds / FRAME), FRAME);
 		}
 
-		private static void PressBack()
+		internal static void PressBack()
 		{
 			UnityHost.KeyDown(KeyCode.Escape);
 			UnityHost.Step(FRAME);
@@ -495,9 +499,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The game scene: its view, and the run's context with its states, progression and difficulty curve, timer,
-		/// win/fail visual, hand hint, debug dashboard and pause menu.
+		/// win/fail visual, hand hint, debug dashboard (handed to onDashboard before the scene wakes) and pause menu.
 		/// </summary>
-		private void BuildGameScene()
+		internal static GameRunContext BuildGameScene(System.Action<DebugDashboard> onDashboard = null)
 		{
 			GameObject root = new GameObject("GameScene");
 			root.SetActive(false);
@@ -517,16 +521,16 @@ namespace Game.Tests
 			curve.m_Curve = new AnimationCurve { keys = new[] { new Keyframe(0f, 0f, 1f / 6f, 1f / 6f), new Keyframe(6f, 1f, 1f / 6f, 1f / 6f) } };
 			curve.m_AnimationDurationModifierCurve = new AnimationCurve { keys = new[] { new Keyframe(0f, 1f, -0.5f, -0.5f), new Keyframe(1f, 0.5f, -0.5f, -0.5f) } };
 			GameRunProgression progression = runObject.AddComponent<GameRunProgression>().Set("m_DifficultyCurve", curve);
-			m_Run = runObject.AddComponent<GameRunContext>().Set("m_States", states).Set("m_GameRunProgression", progression);
+			GameRunContext run = runObject.AddComponent<GameRunContext>().Set("m_States", states).Set("m_GameRunProgression", progression);
 			GameObject timerObject = new GameObject("TimerVisual");
 			timerObject.transform.parent = root.transform;
-			TimerVisual timer = timerObject.AddComponent<TimerVisual>().Set("m_GameContext", m_Run).Fill();
-			m_Run.Set("m_TimerVisual", timer).Fill();
-			m_Dashboard = m_Run.GetComponentInChildren<DebugDashboard>(true);
-			m_OnDashboard?.Invoke(m_Dashboard);
+			TimerVisual timer = timerObject.AddComponent<TimerVisual>().Set("m_GameContext", run).Fill();
+			run.Set("m_TimerVisual", timer).Fill();
+			onDashboard?.Invoke(run.GetComponentInChildren<DebugDashboard>(true));
 
-			root.AddComponent<GameSceneView>().Set("m_GameRunContext", m_Run);
+			root.AddComponent<GameSceneView>().Set("m_GameRunContext", run);
 			root.SetActive(true);
+			return run;
 		}
 		#endregion
 	}

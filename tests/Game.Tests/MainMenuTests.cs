@@ -211,6 +211,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BackKeyPausesARunStartedFromPlayAndThePauseMenuResumesIt()
+		{
+			foreach(string id in GameRunTests.LaunchGames)
+			{
+				GameRunTests.PlaceMicroGame(id);
+			}
+			GameRunContext run = null;
+			SceneContents["GameScene"] = scene => run = GameRunTests.BuildGameScene();
+			OpenMainMenu(onboarded: true);
+
+			TapGUI(new Vector3(0f, -400f, 0f));
+			RunFor(5f);
+			Assert.Equal("MICROGAME_STATE", run.CurrentState.StateId);
+
+			GameRunTests.PressBack();
+			Assert.Equal(0f, Time.timeScale);
+			GameRunTests.PressBack();
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
 		public void TappingAnAffordableCrateSpendsItsStarsAndRevealsTheNextRoomUpgrade()
 		{
 			OpenMainMenu(onboarded: true, stars: 12, saves: save =>
@@ -661,9 +682,7 @@ namespace Game.Tests
 			CYLAVELSaveDataHandler.HasSeenStartGameAnnouncement = onboarded;
 			SaveManager.Instance.Save("STARS_COUNT", stars);
 			m_TransitionPrefab = GameRunTests.BuildTransition(out PlayerLivesVisual hearts);
-			m_TransitionPrefab.gameObject.SetActive(false);
 			m_SelectorPrefab = new GameObject("MicroGameSelector").AddComponent<MicroGameSelector>();
-			m_SelectorPrefab.gameObject.SetActive(false);
 			Flow.TriggerAction("GO_TO_MAIN_MENU");
 			RunFor(1f);
 		}

@@ -75,10 +75,17 @@ namespace UnityEngine.SceneManagement
 			return new Scene(created.Handle);
 		}
 
-		/// <summary>Loads the scene at once.</summary>
+		/// <summary>Loads the scene at the start of the next frame step, as Unity does: its objects wake then, before that
+		/// frame's Update.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
-			DoLoad(sceneName, BuildIndexOf(sceneName), mode);
+			int buildIndex = BuildIndexOf(sceneName);
+			s_PendingLoads++;
+			EngineLoop.QueueSceneLoad(() =>
+			{
+				s_PendingLoads--;
+				DoLoad(sceneName, buildIndex, mode);
+			});
 		}
 
 		/// <summary>Loads the scene on the next frame step.</summary>
