@@ -88,6 +88,7 @@ namespace Landano.CYLAVEL
 		/// <param name="isNewPurchase">Whether the characters unlocked now are newly unlocked, to be shown so</param>
 		public void SetCharacterStatusFromPurchases(bool isNewPurchase)
 		{
+			// The first read finds what the player already had: none of it is newly unlocked.
 			isNewPurchase &= m_PurchasesRead;
 			m_PurchasesRead = true;
 			foreach(KeyValuePair<eCharacterName, string> pack in m_PackProductIDs)
