@@ -171,8 +171,9 @@ public class AdsDebugManager : MonoBehaviour
         if (string.IsNullOrEmpty(serviceName)) 
             return;
         m_AdsLocationNames.Clear();
-        // This throws if the service name has no wrapper. Only "CHARTBOOST" maps to one.
-        var locations = GetWrapperFromServiceName(serviceName).Configuration.Locations;
+        // A service name with no wrapper leaves the list empty. Only "CHARTBOOST" maps to one.
+        var wrapper = GetWrapperFromServiceName(serviceName);
+        var locations = wrapper != null ? wrapper.Configuration.Locations : null;
         if (locations != null)
         {
             foreach (var entry in locations)
@@ -191,7 +192,8 @@ public class AdsDebugManager : MonoBehaviour
             // Service keys are upper-cased to match the case labels in GetWrapperFromServiceName.
             // The Contains check keeps locations shared by several services from being listed
             // twice.
-            var locations = GetWrapperFromServiceName(data.Key.ToUpper()).Configuration.Locations;
+            var wrapper = GetWrapperFromServiceName(data.Key.ToUpper());
+            var locations = wrapper != null ? wrapper.Configuration.Locations : null;
             if (locations != null)
             {
                 foreach (var entry in locations)
@@ -231,7 +233,9 @@ public class AdsDebugManager : MonoBehaviour
         if (m_AdsUI.MakeDirectCalls)
         {
             // The direct path always preloads a reward video, whatever ad type is selected.
-            GetWrapperFromServiceName(m_AdsUI.AdServiceName).PreLoadRewardVideo(location, string.Empty, 0, null);
+            var wrapper = GetWrapperFromServiceName(m_AdsUI.AdServiceName);
+            if (wrapper != null)
+                wrapper.PreLoadRewardVideo(location, string.Empty, 0, null);
             return;
         }
         AdvertisementHelper.PreLoadInterstitial(location);
