@@ -1230,6 +1230,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 			bool isViewWillBeLoaded = false;
 			bool isViewWillGainFocus = false;
             m_IsLoading = true;
+			m_CurrentOnViewDisplayedDelegate = onViewDisplayed;
 			// Loading-screen actions destroy popped views at once and free memory while the
 			// loading screen hides them. Other actions keep the old views until the new one is in
 			// place, so nothing blank appears in between.
@@ -1528,11 +1529,15 @@ public class FlowManager : SingletonComponent<FlowManager>
 					if((action.ViewNode != null && action.ViewNode == CurrentViewNode) || action.ViewNode == null)
 					{
 						// The manager is not busy at this point, so the first action starts a new
-						// trigger. Later actions in the same loop meet IsBusy and may be queued
-						// again.
+						// trigger. Once the manager is busy, the remaining actions wait for the
+						// next load to finish.
 						action.Action();
 						m_QueuedActions.RemoveAt(i);
 						i--;
+						if(IsBusy)
+						{
+							break;
+						}
 					}
 				}
 			}

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +81,22 @@ namespace Game.Tests
 
 			Assert.Equal("STORE", Flow.CurrentView.Key);
 			Assert.True(Flow.IsViewOnTheStack("MAIN_MENU"));
+		}
+
+		[Fact]
+		public void ActionsQueuedWhileBusyStopRunningOnceOneMakesTheFlowBusy()
+		{
+			AddViewScenes("Dialog");
+			StartGame();
+			Flow.TriggerAction("GO_TO_MAIN_MENU");
+			Flow.TriggerAction("GO_TO_STORE");
+			Flow.TriggerAction("GO_TO_DIALOG");
+
+			// Once the first queued action makes the flow busy, the next one is not queued again without end: the
+			// flow clears what is left after the load.
+			Assert.True(Task.Run(() => UnityHost.Step(30)).Wait(TimeSpan.FromSeconds(20)), "the queued actions kept running");
+			Assert.Equal("STORE", Flow.CurrentView.Key);
+			Assert.False(Flow.IsBusy);
 		}
 
 		[Fact]
