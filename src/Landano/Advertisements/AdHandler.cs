@@ -241,9 +241,10 @@ namespace Landano.Advertisements
                     AudioListener.volume = 0f;
                     break;
                 case AdvertisementService.eAdvertisementServiceStatus.AD_CACHE_SUCCESS:                 
-                // m_AdSuccess and m_PreloadSuccess are not set here, so OnDestroy reports them as
-                // they stand.
+                // m_AdSuccess and m_PreloadSuccess are set here, so OnDestroy reports the success.
                 case AdvertisementService.eAdvertisementServiceStatus.AD_DISMISSED:
+                    m_PreloadSuccess = adService.AdvertisementStatus == AdvertisementService.eAdvertisementServiceStatus.AD_CACHE_SUCCESS;
+                    m_AdSuccess = adService.AdvertisementStatus == AdvertisementService.eAdvertisementServiceStatus.AD_DISMISSED;
                     AudioListener.volume = m_AudioListenerVolume;
                     CleanUpHandler();
                     break;

@@ -61,7 +61,6 @@ namespace Landano.Chartboost
 		#region Private Methods
 		private void OnDidCache(string location)
 		{
-			m_PreloadSuccess = true;
 			AdvertisementStatusHandler.CurrentAdvertisementService.SendServiceStatus(AdvertisementService.eAdvertisementServiceStatus.AD_CACHE_SUCCESS);
 		}
 
@@ -86,7 +85,6 @@ namespace Landano.Chartboost
 		/// </summary>
 		private void OnDidClose(string location)
 		{
-			m_AdSuccess = true;
 			if(m_AdType == AdConfig.AdType.Reward)
 			{
 				HandleRewardResult(m_IsRewarded ? AdRewardInfo.eRewardResult.SUCCESS : AdRewardInfo.eRewardResult.FAILED);
