@@ -69,7 +69,7 @@ namespace Landano.Assets.Builtin
                 var exception = new ObjectDisposedException(message);
                 AssetExceptions.Handle(exception);
             }
-            else if (!m_IsLoaded && m_LoadOperation != null)
+            else if (!m_IsLoaded && m_LoadOperation == null)
             {
                 Debug.LogWarningFormat("Handle is already unloaded (Key=\"{0}\").", m_Key);
             }
