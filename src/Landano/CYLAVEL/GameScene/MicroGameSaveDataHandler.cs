@@ -44,10 +44,10 @@ namespace Landano.CYLAVEL.GameScene
         public static void RemoveNewlyUnlockedMicroGame(string microGameId)
         {
             string curValue = NewlyUnlockedMicroGames;
-            // Plain substring removal: separators stay behind, and an ID contained in a longer ID
-            // also strips part of that one, e.g. removing "A" from "AB;A" gives "B;".
-            NewlyUnlockedMicroGames = curValue.Replace(string.Format(microGameId), 
-                string.Empty);
+            // Removes every entry equal to the ID and keeps all other entries, e.g. removing "A"
+            // from "AB;A" gives "AB".
+            NewlyUnlockedMicroGames = string.Join(MICRO_GAME_ID_SEPARATOR_KEY.ToString(), 
+                curValue.Split(MICRO_GAME_ID_SEPARATOR_KEY).Where(id => id != microGameId));
         }
         
         /// <summary>
