@@ -71,7 +71,7 @@ namespace Landano.CYLAVEL.GameScene
         /// the next one played.
         /// </summary>
         public MicroGameData NextMicroGameData => PeekNextMicroGame();
-        public bool IsNextMicroGameNewlySelected => SelectedNewlyUnlockedMicroGames
+        public bool IsNextMicroGameNewlySelected => NextMicroGameData != null && SelectedNewlyUnlockedMicroGames
             .Exists(x => x.MicroGameID == NextMicroGameData.MicroGameID);
         public int MaxDifficultyIncrease
         {
