@@ -176,8 +176,15 @@ namespace Game.Tests
 		{
 			StartRun();
 			MicroGameContext game = m_Run.CurrentMicroGame;
-			int pauses = TelemetrySharedData.m_NumberOfPauses;
 			RunFor(1f);
+			// Losing focus leaves the game as it is; coming back to it opens the pause menu, which the back key closes.
+			UnityHost.SendApplicationFocus(false);
+			Assert.Equal(1f, Time.timeScale);
+			UnityHost.SendApplicationFocus(true);
+			Assert.Equal(0f, Time.timeScale);
+			PressBack();
+			Assert.Equal(1f, Time.timeScale);
+			int pauses = TelemetrySharedData.m_NumberOfPauses;
 
 			PressBack();
 			Assert.Equal(0f, Time.timeScale);

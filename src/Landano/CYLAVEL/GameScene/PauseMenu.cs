@@ -60,7 +60,7 @@ namespace Landano.CYLAVEL.GameScene
         protected void OnApplicationFocus(bool isFocused)
         {
             // Focus routes through the pause handler: regaining focus also pauses.
-            OnApplicationPause(isFocused);
+            OnApplicationPause(!isFocused);
         }
 
         #endregion
