@@ -113,6 +113,14 @@ namespace Landano.CYLAVEL.MainMenu
         public void ShowLockedCharacters()
         {
             m_HideCharacters = false;
+
+            for (int i = 0; i < m_CharacterAnchors.Length; ++i)
+            {
+                if (Singleton<CharacterPackManager>.Instance.IsCharacterUnlocked(m_CharacterAnchors[i].Character) == false)
+                {
+                    m_CharacterAnchors[i].Animation.transform.parent.gameObject.SetActive(true);
+                }
+            }
         }
 
         public void PlaceCharacters()
