@@ -119,10 +119,10 @@ namespace Landano.CYLAVEL.MainMenu
         {
             m_VisibleSlicesIndexes.Clear();
 
-            // Clearing the visible lists before unloading makes every slice and every invisible
-            // sprite count as unused, so their textures are released.
+            // Clearing the visible lists before unloading makes every slice and every sprite
+            // count as unused, so their textures are released.
+            m_InvisibleRoomObjects.AddRange(m_VisibleRoomObjects);
             m_VisibleRoomObjects.Clear();
-            m_InvisibleRoomObjects.Clear();
 
             UnloadUnusedSlicesTextures();
             UnloadUnusedRoomObjectsTextures();
