@@ -131,7 +131,7 @@ namespace Landano.CYLAVEL.MainMenu
             m_MainMenuScroller.SetCallForActionActive(false);
             // The scroll runs as long as the announcement sequence, so the pan ends with the
             // voice-over.
-            m_MainMenuScroller.DoEasedScroll( SCROLLER_RIGHT_SCROLL_TO_POSITION * Vector3.one,
+            m_MainMenuScroller.DoEasedScroll( SCROLLER_RIGHT_SCROLL_TO_POSITION * Vector3.right,
                                                 SCROLLER_INTRO_EASE_TYPE, duration, Space.Self);
         }
 
