@@ -60,6 +60,8 @@ namespace Landano.CYLAVEL.MainMenu
 
         private bool m_HasNewComic;
 
+        private bool m_OwnsRenderTexture = false;
+
         private Timer m_NewComicTimer = new Timer(0f);
 
         private void Awake()
@@ -89,6 +91,13 @@ namespace Landano.CYLAVEL.MainMenu
                 button.ButtonDownResponse -= OnPlayButtonDown;
                 button.ButtonUpResponse -= OnPlayButtonUp;
             }
+
+            if (m_OwnsRenderTexture == true && m_RenderTexture != null)
+            {
+                RenderTexture.ReleaseTemporary(m_RenderTexture);
+                m_RenderTexture = null;
+                m_OwnsRenderTexture = false;
+            }
         }
 
         protected void Update()
@@ -116,6 +125,8 @@ namespace Landano.CYLAVEL.MainMenu
         [ContextMenu("Turn TV On")]
         public void PlayTurnOnTransition(bool immediate = false)
         {
+            m_CaptureQuad.transform.DOKill();
+
             EnableCapture();
 
             m_TVGlow.enabled = true;
@@ -230,6 +241,7 @@ namespace Landano.CYLAVEL.MainMenu
 
                 //Create RT and assign to renderer
                 renderTexture = RenderTexture.GetTemporary(width, height, 24);
+                m_OwnsRenderTexture = true;
                 renderer.sharedMaterial.mainTexture = renderTexture;
             }
 
