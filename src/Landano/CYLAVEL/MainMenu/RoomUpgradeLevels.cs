@@ -206,11 +206,9 @@ namespace Landano.CYLAVEL.MainMenu
             }
             else
             {
-                int starCount = ProgressionSaver.Instance.StarsCount;
-                // Requires both the upgrade to be revealed and the current star balance to be at
-                // least its cost. A revealed upgrade reads as not visible when stars have been
-                // spent below its cost.
-                return (starCount >= cost) && (m_NumUpgradesRevealed[character] > (upgradeLevel));
+                // Requires only that the upgrade has been revealed. Its cost was already paid on
+                // reveal, so the current star balance does not affect visibility.
+                return (m_NumUpgradesRevealed[character] > (upgradeLevel));
             }
         }
 
