@@ -280,7 +280,7 @@ namespace Game.Tests
 			Drag(sticker.transform.position, new Vector3(300f, -700f, 0f));
 			Assert.Equal(300f, sticker.transform.position.x, 1);
 			Assert.Equal(-700f, sticker.transform.position.y, 1);
-			Assert.Equal(-400f, sticker.MainAssetTransform.position.y, 1);
+			Assert.Equal(-150f, sticker.MainAssetTransform.position.y, 1);
 			Drag(new Vector3(300f, -700f, 0f), new Vector3(900f, -300f, 0f), begin: false);
 			float scrolled = m_Scene.Scroller.ScrollingAnchors.First().parent.localPosition.x;
 			Assert.True(scrolled < 0f, "the menu scrolled to " + scrolled);

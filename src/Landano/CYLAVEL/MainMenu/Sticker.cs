@@ -262,12 +262,12 @@ namespace Landano.CYLAVEL.MainMenu
 			mainAssetWorldPosition.y -= CAST_DISTANCE;
 			m_MainAsset.transform.position = mainAssetWorldPosition;
 
-			// The asset's own collider is expected among the hits, so one hit means nothing else.
+			// The asset's own collider is not among the hits, so any hit is a safe zone.
 			// The last hit, the farthest, sets the new height.
 			int numHits = m_MainAsset.Cast(Vector2.up, m_Hits, CAST_DISTANCE); // Only ever errors out if the physics settings do not match up
 
 			// If we hit anything upward, we move our Main Asset to be higher
-			if(numHits > 1)
+			if(numHits > 0)
 			{
 				mainAssetWorldPosition.y += m_Hits[numHits - 1].distance;
 				m_MainAsset.transform.position = mainAssetWorldPosition;
@@ -283,7 +283,7 @@ namespace Landano.CYLAVEL.MainMenu
 				numHits = m_MainAsset.Cast(Vector2.down, m_Hits, CAST_DISTANCE);
 
 				// If we hit something going down, we move our MainAsset to be lower
-				if(numHits > 1)
+				if(numHits > 0)
 				{
 					mainAssetWorldPosition.y -= m_Hits[numHits - 1].distance;
 					m_MainAsset.transform.position = mainAssetWorldPosition;
