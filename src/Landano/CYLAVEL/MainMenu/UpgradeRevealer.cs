@@ -26,6 +26,7 @@ namespace Landano.CYLAVEL.MainMenu
 		
 		protected Material m_OriginalMaterial;
 		protected Material m_RevealMaterial;
+		protected Material[] m_OriginalMaterials;
 
 		public Transform TopAnchor { get { return m_TopAnchor; } }
 		public Transform BottomAnchor { get { return m_BottomAnchor; } }
@@ -38,12 +39,14 @@ namespace Landano.CYLAVEL.MainMenu
 			// When there are no renderers, nothing is changed and no burst positions are returned.
 			if(m_RenderersToReveal == null || m_RenderersToReveal.Length == 0)
 				return null;
-			// Only the first renderer's material is copied, and ReleaseReveal puts that same
-			// material on every renderer.
+			// Only the first renderer's material is copied; each renderer's own material is kept
+			// so ReleaseReveal can put it back.
 			m_OriginalMaterial = m_RenderersToReveal[0].sharedMaterial;
+			m_OriginalMaterials = new Material[m_RenderersToReveal.Length];
 			m_RevealMaterial = new Material(m_OriginalMaterial);
 			m_RevealMaterial.shader = RoomUpgradeLevels.Instance.RevealShader;
 			for(int i = 0; i < m_RenderersToReveal.Length; i++) {
+				m_OriginalMaterials[i] = m_RenderersToReveal[i].sharedMaterial;
 				m_RenderersToReveal[i].sharedMaterial = m_RevealMaterial;
 				m_RenderersToReveal[i].gameObject.SetActive(true);
 			}
@@ -62,9 +65,10 @@ namespace Landano.CYLAVEL.MainMenu
 			if(m_RenderersToReveal == null || m_RenderersToReveal.Length == 0 || m_OriginalMaterial == null)
 				return;
 			for(int i = 0; i < m_RenderersToReveal.Length; i++) {
-				m_RenderersToReveal[i].sharedMaterial = m_OriginalMaterial;
+				m_RenderersToReveal[i].sharedMaterial = (m_OriginalMaterials != null && i < m_OriginalMaterials.Length) ? m_OriginalMaterials[i] : m_OriginalMaterial;
 			}
 			m_OriginalMaterial = null;
+			m_OriginalMaterials = null;
 			m_RevealMaterial = null;
 		}
 
