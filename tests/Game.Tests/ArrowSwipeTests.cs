@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using Landano.CYLAVEL.AudioSystem;
 using Landano.CYLAVEL.Common;
 using Landano.CYLAVEL.Common.TouchInputs;
+using Landano.CYLAVEL.GameEvents;
 using Landano.CYLAVEL.MicroGames;
 using TelraTia.LandanoAnimations;
 using UnityEngine;
@@ -80,11 +82,15 @@ namespace Game.Tests
 			Play(game, visuals);
 			RunFor(0.1f);
 
+			List<string> sounds = new List<string>();
+			GameEventDispatcher.AddEventHandler<SFXAudioEvent>(sound => sounds.Add(sound.Key));
 			Swipe(-Direction(game.GetComponentInChildren<ArrowMechanicLevel>()));
 			RunFor(0.1f);
 
 			Assert.Equal(new[] { false }, Results);
 			Assert.Equal("FAIL_STATE", game.CurrentState.StateId);
+			// The fail plays once: the end of play does not fail the arrow still shown again.
+			Assert.Single(sounds, "CYLAVEL_WwChta_Hit");
 		}
 
 		[Fact]

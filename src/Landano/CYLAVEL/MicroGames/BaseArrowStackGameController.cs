@@ -56,6 +56,7 @@ namespace Landano.CYLAVEL.MicroGames
         /// </summary>
         private int m_CurrentArrowIndex = -1;
         private Tweener m_ScalingUpTweener;
+        private bool m_HasFailed;
 
         protected virtual Dictionary<SwipeTouchController.eSwipeDirection, Color> ArrowDirectionToColor => ARROW_COLOR_PER_DIRECTION;
 
@@ -114,7 +115,7 @@ namespace Landano.CYLAVEL.MicroGames
             base.OnGameEnded();
 
             // A still-current arrow at the end of play means time ran out, which counts as a fail.
-            if (m_LevelController.CurrentArrow != null)
+            if (m_LevelController.CurrentArrow != null && !m_HasFailed)
             {
                 OnSwipeFailed();
             }
@@ -136,6 +137,7 @@ namespace Landano.CYLAVEL.MicroGames
                 Destroy(arrowVisual.gameObject);
             }
             m_CurrentArrowIndex = -1;
+            m_HasFailed = false;
             m_ArrowVisuals.Clear();
         }
 
@@ -167,6 +169,7 @@ namespace Landano.CYLAVEL.MicroGames
         protected override void OnSwipeFailed()
         {
             base.OnSwipeFailed();
+            m_HasFailed = true;
             // Change appearance of current arrow
             m_ArrowVisuals[m_CurrentArrowIndex].GetComponentInChildren<LandanoSprite>().color = FAIL_ARROW_COLOR;
             m_ArrowVisuals[m_CurrentArrowIndex].DOShakePosition(FAIL_ARROW_SHAKE_DURATION,
