@@ -134,6 +134,7 @@ namespace Landano.CYLAVEL.MicroGames
             base.Jump(onJumpFail, jumpStartPositionX, nextGapPosition, jumpZoneWidth);
 
             // The run can restart only after this timer and the jump clip have both finished.
+            m_JumpAnimationTimer.m_OnDone = null;
             m_JumpAnimationTimer.Start(m_JumpTimerDuration);
 
             m_CharacterAnimator.Stop();
@@ -183,7 +184,7 @@ namespace Landano.CYLAVEL.MicroGames
                             {
                                 // When the clip ends early, the timer restarts for the rest of its
                                 // original duration and brings back the run when it finishes.
-                                float forceStopTime = m_JumpAnimationTimer.StartTime + m_JumpAnimationTimer.TimeLeft;
+                                float forceStopTime = m_JumpAnimationTimer.TimeLeft;
                                 m_JumpAnimationTimer.Start(forceStopTime);
                                 m_JumpAnimationTimer.m_OnDone = StartRunAnimation;
                             }
