@@ -57,9 +57,7 @@ namespace Landano.CYLAVEL.MicroGames
         {
             if (m_DisableBlockerOnFingerUp)
             {
-                m_HasEnabledOneFrame = true;
-
-                if (m_DisableBlockerOnNextFrame)
+                if (m_DisableBlockerOnNextFrame && m_HasEnabledOneFrame)
                 {
                     m_DisableBlockerOnNextFrame = false;
 
@@ -69,6 +67,8 @@ namespace Landano.CYLAVEL.MicroGames
                     }
                     StopDrawingAudio();
                 }
+
+                m_HasEnabledOneFrame = true;
             }
         }
 
@@ -226,9 +226,10 @@ namespace Landano.CYLAVEL.MicroGames
             {
                 if (m_DisableBlockerOnFingerUp)
                 {
-                    // A finger lifted before the next FixedUpdate hides the tool at once. A finger
-                    // lifted later defers the hide to the next physics step.
+                    // A finger-up defers the hide until the tool has taken part in at least one
+                    // physics step.
                     m_HasEnabledOneFrame = false;
+                    m_DisableBlockerOnNextFrame = false;
 
                     if (null != m_MovingVisuals)
                     {
@@ -261,21 +262,7 @@ namespace Landano.CYLAVEL.MicroGames
             {
                 if (m_DisableBlockerOnFingerUp)
                 {
-                    if (m_HasEnabledOneFrame)
-                    {
-                        m_DisableBlockerOnNextFrame = true;
-                    }
-                    else
-                    {
-                        m_DisableBlockerOnNextFrame = false;
-
-                        if (null != m_MovingVisuals)
-                        {
-                            m_MovingVisuals.gameObject.SetActive(false);
-                        }
-
-                        StopDrawingAudio();
-                    }
+                    m_DisableBlockerOnNextFrame = true;
                 }
                 else
                 {
