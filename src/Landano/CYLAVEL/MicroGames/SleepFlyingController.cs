@@ -204,6 +204,8 @@ namespace Landano.CYLAVEL.MicroGames
 			
 			m_ElectrocuteSequencer.Stop ();
 			
+			m_ElectrocuteTimer = new Timer(ELECTROCUTE_DURATION, false);
+			
 			m_ElectrocuteSequencer.ClearReferences ();
 			
 			m_CurrentElectricityFrame = 0;
