@@ -86,6 +86,10 @@ namespace Landano.CYLAVEL.MicroGames
             foreach (var animator in m_Animators.Values)
             {
                 animator.transform.DOKill();
+                if (animator.transform.parent != null)
+                {
+                    animator.transform.parent.DOKill();
+                }
             }
         }
 
@@ -199,7 +203,7 @@ namespace Landano.CYLAVEL.MicroGames
                             }
                         });
                 }
-                else
+                else if (OnDropAnimationDone != null)
                 {
                     OnDropAnimationDone();
                     animator.gameObject.transform.parent.gameObject.SetActive(false);
