@@ -82,6 +82,11 @@ public class Amplitude
 		Record("addUserProperty", property, value);
 	}
 
+	public void addUserProperty(string property, double value)
+	{
+		Record("addUserProperty", property, value);
+	}
+
 	public void addUserProperty(string property, string value)
 	{
 		Record("addUserProperty", property, value);

@@ -137,9 +137,9 @@ namespace Landano.Telemetry.Amplitude
 
         private static void OnPurchaseSucceeded(StoreProduct product)
         {
-            // Price is sent as text through its ToString form, so the format follows the current
+            // Price is sent as a number, so the total is incremented regardless of the current
             // culture.
-            global::Amplitude.Instance.addUserProperty(TOTAL_AMOUNT_SPENT_KEY, product.Price.ToString());
+            global::Amplitude.Instance.addUserProperty(TOTAL_AMOUNT_SPENT_KEY, product.Price);
             global::Amplitude.Instance.addUserProperty(TOTAL_NUMBER_OF_TRANSACTIONS_KEY, 1);
         }
 
