@@ -46,6 +46,18 @@ namespace Landano.Timeline.AnimationHelpers
                 m_HorizontalShakeTimer = 0f;
                 m_VerticalShakeTimer = 0f;
                 SetShakePosition();
+
+                if (m_ShakeWasEnabled)
+                {
+                    if (m_UseLocalPosition)
+                    {
+                        transform.localPosition = m_InitialPosition;
+                    }
+                    else
+                    {
+                        transform.position = m_InitialPosition;
+                    }
+                }
             }
 
             // Kept for next frame so only the off-to-on change re-captures the rest position.
