@@ -39,6 +39,7 @@ public class LandanoAnimatedSprite : LandanoSprite
 
     private LandanoSpriteAnimationBehaviour m_CurrentBehaviour = null;        // the reference to the current animator (logic)
     private bool m_IsUsingCustomBehaviour = false;              // is using a custom behaviour/animator
+    private int m_PlayRequestCount = 0;                         // number of Play requests made so far
 
     /// <summary>
     /// Assigning a different data object resets ClipId to 0, which immediately shows the first
@@ -72,7 +73,7 @@ public class LandanoAnimatedSprite : LandanoSprite
         {            
             m_ClipId = value;
             // With no clips at all only the id is stored and the sprite is left unchanged.
-            if (AnimationData.AnimationClips.Count > 0)
+            if (AnimationData != null && AnimationData.AnimationClips.Count > 0)
             {               
                 SwitchCollectionAndSprite(
                     AnimationData.AnimationClips[m_ClipId].ClipFrames[0].SpriteAtlas, 
@@ -236,9 +237,11 @@ public class LandanoAnimatedSprite : LandanoSprite
     /// </summary>
     public void OnAnimationCompleted()
     {
+        int playRequestCount = m_PlayRequestCount;
         if (m_AnimationCompleteDelegate != null)
             m_AnimationCompleteDelegate(this, m_ClipId);
-        m_CurrentClip = null;
+        if (playRequestCount == m_PlayRequestCount)
+            m_CurrentClip = null;
     }
 
     /// <summary>
@@ -247,6 +250,7 @@ public class LandanoAnimatedSprite : LandanoSprite
     /// </summary>
     protected void Play(int  clipId, int frame, bool playInReverse)
     {
+        m_PlayRequestCount++;
         m_ClipId = clipId;
 
         if (m_AnimationStartedDelegate != null)

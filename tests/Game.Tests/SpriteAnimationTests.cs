@@ -91,6 +91,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AClipPlayedByTheCompletionListenerPlaysToItsEnd()
+		{
+			LandanoAnimatedSprite sprite = CreateSprite(LandanoSpriteAnimationClip.eWrapMode.ONCE);
+			sprite.m_AnimationCompleteDelegate = (s, clipId) =>
+			{
+				m_Completed.Add(clipId);
+				if(m_Completed.Count == 1)
+				{
+					s.Play("Clip", true);
+				}
+			};
+
+			sprite.Play("Clip");
+			string shown = Play(sprite, 8);
+			Assert.True(sprite.IsPlaying);
+			shown += Play(sprite, 8);
+
+			Assert.Equal(2, m_Events.Count);
+			Assert.Equal(2, m_Completed.Count);
+			Assert.Equal("AABBCCDDD" + "DDCCBBAAA", shown);
+		}
+
+		[Fact]
 		public void AnUnknownClipCompletesAtOnce()
 		{
 			LandanoAnimatedSprite sprite = CreateSprite(LandanoSpriteAnimationClip.eWrapMode.LOOP);
