@@ -166,7 +166,7 @@ public class SaveManager : MonoBehaviour
             return;
         }
 
-        if(!m_Loaded)
+        if(!m_Loaded || m_SecureSaveFile == null)
         {
             this.Load();
         }
@@ -176,7 +176,10 @@ public class SaveManager : MonoBehaviour
     {
         // Clearing the static lets the Instance getter build a fresh component the next time it is
         // read.
-        m_Instance = null;
+        if (m_Instance == this)
+        {
+            m_Instance = null;
+        }
 
         m_CloudKeys.Clear();
         m_CloudKeys = null;
@@ -469,7 +472,10 @@ public class SaveManager : MonoBehaviour
     {
         // Boxes the value; only int, float, bool and string are applied in WaitForSaves, and any
         // other type is dropped silently.
-        m_SaveQueue.Enqueue(new KeyValuePair<string, object>(key, val));
+        lock (m_SaveQueue)
+        {
+            m_SaveQueue.Enqueue(new KeyValuePair<string, object>(key, val));
+        }
     }
 
     public bool Load(string key, bool defaultValue)
@@ -632,7 +638,11 @@ public class SaveManager : MonoBehaviour
     {
         if (m_SaveQueue.Count > 0)
         {
-            KeyValuePair<string, object> kvp = m_SaveQueue.Dequeue();
+            KeyValuePair<string, object> kvp;
+            lock (m_SaveQueue)
+            {
+                kvp = m_SaveQueue.Dequeue();
+            }
             // A default pair has a null Value; skipping it keeps GetType from throwing. A
             // non-default pair with a null value would still throw.
             if (kvp.Equals(new KeyValuePair<string, object>()) == false)

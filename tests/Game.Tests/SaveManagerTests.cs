@@ -107,6 +107,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASaveManagerMadeOnceTheFirstIsGoneStillReadsTheSignedFile()
+		{
+			SaveManager.Instance.AddEncryptedKey("COINS");
+			SaveManager.Instance.Save("COINS", 42);
+			SaveManager.Instance.Save();
+
+			// Same process: the first load is done, and the one made next loads the file again.
+			Object.Destroy(SaveManager.Instance.gameObject);
+			UnityHost.Step();
+			SaveManager.Instance.AddEncryptedKey("COINS");
+			Assert.Equal(42, SaveManager.Instance.Load("COINS", 0));
+		}
+
+		[Fact]
 		public void ValuesQueuedWithSaveThreadSafeLandOnLaterFrames()
 		{
 			SaveManager.Instance.SaveThreadSafe("SECONDS", 30);
