@@ -178,14 +178,15 @@ public class ScrollableView : Subject , ITouchable
 
         if ( screenRecenter.x != 0 || screenRecenter.y != 0 )
         {
-            // Shifting the centre by half the overflow and adding the overflow to the size keeps
+            // Shifting the centre by half the overflow and removing the overflow from the size keeps
             // the opposite edge fixed. Overflow 2 below the screen gives centre +1 and size -2.
             Vector3 center = m_BoxCollider.center;
             center -= screenRecenter / 2.0f;
             m_BoxCollider.center = center;
 
             center = m_BoxCollider.size;
-            center += screenRecenter;
+            center.x -= Mathf.Abs( screenRecenter.x );
+            center.y -= Mathf.Abs( screenRecenter.y );
             m_BoxCollider.size = center;
         }
     }
@@ -228,7 +229,7 @@ public class ScrollableView : Subject , ITouchable
         Vector3 target = m_ScrollingObject.transform.position;
         // Vertical content lines its top edge up with the view's top; horizontal content lines its
         // left edge up with the view's left. The other axis is set to the view's own position.
-        target.x = transform.position.x + ( ( !m_IsVertical ) ? ( m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x ) : 0 );
+        target.x = transform.position.x + ( ( !m_IsVertical ) ? ( m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x ) : 0 );
         target.y = transform.position.y + ( ( m_IsVertical ) ? ( m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y - m_ScrollingObjectBoundCenter.y - m_ScrollingObjectHalfSize.y ) : 0 );
         m_ScrollingObject.transform.position = target;
     }
@@ -242,7 +243,7 @@ public class ScrollableView : Subject , ITouchable
 
         m_IsAutoMoving = false;
         Vector3 target = m_ScrollingObject.transform.position;
-        target.x = transform.position.x + ( ( !m_IsVertical ) ? ( m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x ) : 0 );
+        target.x = transform.position.x + ( ( !m_IsVertical ) ? ( m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x ) : 0 );
         target.y = transform.position.y + ( ( m_IsVertical ) ? ( m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y + m_ScrollingObjectHalfSize.y - m_ScrollingObjectBoundCenter.y ) : 0 );
         m_ScrollingObject.transform.position = target;
     }
@@ -256,7 +257,7 @@ public class ScrollableView : Subject , ITouchable
         }
         else
         {
-            topOrLeft = m_ScrollingObject.transform.position.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x;
+            topOrLeft = m_ScrollingObject.transform.position.x - m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x;
         }
 
         return topOrLeft;
@@ -271,7 +272,7 @@ public class ScrollableView : Subject , ITouchable
         }
         else
         {
-            bottomOrRight = m_ScrollingObject.transform.position.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x;
+            bottomOrRight = m_ScrollingObject.transform.position.x + m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x;
         }
 
         return bottomOrRight;
