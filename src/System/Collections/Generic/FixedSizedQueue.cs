@@ -74,7 +74,7 @@ namespace System.Collections.Generic
 		/// Equality and hashing use the inner queue, so two wrappers are equal only if they share
 		/// the same inner queue instance.
 		/// </summary>
-		public override bool Equals (object queue)	{return q.Equals(queue);} 
+		public override bool Equals (object queue)	{FixedSizedQueue<T> other = queue as FixedSizedQueue<T>; return other != null && q.Equals(other.q);} 
 		public override int GetHashCode() 		{return q.GetHashCode();}
 	}
 }
