@@ -81,6 +81,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TimedEventEndedAfterASaveIsNotLoggedAgainAtTheNextStart()
+		{
+			LandanoTelemetry.StartTimedEvent("Level.Play");
+			UnityHost.Step(6 * 60);
+			LandanoTelemetry.EndTimedEvent("Level.Play");
+
+			Restart();
+			ClearSent();
+			FreshProcess();
+
+			Assert.DoesNotContain(SwrveSDK.Sent, sent => sent.Contains("Level.Play"));
+		}
+
+		[Fact]
 		public void TimedEventsSavedWithAnotherHashAreDroppedAndReported()
 		{
 			LandanoTelemetry.StartTimedEvent("Level.Play");

@@ -233,6 +233,7 @@ namespace TelraTia.Telemetry.TimedEvents
                 }
 
                 FlushTimedEvent(eventName);
+                SaveTimers(m_SaveManagerKey, m_EventTimers);
                 DebugLog( "Ended timed event \"{0}\" ({1:N6}).", timer.EventName, timer.AccumulatedTime );
             }
         }
