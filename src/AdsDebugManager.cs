@@ -221,10 +221,10 @@ public class AdsDebugManager : MonoBehaviour
         {
             // The file stores the names as one comma-joined string under "AppNames", for example
             // {"AppNames":"a,b"}. App names containing commas would split on reload.
-            var   GGR = new Dictionary<string, string>();
+            var savedAppNames = new Dictionary<string, string>();
             m_RecentAppNames.Add(appName);
-            GGR.Add("AppNames", string.Join(",", m_RecentAppNames.ToArray()));
-            File.WriteAllText(m_RecentAppNamePath, GGR.toJson());
+            savedAppNames.Add("AppNames", string.Join(",", m_RecentAppNames.ToArray()));
+            File.WriteAllText(m_RecentAppNamePath, savedAppNames.toJson());
         }
     }
 

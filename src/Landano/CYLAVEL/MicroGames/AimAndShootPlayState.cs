@@ -42,16 +42,16 @@ namespace Landano.CYLAVEL.MicroGames
 
             m_Controller.UpdateProgress(m_StateTimer.Ratio, m_StateTimer.TimeSpent);
 
-            var ttt = m_Controller.CurrentTimeToTarget;
+            var timeToTarget = m_Controller.CurrentTimeToTarget;
             // The hint goes down once when the target is close enough that the press animation
             // finishes about when the aimer arrives.
-            if (!m_IsHandHintDown && ttt > 0f && ttt < m_MicroGameContext.GetHandHintDuration())
+            if (!m_IsHandHintDown && timeToTarget > 0f && timeToTarget < m_MicroGameContext.GetHandHintDuration())
             {
                 m_IsHandHintDown = true;
                 
                 m_MicroGameContext.PlayHandHint();
             }
-            else if (m_IsHandHintDown && ttt < 0f && !m_Controller.IsInZone())
+            else if (m_IsHandHintDown && timeToTarget < 0f && !m_Controller.IsInZone())
             {
                 m_IsHandHintDown = false;
                 
