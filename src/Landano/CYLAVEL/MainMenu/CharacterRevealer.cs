@@ -59,7 +59,7 @@ namespace Landano.CYLAVEL.MainMenu
 			m_RenderersToReveal = m_NewCostumeParent.GetComponentsInChildren<MeshRenderer>(true);
 			for(int i = 0; i < m_RenderersToReveal.Length; i++)
 			{
-				m_RenderersToReveal[i].sharedMaterial = (m_OriginalMaterials != null && i < m_OriginalMaterials.Length) ? m_OriginalMaterials[i] : m_OriginalMaterial;
+				m_RenderersToReveal[i].sharedMaterial = i < m_OriginalMaterials.Length ? m_OriginalMaterials[i] : m_OriginalMaterial;
 			}
 
 			m_OriginalMaterial = null;

@@ -60,7 +60,7 @@ namespace Landano.CYLAVEL.MainMenu
 
         private bool m_HasNewComic;
 
-        private bool m_OwnsRenderTexture = false;
+        private bool m_OwnsRenderTexture;
 
         private Timer m_NewComicTimer = new Timer(0f);
 
@@ -95,8 +95,6 @@ namespace Landano.CYLAVEL.MainMenu
             if (m_OwnsRenderTexture == true && m_RenderTexture != null)
             {
                 RenderTexture.ReleaseTemporary(m_RenderTexture);
-                m_RenderTexture = null;
-                m_OwnsRenderTexture = false;
             }
         }
 

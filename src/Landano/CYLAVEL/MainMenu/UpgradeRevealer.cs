@@ -65,7 +65,7 @@ namespace Landano.CYLAVEL.MainMenu
 			if(m_RenderersToReveal == null || m_RenderersToReveal.Length == 0 || m_OriginalMaterial == null)
 				return;
 			for(int i = 0; i < m_RenderersToReveal.Length; i++) {
-				m_RenderersToReveal[i].sharedMaterial = (m_OriginalMaterials != null && i < m_OriginalMaterials.Length) ? m_OriginalMaterials[i] : m_OriginalMaterial;
+				m_RenderersToReveal[i].sharedMaterial = m_OriginalMaterials[i];
 			}
 			m_OriginalMaterial = null;
 			m_OriginalMaterials = null;
