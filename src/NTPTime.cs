@@ -28,6 +28,7 @@ public class NtpClient
     private static System.Action m_OnTimeout = null;
 
     private static bool m_DidUpdateTime;
+    private static bool m_DidFailAttempt;
     private static bool m_IsGettingHostEntry;
     private static bool m_IsUpdatingTime;
 
@@ -117,6 +118,12 @@ public class NtpClient
             {
                 m_OnTimeUpdated(m_NetworkTime);
             }
+        }
+        else if (m_DidFailAttempt)
+        {
+            // A failed receive is flagged on a socket thread and retried or given up here.
+            m_DidFailAttempt = false;
+            OnTimeoutElapsed();
         }
         else if (m_IsUpdatingTime)
         {
@@ -266,14 +273,14 @@ public class NtpClient
 
                 // A zero timestamp is treated the same as a timeout, so the request is retried or
                 // given up.
-                OnTimeoutElapsed();
+                m_DidFailAttempt = true;
             }
         }
         else if (saeaArgs.SocketError != SocketError.OperationAborted) // not the receive that OnTimeoutElapsed aborts by closing the socket
         {
             // Print out the socket error that was received and append the current time
             UnityEngine.Debug.LogWarning("Socket Error when receiving NTP Time " + saeaArgs.SocketError + " " + m_NetworkTime);
-            OnTimeoutElapsed();
+            m_DidFailAttempt = true;
         }
     }
 
@@ -314,9 +321,9 @@ public class NtpClient
         {
             // Client could not use the server, we will just use the local time.
             m_IsGettingHostEntry = false;
-            // Clearing this flag lets the next RequestInternetTime call start again;
-            // m_CurrentAttempts is not reset here.
+            // Clearing this flag and the attempts lets the next RequestInternetTime call start again.
             m_IsUpdatingTime = false;
+            m_CurrentAttempts = 0;
             if (m_OnTimeout != null)
             {
                 m_OnTimeout();

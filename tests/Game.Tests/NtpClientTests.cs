@@ -52,6 +52,28 @@ namespace Game.Tests
 
 				Assert.Equal(1, timeouts);
 				Assert.Equal(20, responder.Requests);
+
+				// A later request has all its attempts again.
+				NtpClient.RequestInternetTime(time => Assert.Fail("no time was sent"), () => timeouts++, 1f);
+				StepUntil(() => timeouts > 1, 100, 0.5f);
+				Assert.Equal(40, responder.Requests);
+			}
+		}
+
+		[Fact]
+		public void RefusedRequestsCallTheTimeoutOnTheMainThreadAfterTheRetries()
+		{
+			using(var responder = new NtpResponder(null))
+			{
+				responder.Refuse();
+				int timeouts = 0;
+				int callbackThread = 0;
+				NtpClient.RequestInternetTime(time => Assert.Fail("no time was sent"), () => { timeouts++; callbackThread = Environment.CurrentManagedThreadId; }, 1f);
+
+				StepUntil(() => timeouts > 0, 100);
+
+				Assert.Equal(1, timeouts);
+				Assert.Equal(Environment.CurrentManagedThreadId, callbackThread);
 			}
 		}
 	}

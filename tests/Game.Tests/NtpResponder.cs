@@ -48,6 +48,14 @@ namespace Game.Tests
 			m_Socket.Close();
 		}
 
+		/// <summary>
+		/// Stops serving, the settings still pointing at its port: the client's requests are refused.
+		/// </summary>
+		public void Refuse()
+		{
+			m_Socket.Close();
+		}
+
 		#region Private Methods
 		private void Serve()
 		{
