@@ -239,8 +239,8 @@ namespace Game.Tests
 				.Set("m_FTUXFlashingBackground", Sprite("FTUXBackground", room.transform)).Set("m_LeftCostumeKey", "Idle_Casual").Set("m_MidCostumeKey", "Idle_Costume").Set("m_RightCostumeKey", "Idle_Gala"));
 			animation.Set("m_CostumeRevealer", Add<CharacterRevealer>("CostumeRevealer", room.transform))
 				.Set("m_PurchasedRevealer", Add<UpgradeRevealer>("PurchaseRevealer", room.transform));
-			LandanoAnimator body = Body("Body", room.transform);
-			LandanoAnimator lockedBody = Body("LockedBody", room.transform);
+			LandanoAnimator body = Body("Body", room.transform, new Vector3(-100f, -50f, 0f));
+			LandanoAnimator lockedBody = Body("LockedBody", room.transform, new Vector3(100f, -50f, 0f));
 			UIButton characterButton = Button("CharacterButton", room.transform, new Vector3(0f, 200f, 0f), false);
 			animation.Set("m_Button", characterButton);
 			placements.Add(ToStruct(typeof(CharacterPlacement), "sCharacterAnchors", new Dictionary<string, object>
@@ -301,11 +301,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A character's body on its own anchor: an animator with the body's renderer.
+		/// A character's body on its own anchor, at the local position: an animator with the body's renderer.
 		/// </summary>
-		private static LandanoAnimator Body(string name, Transform parent)
+		private static LandanoAnimator Body(string name, Transform parent, Vector3 localPosition)
 		{
 			Transform anchor = Add<Transform>(name + "Anchor", parent);
+			anchor.localPosition = localPosition;
 			LandanoAnimator body = Add<LandanoAnimator>(name, anchor);
 			body.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
 			Renderer(body.transform);

@@ -165,12 +165,10 @@ namespace Landano.CYLAVEL.MainMenu
 
                 CharacterAnimation character = m_CharacterAnchors[anchorIndex].Animation;
                 anchor.gameObject.SetActive(true);
-                Transform parent = character.transform.parent;
-                // The character copies its parent's position, scale and rotation, which the active
-                // anchor is expected to hold.
-                character.transform.position = parent.position;
-                character.transform.localScale = parent.localScale;
-                character.transform.localEulerAngles = parent.localEulerAngles;
+                // The character copies the active anchor's position, scale and rotation.
+                character.transform.position = anchor.position;
+                character.transform.localScale = anchor.localScale;
+                character.transform.localEulerAngles = anchor.localEulerAngles;
 
                 if (crateType)
                 {
