@@ -90,6 +90,12 @@ namespace Game.Tests
 			Assert.Contains("VO_LAUNCH_REMINDER", Keys<VOAudioEvent>());
 			Assert.False(m_Scene.Context.UIHidden);
 			Assert.True(m_Scene.PlayButton.m_IsEnabled);
+			// Each character stands on its anchor: its spot in the room once bought, else its crate.
+			foreach(CharacterRoomController room in m_Scene.Rooms)
+			{
+				string anchor = Singleton<CharacterPackManager>.Instance.IsCharacterUnlocked(room.Character) ? "BodyAnchor" : "LockedBodyAnchor";
+				Assert.Equal(room.transform.Find(anchor).position, room.GetComponentInChildren<CharacterAnimation>(true).transform.position);
+			}
 		}
 
 		[Fact]
@@ -193,6 +199,8 @@ namespace Game.Tests
 				GameRunTests.PlaceMicroGame(id);
 			}
 			OpenMainMenu(onboarded: true);
+			// An announcement with no sequence leaves the touches as they were.
+			GameEventDispatcher.DispatchEvent(new AnouncementEvent { Key = "NoSuchAnouncement", DisableOtherTouches = true });
 
 			TapGUI(new Vector3(0f, -400f, 0f));
 			Assert.Equal("MAINMENU_LEAVING_STATE", m_Scene.Context.CurrentState.StateId);

@@ -276,11 +276,6 @@ namespace Landano.CYLAVEL.AnouncementSystem
 		#region Event Handling
 		private void HandleEvent(AnouncementEvent eventData)
 		{
-			// The scroller touch handler is added here and removed when the sequence ends or is
-			// forced to end.
-			if (eventData.DisableOtherTouches)
-				SingletonComponent<TouchManager>.Instance.AddToAllowableTouches(m_MenuScrollerTouchHandler);
-
 			if (eventData.HideCurrentAnouncement)
 			{
 				ForceSequenceEnd();
@@ -290,6 +285,11 @@ namespace Landano.CYLAVEL.AnouncementSystem
 				var data = Resources.Load<AnouncementSequenceData>(SEQUENCE_RESOURCE_PATH_PREFIX + eventData.Key);
 				if (data != null)
 				{
+					// The scroller touch handler is added here and removed when the sequence ends or is
+					// forced to end.
+					if (eventData.DisableOtherTouches)
+						SingletonComponent<TouchManager>.Instance.AddToAllowableTouches(m_MenuScrollerTouchHandler);
+
 					OnSequenceDone = eventData.OnFinished;
 
 					// eMainMenuStateId is compared with null, which only matters if it is a
