@@ -170,6 +170,10 @@ namespace Game.Tests
 			m_Scene.CollectionButton.ButtonFiredResponse += () => collectionTapped = true;
 			TapGUI(new Vector3(700f, -400f, 0f));
 			Assert.False(collectionTapped);
+			// The tap ends the crate's announcement, once.
+			int announcementsDone = 0;
+			System.Action onDone = m_Scene.Anouncer.OnSequenceDone;
+			m_Scene.Anouncer.OnSequenceDone = () => { announcementsDone++; onDone(); };
 			TapWorld(room.CratePosition);
 
 			// The stars fly to the crate, which opens on the costume: it is spent for, saved and put on.
@@ -181,6 +185,7 @@ namespace Game.Tests
 			Assert.True(RoomUpgradeLevels.HasCrateToDrop(eCharacterName.BAT_GIRL));
 			Assert.Equal("Idle_Casual", SaveManager.Instance.Load("BAT_GIRL_LastAnim", string.Empty));
 			Assert.Equal(new[] { "VO_BG_FIRST_OUTFIT" }, Keys<AnouncementLinePlayedEvent>().Where(key => key.Contains("OUTFIT")));
+			Assert.Equal(1, announcementsDone);
 
 			// The first outfit's announcement waits for the player to choose it in the costume panel.
 			CostumeUILayout costumes = room.GetComponentInChildren<CostumeUILayout>();
